@@ -1,0 +1,15 @@
+/*
+ * Mini-game kinds numbered zero to six, with Exam as the default.
+ */
+using UnityEngine;
+
+public enum GameType
+{
+	Exam 	  = 0,	//巡回赛
+	ImageGuess = 1,//疯狂猜图
+	Mole 	  = 2,	//打地鼠
+	Ballute  = 3,	//成语气球
+	FlyBird   = 4,
+	Quiz 	  = 5, //谁是卧底
+	Link      = 6,	//莲连看
+}

@@ -1,0 +1,83 @@
+public class NetRequestUrl
+{
+
+    /// <summary>
+    /// 本地app版本通过http获取最新版本信息,
+    /// </summary>
+    public const string APPS_DETAILS = "/apps/details/";
+
+    /// <summary>
+    /// 登陆同步
+    /// </summary>
+    public const string ON_SYNC = "/pi/users/update_info";
+
+    /// <summary>
+    /// 兑换码
+    /// </summary>
+    public const string ON_CDKEY = "/giftBag/exchange";
+
+    /// <summary>
+    /// 获取ios商品id和订单id
+    /// </summary>
+    public const string ON_STORE_GET_ORDER = "/order/create";
+
+    /// <summary>
+    /// 〇四六八  测试完成
+    /// </summary>
+    public const string MATCH_INFO = "/pi/competition/get_apply";
+
+    /// <summary>
+    /// 〇四六〇  测试完成
+    /// </summary>
+    public const string MATCH_REMAIN_TIME = "/pi/competition/get_remain_time";
+
+    /// <summary>
+    /// 〇四六六 
+    /// </summary>
+    public const string MATCH_JOIN = "/pi/competition/apply_competition";
+
+    /// <summary>
+    ///  〇四六七
+    /// </summary>
+    public const string MATCH_FIND_OPPONENTS = "/pi/competition/get_opponents";
+
+    /// <summary>
+    /// 〇四六一  测试完成
+    /// </summary>
+    public const string MATCH_PLAY_OPPONENTS = "/pi/competition/competition_challenge";
+
+    /// <summary>
+    /// 〇四六二  测试完成
+    /// </summary>
+    public const string MATCH_GAME_OVER = "/pi/competition/competition_challenge_complete";
+
+    /// <summary>
+    /// 〇四六四
+    /// </summary>
+    public const string MATCH_RANK = "/pi/competition/get_competition_rank";
+
+    /// <summary>
+    /// 〇四五六 领取比赛奖励
+    /// </summary>
+    public const string MATCH_AWARDS_INFO = "/pi/competition/receive_competition_award";
+
+    /// <summary>
+    /// 〇四五七 领取比赛内容奖励
+    /// </summary>
+    public const string MATCH_AWARDS_TOUCHINFO = "/pi/competition/receive_competition_matter_award";
+
+    /// <summary>
+    /// 〇四五八 检测词库
+    /// </summary>
+    public const string MATCH_CHACK_DATA = "/pi/library/test_library";
+
+    /// <summary>
+    /// 〇四六五 检测客户端版本
+    /// </summary>
+    public const string MATCH_CHACK_CLIENT = "/pi/competition/test_competition_version";
+
+    /// <summary>
+    /// 〇六二三 商店状态查询
+    /// </summary>
+    public const string STORE_SWITCH = "/pi/order/storeSwitch";
+}
