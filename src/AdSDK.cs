@@ -4,6 +4,7 @@ using UnityEngine;
 public class AdSDK
 {
     public bool force;
+    public enum FreeGiftType { ROULETTE = 0 }
     private Dictionary<string, SDKCallbackContr.SuccessDelegate> successDict_ = SDKCallbackContr.Instance().GetSuccessDict();
     private Dictionary<string, SDKCallbackContr.ErrorDelegate> errorDict_ = SDKCallbackContr.Instance().GetErrorDict();
 

@@ -32,7 +32,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
     private int highest_;
     private int heartCount_;
 
-    private GameType type_ = GameType.Plants;
+    private GameType type_ = GameType.NULL;
 
     private bool record_ = false;
     private UIComponent component_;

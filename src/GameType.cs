@@ -12,4 +12,5 @@ public enum GameType
 	FlyBird   = 4,
 	Quiz 	  = 5, //谁是卧底
 	Link      = 6,	//莲连看
+	NULL      = -1,	//no game: a sentinel, skipped by the panels that list every game
 }

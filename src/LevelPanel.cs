@@ -140,7 +140,7 @@ public class LevelPanel : MonoBehaviour
 					
 					btn.SetIconSprite(storyType);
 					
-					if(storyType == GameType.EXAM) {
+					if(storyType == GameType.Exam) {
 						btn.SetLabelText(LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_level_btn_exam.ToString()));
 						            
 						if (i < chapterId)

@@ -119,7 +119,7 @@ public class LinkPanel : MonoBehaviour
             {
                  PlayNextDifficulty();
             }
-            else if (curModule_ == ModeType.NOVICE)
+            else if (curModule_ == ModeType.EASY)
             {
                 TranscriptPanel.Create(errorCount_, GameType.Link);
             }
@@ -172,7 +172,7 @@ public class LinkPanel : MonoBehaviour
             phraseConfig_ = MyMathf.GetRandomRemoveInList<LinkPhraseConfig>(phraseList_);
             
         }
-        else if (curModule_ == ModeType.NOVICE)
+        else if (curModule_ == ModeType.EASY)
         {
             phraseList_ = LinkManager.GetInstance().GetLinkPhraseByDifficulty(levelConfig_.Difficulty);
            phraseConfig_ = MyMathf.GetRandomInList<LinkPhraseConfig>(phraseList_);
@@ -234,7 +234,7 @@ public class LinkPanel : MonoBehaviour
     void ComboBarInit()
     {
 
-        if (!(curModule_ == ModeType.NOVICE))
+        if (!(curModule_ == ModeType.EASY))
         {
             bar.levelUpFunc = (go, value) => 
             {
@@ -441,7 +441,7 @@ public class LinkPanel : MonoBehaviour
 
             StartCoroutine(PlayItemDonl("LinkMatrixRightAni", list));
             AudioManager.GetInstance().PlayClipAtCamera("phrasesuccess", null);
-            if (!(curModule_ == ModeType.NOVICE))
+            if (!(curModule_ == ModeType.EASY))
             {
                 comboCount_ ++;
                 if (comboCount_ > maxComboCount_)
@@ -460,7 +460,7 @@ public class LinkPanel : MonoBehaviour
                 errorCount_ ++;
                 comboCount_ = 0;
                 lbErrorCount.text = errorCount_.ToString();
-                if (!(curModule_ == ModeType.NOVICE))
+                if (!(curModule_ == ModeType.EASY))
                 {
                     gameTimeLength_ -= subTime_;
                     ComboShowTimePanel.Create(tweenTimeHelper, -subTime_);

@@ -16,7 +16,8 @@ public class MainLoginContr : MonoBehaviour
     public void Init(FunDelegate.VoidDelegate mainFun)
     {
         callMainFun_ = mainFun;
-        ShowGameUI();
+        if (!ShowLoginBtns())
+            ShowGameUI();
     }
 
     private bool ShowLoginBtns()

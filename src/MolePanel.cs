@@ -398,7 +398,7 @@ public class MolePanel : MonoBehaviour
 
     void ComboBarInit()
     {
-        if (curModule_ != ModeType.NORMAL)
+        if (curModule_ != ModeType.EASY)
         {
             bar.Init(MoleManager.GetInstance().GetMoleComboList());
             bar.levelUpFunc = (GameObject go, float value) =>
@@ -470,7 +470,7 @@ public class MolePanel : MonoBehaviour
                 #region 游戏状态 
                 wordsCtrler.SetWord(curInfo.Answer, true);
                 passSuccessCount_++;
-                if (!IsStop && curModule_ != ModeType.NORMAL)
+                if (!IsStop && curModule_ != ModeType.EASY)
                 {
                     comboCount++;
                     if (comboCount > maxComboCount_)
@@ -492,7 +492,7 @@ public class MolePanel : MonoBehaviour
             {
                 Debug.Log(info.Char);
                 #region  错误状态
-                if (curModule_ != ModeType.NORMAL)
+                if (curModule_ != ModeType.EASY)
                 {
                     gameTimeLength_ -= subTime_;
                     bar.UpdateBar(false);

@@ -904,7 +904,7 @@ public class PlayerInfo : MonoBehaviour
 
         json.Add("nickName", name_);
         json.Add("signature", signature_);
-        json.Add("headUrl", headUrl_);
+        json.Add("headImg", headUrl_);
         json.Add("gender", gender_);
 
         json.Add("coin", coin_);
@@ -937,6 +937,8 @@ public class PlayerInfo : MonoBehaviour
         json.Add("adTestNum", adTestNum_);
 
         json.Add("storeOrderID", storeOrderID_);
+
+        json.Add("signIn", signInJsonObject_);
 
         HTUtility.WriteJsonToFile(json, USER_DATA_PATH);
     }
@@ -1006,6 +1008,8 @@ public class PlayerInfo : MonoBehaviour
         isHasBuyCoin_ = data.Get("isHasBuyCoin").TryGetBoolean(isHasBuyCoin_);
 
         playGameCount_ = data.Get("playGameCount").TryGetInt(playGameCount_);
+
+        SignInJsonObject = data.Get("signIn");
 
         levelId_ = data.Get("GuessHintCacheId").TryGetString(levelId_);
 

@@ -5,7 +5,7 @@ public class RootIDCtrler
     public static void CreatePanelByID(int id)
     {
         var rootId = (RootIDEnum)id;
-        if (rootId == RootIDEnum.NullRoot)
+        if (rootId == RootIDEnum.NONE)
         {
             Debug.Log("Error at  RootIDCtrler.CreatePanelByID . errorRootId is " + id);
             return;

@@ -1,0 +1,25 @@
+// Stands in for NGUI's UIEventListener: forwards the UI messages of its GameObject to delegates.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+	public delegate void BoolDelegate(GameObject go, bool state);
+	public delegate void FloatDelegate(GameObject go, float delta);
+
+	public object parameter;
+
+	public VoidDelegate onClick;
+	public BoolDelegate onPress;
+
+	void OnClick() { if (onClick != null) onClick(gameObject); }
+
+	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
+
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null) listener = go.AddComponent<UIEventListener>();
+		return listener;
+	}
+}

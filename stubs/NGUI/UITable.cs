@@ -1,0 +1,84 @@
+// Stands in for NGUI's UITable: lays its active children out in rows and columns sized by their widgets.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+public class UITable : UIWidgetContainer
+{
+	public int columns = 0;
+	public Vector2 padding = Vector2.zero;
+	public bool sorted = true;
+	public bool hideInactive = true;
+
+	bool mReposition;
+	bool mStarted;
+
+	public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
+
+	void Start()
+	{
+		mStarted = true;
+		Reposition();
+	}
+
+	void OnEnable()
+	{
+		if (mStarted) mReposition = true;
+	}
+
+	void LateUpdate()
+	{
+		if (mReposition) Reposition();
+	}
+
+	public List<Transform> GetChildList()
+	{
+		List<Transform> list = new List<Transform>();
+		Transform t = transform;
+		for (int i = 0; i < t.childCount; ++i)
+		{
+			Transform c = t.GetChild(i);
+			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
+		}
+		if (sorted) list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
+		return list;
+	}
+
+	// Each cell is as wide as its column's widest child and as tall as its row's tallest, plus padding
+	// on every side; each child's widgets are placed at the top-left of its cell.
+	public void Reposition()
+	{
+		mReposition = false;
+		List<Transform> children = GetChildList();
+		int n = children.Count;
+		if (n == 0) return;
+		// columns 0 means no limit: one row.
+		int cols = columns > 0 ? columns : n;
+		int rows = (n + cols - 1) / cols;
+		Bounds[] bounds = new Bounds[n];
+		float[] colW = new float[cols];
+		float[] rowH = new float[rows];
+		for (int i = 0; i < n; ++i)
+		{
+			bounds[i] = NGUIMath.CalculateRelativeWidgetBounds(children[i], children[i], !hideInactive);
+			int c = i % cols, r = i / cols;
+			colW[c] = Mathf.Max(colW[c], bounds[i].size.x);
+			rowH[r] = Mathf.Max(rowH[r], bounds[i].size.y);
+		}
+		float y = 0f;
+		for (int r = 0; r < rows; ++r)
+		{
+			float x = 0f;
+			for (int c = 0; c < cols; ++c)
+			{
+				int i = r * cols + c;
+				if (i >= n) break;
+				Bounds b = bounds[i];
+				Transform t = children[i];
+				t.localPosition = new Vector3(x + padding.x - b.min.x, -(y + padding.y) - b.max.y, t.localPosition.z);
+				x += colW[c] + padding.x * 2f;
+			}
+			y += rowH[r] + padding.y * 2f;
+		}
+	}
+}

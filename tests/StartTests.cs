@@ -1,0 +1,67 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Tests
+{
+	/// <summary>The start: a new player comes to the main panel as a visitor, signs in for the day and comes back.</summary>
+	public class StartTests : IClassFixture<ServerFixture>
+	{
+		readonly ServerFixture server_;
+
+		public StartTests(ServerFixture server)
+		{
+			server_ = server;
+		}
+
+		static string PlayerName(string screen)
+		{
+			return Regex.Match(screen, "playerName \\[label \"([^\"]*)\"\\]").Groups[1].Value;
+		}
+
+		static string Coins(string screen)
+		{
+			return Regex.Match(screen, "num \\[label \"([^\"]*)\"\\]").Groups[1].Value;
+		}
+
+		[Fact]
+		public void NewPlayerComesToTheMainPanelAsAVisitor()
+		{
+			string dir = Game.NewDataDir();
+			string screen = Game.Play(dir, server_.Url, "show");
+
+			Assert.Contains("MainPanel", screen);
+			foreach (string button in new[] { "experienceBtn", "classroomBtn", "informationBtn", "achieveBtn", "storeBtn", "settingsBtn", "shareBtn", "matchBtn" })
+				Assert.Contains(button + " [button]", screen);
+			Assert.NotEqual(string.Empty, PlayerName(screen));
+			Assert.Equal("50", Coins(screen));
+			// A visitor gets no login buttons.
+			Assert.DoesNotContain("QQBtn", screen);
+			Assert.Contains("\"loginType\":\"visitors\"", File.ReadAllText(Path.Combine(dir, "userdata.bjs")));
+
+			string again = Game.Play(dir, server_.Url, "show");
+			Assert.Equal(PlayerName(screen), PlayerName(again));
+		}
+
+		[Fact]
+		public void DailySignInShowsOnceADayAndPaysItsCoins()
+		{
+			string dir = Game.NewDataDir();
+			string screen = Game.Play(dir, server_.Url, "click signBtn", "show");
+			Assert.DoesNotContain("EveryDaySignInPanel", screen);
+			Assert.Equal("60", Coins(screen));
+
+			string again = Game.Play(dir, server_.Url, "show");
+			Assert.DoesNotContain("EveryDaySignInPanel", again);
+			Assert.Equal("60", Coins(again));
+		}
+
+		[Fact]
+		public void WithTheServerDownTheGameStillComesUp()
+		{
+			string screen = Game.Play(Game.NewDataDir(), "http://127.0.0.1:9", "show");
+			Assert.Contains("experienceBtn [button]", screen);
+			Assert.Contains("EveryDaySignInPanel", screen);
+		}
+	}
+}
