@@ -51,7 +51,11 @@ public static class Program
 		root.AddComponent<TipHelper>();
 		root.AddComponent<CryptKeys>();
 		root.AddComponent<BtnGoBackCtrler>();
-		root.AddComponent<GameManager>();
+		// The scene's GameManager lists the picture sets (Resources/AssetBundle/<name>.unity3d) it loads in Awake.
+		GameObject manager = new GameObject("GameManager");
+		manager.SetActive(false);
+		manager.AddComponent<GameManager>().paths = new[] { "idiom_set_1" };
+		manager.SetActive(true);
 		root.AddComponent<LoadPersonDataManager>();
 		SocketManager socket = root.AddComponent<SocketManager>();
 		string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");
@@ -158,12 +162,12 @@ public static class Program
 		return true;
 	}
 
+	/// <summary>Runs the frames of that much unscaled time (at least one): a paused game still runs its frames.</summary>
 	static void Wait(float seconds)
 	{
-		float end = Time.time + seconds;
-		do
+		int frames = Math.Max(1, (int)Math.Ceiling(seconds * 30));
+		for (int i = 0; i < frames && !Engine.QuitRequested; i++)
 			Engine.Frame();
-		while (Time.time < end && !Engine.QuitRequested);
 	}
 
 	static string Name(GameObject go)

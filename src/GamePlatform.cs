@@ -1,8 +1,5 @@
-using System;
-
 /// <summary>
-/// 发行渠道开关：决定用哪家广告。渠道是设置项，从环境变量 GAME_CHANNEL 读取(ChannelType的名字)，
-/// 默认 velnevia。velnevia/velnevia_esa 用 Admob，gamebase 用广点通(GDT)。
+/// 发行渠道开关：决定用哪家广告。velnevia/velnevia_esa 用 Admob，gamebase 用广点通(GDT)。
 /// </summary>
 public class GamePlatform
 {
@@ -17,16 +14,6 @@ public class GamePlatform
 			instance_ = new GamePlatform();
 		}
 		return instance_;
-	}
-
-	private GamePlatform()
-	{
-		string value = Environment.GetEnvironmentVariable("GAME_CHANNEL");
-		ChannelType channel;
-		if (!string.IsNullOrEmpty(value) && Enum.TryParse(value, out channel))
-		{
-			channel_ = channel;
-		}
 	}
 
 	public bool IsAdmobAD()
