@@ -191,14 +191,21 @@ public static class Program
 				yield return child;
 	}
 
-	/// <summary>The active object whose path is PATH or ends with "/PATH"; the newest one when several match.</summary>
+	/// <summary>The active object whose path is PATH or ends with "/PATH": the newest one when several match,
+	/// or with PATH@N the N-th of them in the order show prints them.</summary>
 	static GameObject Find(string path, TextWriter output)
 	{
+		int at = path.LastIndexOf('@');
+		int n = 0;
+		if (at > 0)
+			int.TryParse(path.Substring(at + 1), out n);
+		string name = n > 0 ? path.Substring(0, at) : path;
 		List<GameObject> found = Engine.Roots.SelectMany(Active)
-			.Where(go => { string p = PathOf(go); return p == path || p.EndsWith("/" + path); }).ToList();
-		if (found.Count == 0)
+			.Where(go => { string p = PathOf(go); return p == name || p.EndsWith("/" + name); }).ToList();
+		GameObject target = n > 0 ? found.ElementAtOrDefault(n - 1) : found.LastOrDefault();
+		if (target == null)
 			output.WriteLine("no active object: " + path);
-		return found.LastOrDefault();
+		return target;
 	}
 
 	/// <summary>The text screen: the active hierarchy, one object a line, with each widget's state.</summary>

@@ -2,7 +2,7 @@
  * Drives an Animator through its int parameters and calls back once the wanted state is reached.
  * The helper moves the state itself: a state it has just played runs for stateTime seconds before
  * the next one starts (a rise, a fall, a laugh), while a state that has already run its time is
- * left at once. When the wanted state is already playing, the callback comes at once.
+ * left at once. When the wanted state is already playing, the callback comes on the next frame.
  */
 using System.Collections;
 using UnityEngine;
@@ -75,6 +75,8 @@ public class AnimatorHelper : MonoBehaviour
 				Play(nextStates[Mathf.Max(value - 1, 0) % nextStates.Length]);
 			}
 		}
+		// As an Animator, the state is reported from the next frame on, never inside the caller's loop.
+		yield return null;
 		if (cb != null)
 		{
 			cb(intParam, animator_.GetCurrentAnimatorStateInfo(0));

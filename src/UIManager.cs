@@ -80,7 +80,13 @@ public class UIManager : MonoBehaviour
 					other.End();
 				}
 			}
-			if (comp.rootId != 0 && (rootIds_.Count == 0 || rootIds_[rootIds_.Count - 1] != comp.rootId))
+			// 回到历史中已有的根面板时，截掉它之后的历史
+			int index = rootIds_.IndexOf(comp.rootId);
+			if (index >= 0)
+			{
+				rootIds_.RemoveRange(index + 1, rootIds_.Count - index - 1);
+			}
+			else if (comp.rootId != 0)
 			{
 				rootIds_.Add(comp.rootId);
 			}

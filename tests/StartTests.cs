@@ -1,6 +1,5 @@
-using System.IO;
-using System.Text.RegularExpressions;
 using Xunit;
+using static Tests.Game;
 
 namespace Tests
 {
@@ -14,16 +13,6 @@ namespace Tests
 			server_ = server;
 		}
 
-		static string PlayerName(string screen)
-		{
-			return Regex.Match(screen, "playerName \\[label \"([^\"]*)\"\\]").Groups[1].Value;
-		}
-
-		static string Coins(string screen)
-		{
-			return Regex.Match(screen, "num \\[label \"([^\"]*)\"\\]").Groups[1].Value;
-		}
-
 		[Fact]
 		public void NewPlayerComesToTheMainPanelAsAVisitor()
 		{
@@ -33,14 +22,14 @@ namespace Tests
 			Assert.Contains("MainPanel", screen);
 			foreach (string button in new[] { "experienceBtn", "classroomBtn", "informationBtn", "achieveBtn", "storeBtn", "settingsBtn", "shareBtn", "matchBtn" })
 				Assert.Contains(button + " [button]", screen);
-			Assert.NotEqual(string.Empty, PlayerName(screen));
+			Assert.NotEqual(string.Empty, Label(screen, "playerName"));
 			Assert.Equal("50", Coins(screen));
 			// A visitor gets no login buttons.
 			Assert.DoesNotContain("QQBtn", screen);
-			Assert.Contains("\"loginType\":\"visitors\"", File.ReadAllText(Path.Combine(dir, "userdata.bjs")));
+			Assert.Contains("\"loginType\":\"visitors\"", Save(dir));
 
 			string again = Game.Play(dir, server_.Url, "show");
-			Assert.Equal(PlayerName(screen), PlayerName(again));
+			Assert.Equal(Label(screen, "playerName"), Label(again, "playerName"));
 		}
 
 		[Fact]

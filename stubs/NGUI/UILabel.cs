@@ -14,9 +14,31 @@ public class UILabel : UIWidget
 	[SerializeField] Overflow mOverflow = Overflow.ShrinkContent;
 	UIFont mFont;
 
-	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public string text { get { return mText; } set { mText = value ?? ""; Resize(); } }
 
-	public string processedText { get { return mText; } }
+	// Clamped to the width: the part of the text that fits.
+	public string processedText
+	{
+		get
+		{
+			if (mOverflow != Overflow.ClampContent) return mText;
+			int i = 0;
+			for (int w = 0; i < mText.Length && (w += CharWidth(mText[i])) <= mWidth; ++i) { }
+			return mText.Substring(0, i);
+		}
+	}
+
+	// A wide (CJK) character is fontSize wide, any other half of it.
+	int CharWidth(char c) { return c >= '\u2E80' ? mFontSize : (mFontSize + 1) / 2; }
+
+	// ResizeFreely: the width follows the text.
+	void Resize()
+	{
+		if (mOverflow != Overflow.ResizeFreely) return;
+		int w = 0;
+		foreach (char c in mText) w += CharWidth(c);
+		width = w;
+	}
 
 	public int fontSize { get { return mFontSize; } set { mFontSize = value; } }
 
@@ -26,7 +48,7 @@ public class UILabel : UIWidget
 
 	public Vector2 effectDistance { get { return mEffectDistance; } set { mEffectDistance = value; } }
 
-	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; } }
+	public Overflow overflowMethod { get { return mOverflow; } set { mOverflow = value; Resize(); } }
 
 	public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
 }

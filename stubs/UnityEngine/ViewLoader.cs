@@ -1,6 +1,6 @@
 // Stands in for prefab assets: builds a GameObject tree from a JSON view file (see the node format below).
 // Node: {"name", "components":[type], "active", "tag", "layer", "values":{member|"Type.member": value},
-//        "fields":{field: node | "View/Path" | "./child/path" (an existing descendant) | [any of these] | null (stays empty)}, "children":[node], "onClick":["Type.Method(ArgType)"]}
+//        "fields":{field: node | "View/Path" | "./child/path" (an existing descendant; ".." is the parent) | [any of these] | null (stays empty)}, "children":[node], "onClick":["Type.Method(ArgType)"]}
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,7 +87,8 @@ namespace UnityEngine
 						else if (!path.StartsWith("./")) built.Add(path);
 						else
 						{
-							Transform t = go.transform.Find(path.Substring(2));
+							Transform t = go.transform;
+							foreach (string part in path.Substring(2).Split('/')) t = t == null ? null : part == ".." ? t.parent_ : t.Find(part);
 							if (t == null) Debug.LogError("View " + view + ": no " + path + " under " + go.name + " for " + p.Name);
 							built.Add(t == null ? null : t.gameObject_);
 						}
