@@ -158,5 +158,67 @@ namespace Tests
 				Assert.True(int.Parse(Label(screen, "lbScore")) > 0);
 			}
 		}
+
+		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"), in the order show prints them.</summary>
+		static List<(string colour, string word, int n)> Balloons(string screen)
+		{
+			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?\\n\\s+lbName \\[label \"(.?)\"\\]")
+				.Select((m, i) => (m.Groups[2].Value, m.Groups[3].Value, i + 1)).Where(b => b.Item1 != string.Empty).ToList();
+		}
+
+		/// <summary>Picks the balloons of one colour in the order of the idiom they spell (or in the reverse order).</summary>
+		static string PickIdiom(Player player, string colour, string[] phrases, bool right)
+		{
+			string screen = player.Show();
+			string letters = string.Concat(Balloons(screen).Where(b => b.colour == colour).Select(b => b.word).OrderBy(c => c, StringComparer.Ordinal));
+			string phrase = phrases.First(p => string.Concat(p.Select(c => c.ToString()).OrderBy(c => c, StringComparer.Ordinal)) == letters);
+			foreach (char c in right ? phrase : phrase.Reverse())
+				screen = player.Do("click preItem@" + Balloons(screen).First(b => b.colour == colour && b.word == c.ToString()).n, "show");
+			return screen;
+		}
+
+		[Fact]
+		public void BalluteIdiomPickedInOrderScoresAndAWrongOneEndsTheLevel()
+		{
+			string dir = PlayerAtTheMap(2, 0, out Player player);
+			using (player)
+			{
+				player.Do("click Level_1_3", "click chapterBtn@1");
+				SkipTalk(player);
+				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string screen = player.Do("wait 8", "show");
+				Assert.Contains("BallutePanel", screen);
+				List<string> colours = Balloons(screen).Select(b => b.colour).Distinct().ToList();
+				Assert.Equal(3, colours.Count);
+				// the idiom to spell is the newest one that rose
+				screen = PickIdiom(player, colours[2], phrases, true) + player.Do("wait 1", "show");
+				Assert.DoesNotContain("TranscriptPanel", screen);
+				int score = int.Parse(Label(screen, "lbScore"));
+				Assert.True(score > 0);
+				screen = PickIdiom(player, colours[0], phrases, false) + player.Do("wait 1", "show");
+				Assert.Contains("TranscriptPanel", screen);
+				int total = int.Parse(Label(screen, "lbScore"));
+				Assert.True(total > score);
+				Assert.Equal("得分" + total, Label(screen, "rightNum"));
+			}
+		}
+
+		[Fact]
+		public void FlyBirdLeftToFallEndsInTheTranscript()
+		{
+			string dir = PlayerAtTheMap(3, 0, out Player player);
+			using (player)
+			{
+				player.Do("click Level_1_3", "click chapterBtn@2");
+				SkipTalk(player);
+				string screen = player.Do("wait 1", "show");
+				Assert.Contains("FlyBirdPanel", screen);
+				Assert.Contains("birdFlyCtrler", screen);
+				screen = player.WaitFor("TranscriptPanel");
+				Assert.Contains("TranscriptPanel", screen);
+				Assert.Equal("得分0", Label(screen, "rightNum"));
+				Assert.Contains("againBtn [button]", screen);
+			}
+		}
 	}
 }

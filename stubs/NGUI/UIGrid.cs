@@ -1,9 +1,8 @@
 // Stands in for NGUI's UIGrid: lays its active children out in fixed-size cells, sorted by name.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
-public class UIGrid : UIWidgetContainer
+public class UIGrid : UILayout
 {
 	public enum Arrangement { Horizontal, Vertical }
 
@@ -11,48 +10,11 @@ public class UIGrid : UIWidgetContainer
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
-	public bool sorted = true;
-	public bool hideInactive = true;
 
-	bool mReposition;
-	bool mStarted;
-
-	public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
-
-	void Start()
+	protected override void Arrange(List<Transform> children)
 	{
-		mStarted = true;
-		Reposition();
-	}
-
-	void OnEnable()
-	{
-		if (mStarted) mReposition = true;
-	}
-
-	void Update()
-	{
-		if (mReposition) Reposition();
-	}
-
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform c = t.GetChild(i);
-			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
-		}
-		if (sorted) list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
-		return list;
-	}
-
-	public void Reposition()
-	{
-		mReposition = false;
 		int x = 0, y = 0;
-		foreach (Transform c in GetChildList())
+		foreach (Transform c in children)
 		{
 			float z = c.localPosition.z;
 			c.localPosition = arrangement == Arrangement.Horizontal

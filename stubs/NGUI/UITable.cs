@@ -1,55 +1,16 @@
 // Stands in for NGUI's UITable: lays its active children out in rows and columns sized by their widgets.
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
-public class UITable : UIWidgetContainer
+public class UITable : UILayout
 {
 	public int columns = 0;
 	public Vector2 padding = Vector2.zero;
-	public bool sorted = true;
-	public bool hideInactive = true;
-
-	bool mReposition;
-	bool mStarted;
-
-	public bool repositionNow { get { return mReposition; } set { if (value) { mReposition = true; enabled = true; } } }
-
-	void Start()
-	{
-		mStarted = true;
-		Reposition();
-	}
-
-	void OnEnable()
-	{
-		if (mStarted) mReposition = true;
-	}
-
-	void LateUpdate()
-	{
-		if (mReposition) Reposition();
-	}
-
-	public List<Transform> GetChildList()
-	{
-		List<Transform> list = new List<Transform>();
-		Transform t = transform;
-		for (int i = 0; i < t.childCount; ++i)
-		{
-			Transform c = t.GetChild(i);
-			if (!hideInactive || c.gameObject.activeSelf) list.Add(c);
-		}
-		if (sorted) list = list.OrderBy(c => c.name, System.StringComparer.Ordinal).ToList();
-		return list;
-	}
 
 	// Each cell is as wide as its column's widest child and as tall as its row's tallest, plus padding
 	// on every side; each child's widgets are placed at the top-left of its cell.
-	public void Reposition()
+	protected override void Arrange(List<Transform> children)
 	{
-		mReposition = false;
-		List<Transform> children = GetChildList();
 		int n = children.Count;
 		if (n == 0) return;
 		// columns 0 means no limit: one row.
