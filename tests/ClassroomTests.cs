@@ -100,19 +100,28 @@ namespace Tests
 			Assert.Equal("40", Coins(won));
 		}
 
+		/// <summary>Opens chapter 1's exam from the map, past the teacher's talk, answers its 3 questions; returns the end screen.</summary>
+		static string PlayExam(Player player, bool right)
+		{
+			player.Do("click experienceBtn", "click Level_1_7", "wait 1");
+			for (int i = 0; i < 4; i++)
+				player.Do("click TalkPanel/nextBtn");
+			player.Do("wait 3");
+			for (int i = 0; i < 3; i++)
+			{
+				Answer(player, right);
+				player.Do("wait 2");
+			}
+			return player.Do("wait 3", "show");
+		}
+
 		[Fact]
 		public void APassedExamOpensTheNextChapter()
 		{
 			string dir = PlayerAt(6, "g1", "g2", "g3");
 			using (Player player = new Player(dir, server_.Url))
 			{
-				player.Do("click experienceBtn", "click Level_1_7", "wait 1");
-				for (int i = 0; i < 4; i++)
-					player.Do("click TalkPanel/nextBtn");
-				player.Do("wait 3");
-				for (int i = 0; i < 3; i++)
-					{ Answer(player, true); player.Do("wait 2"); }
-				string over = player.Do("wait 3", "show");
+				string over = PlayExam(player, true);
 				Assert.Contains("passOrFail [sprite gameover_win]", over);
 				Assert.Contains("SharePanel", player.Do("click rightBtn", "show"));
 				string map = player.Do("click SharePanel/close", "click leftBtn", "wait 3", "show");
@@ -127,13 +136,7 @@ namespace Tests
 			string dir = PlayerAt(6, "g1", "g2", "g3");
 			using (Player player = new Player(dir, server_.Url))
 			{
-				player.Do("click experienceBtn", "click Level_1_7", "wait 1");
-				for (int i = 0; i < 4; i++)
-					player.Do("click TalkPanel/nextBtn");
-				player.Do("wait 3");
-				for (int i = 0; i < 3; i++)
-					{ Answer(player, false); player.Do("wait 2"); }
-				string over = player.Do("wait 3", "show");
+				string over = PlayExam(player, false);
 				Assert.Contains("passOrFail [sprite gameover_lose]", over);
 				Assert.Contains("Label [label \"再试一次\"]", over);
 				string again = player.Do("click rightBtn", "wait 1", "show");
