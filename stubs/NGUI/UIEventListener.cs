@@ -7,8 +7,6 @@ public class UIEventListener : MonoBehaviour
 	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void FloatDelegate(GameObject go, float delta);
 
-	public object parameter;
-
 	public VoidDelegate onClick;
 	public BoolDelegate onPress;
 

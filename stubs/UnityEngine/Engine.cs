@@ -10,9 +10,6 @@ namespace UnityEngine
 	{
 		public static float deltaTime { get { return (float)Engine.delta_; } }
 		public static float time { get { return (float)Engine.time_; } }
-		public static float unscaledDeltaTime { get { return Engine.Step; } }
-		public static float unscaledTime { get { return (float)Engine.realtime_; } }
-		public static float realtimeSinceStartup { get { return (float)Engine.realtime_; } }
 		public static int frameCount { get { return Engine.frameCount_; } }
 		public static float timeScale { get; set; } = 1f;
 	}
@@ -21,7 +18,7 @@ namespace UnityEngine
 	public static class Engine
 	{
 		public const float Step = 1f / 30f;
-		internal static double time_, realtime_, delta_ = Step;
+		internal static double time_, delta_ = Step;
 		internal static int frameCount_;
 		internal static bool inFrame_, endOfFrame_;
 		internal static readonly List<GameObject> roots_ = new List<GameObject>();
@@ -34,8 +31,6 @@ namespace UnityEngine
 
 		public static IList<GameObject> Roots { get { return roots_.AsReadOnly(); } }
 		public static bool QuitRequested { get; internal set; }
-		// Every exception thrown by game code that the loop caught and logged (as the engine logs and goes on).
-		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		public static void Frame()
 		{
@@ -43,7 +38,6 @@ namespace UnityEngine
 			frameCount_++;
 			delta_ = Step * Time.timeScale;
 			time_ += delta_;
-			realtime_ += Step;
 			WWW.Poll();
 			RunStarts();
 			foreach (MonoBehaviour mb in behaviours_.ToArray())
@@ -58,18 +52,7 @@ namespace UnityEngine
 				if (kv.Value <= time_ + 1e-6) { destroyQueue_.Remove(kv); DestroyNow(kv.Key); }
 			behaviours_.RemoveAll(b => b.destroyed_);
 			coroutines_.RemoveAll(c => c.done_);
-			Input.EndFrame();
 			inFrame_ = false; endOfFrame_ = false;
-		}
-
-		public static void Reset()
-		{
-			foreach (GameObject g in roots_.ToArray()) DestroyNow(g);
-			roots_.Clear(); behaviours_.Clear(); pendingStart_.Clear(); coroutines_.Clear(); invokes_.Clear(); destroyQueue_.Clear();
-			time_ = realtime_ = 0; delta_ = Step; frameCount_ = 0; Time.timeScale = 1f;
-			QuitRequested = false; Exceptions.Clear();
-			Resources.ClearCache();
-			PlayerPrefs.Reload();
 		}
 
 		// ---- type lookup (view files, AddComponent(string))
@@ -299,7 +282,6 @@ namespace UnityEngine
 
 		internal static void Report(Exception e)
 		{
-			Exceptions.Add(e);
 			Debug.LogException(e);
 		}
 	}

@@ -51,7 +51,6 @@ namespace UnityEngine
 
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
-		internal static void ClearCache() { placeholders_.Clear(); ViewLoader.ClearCache(); }
 	}
 
 	public class TextAsset : Object

@@ -18,7 +18,6 @@ namespace UnityEngine
 		static readonly HashSet<string> loading_ = new HashSet<string>();
 		static readonly HashSet<(Component, string)> keepEmpty_ = new HashSet<(Component, string)>();
 
-		internal static void ClearCache() { cache_.Clear(); }
 
 		internal static GameObject LoadAsset(string path)
 		{
