@@ -315,6 +315,7 @@ public class BallutePanel : MonoBehaviour
 		if (curModule_ != default(ModeType))
 		{
 			bar.Init(BalluteManager.GetInstance().GetBalluteComboList());
+			comboToTimeConfig_ = ComboToTimeManager.Instance().GetConfigByModel(GameType.Ballute.ToString());
 			bar.levelUpFunc = (GameObject go, float value) => {
 				basicScore_ = (int)value;
 			};
@@ -976,6 +977,10 @@ public class BallutePanel : MonoBehaviour
 		if (curModule_ == ModeType.MATCH)
 		{
 			CreateMatchOverPanel();
+		}
+		else if (curModule_ == ModeType.NET)
+		{
+			CreatePKOverPanel();
 		}
 		else
 		{

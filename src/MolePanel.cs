@@ -267,6 +267,10 @@ public class MolePanel : MonoBehaviour
             {
                 CreateMatchOverPanel();
             }
+            else if (curModule_ == ModeType.NET)
+            {
+                CreatePKOverPanel();
+            }
             else
             {
                 TranscriptPanel.Create(totalScore_, GameType.Mole);
@@ -306,6 +310,10 @@ public class MolePanel : MonoBehaviour
                 CreateMatchOverPanel();
             }
         }
+        else if (curModule_ == ModeType.NET)
+        {
+            CreatePKOverPanel();
+        }
         else
         {
             TranscriptPanel.Create(totalScore_, GameType.Mole);
@@ -318,6 +326,10 @@ public class MolePanel : MonoBehaviour
         if (curModule_ == ModeType.MATCH)
         {
             CreateMatchOverPanel();
+        }
+        else if (curModule_ == ModeType.NET)
+        {
+            CreatePKOverPanel();
         }
         else
         {
@@ -401,6 +413,7 @@ public class MolePanel : MonoBehaviour
         if (curModule_ != ModeType.EASY)
         {
             bar.Init(MoleManager.GetInstance().GetMoleComboList());
+            comboToTimeConfig_ = ComboToTimeManager.Instance().GetConfigByModel(GameType.Mole.ToString());
             bar.levelUpFunc = (GameObject go, float value) =>
             {
                 basicScore_ = (int)value;

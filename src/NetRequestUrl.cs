@@ -80,4 +80,74 @@ public class NetRequestUrl
     /// 〇六二三 商店状态查询
     /// </summary>
     public const string STORE_SWITCH = "/pi/order/storeSwitch";
+
+    /// <summary>
+    /// PK 挑战页：可挑战的对手记录
+    /// </summary>
+    public const string PK_CHALLENGE_INFO = "/pi/pk/get_challenge";
+
+    /// <summary>
+    /// PK 挑战页：换一批对手(附带未领取的周榜奖励)
+    /// </summary>
+    public const string PK_REFRESH = "/pi/pk/refresh_challenge";
+
+    /// <summary>
+    /// PK 挑战对手，扣除挑战金币
+    /// </summary>
+    public const string PK_PLAY = "/pi/pk/challenge";
+
+    /// <summary>
+    /// PK 挑战结束，提交成绩
+    /// </summary>
+    public const string PK_CHALLENGE_OVER = "/pi/pk/challenge_complete";
+
+    /// <summary>
+    /// PK 创建页：我创建的记录
+    /// </summary>
+    public const string PK_CREATE_INFO = "/pi/pk/get_create";
+
+    /// <summary>
+    /// PK 创建对战，扣除创建金币
+    /// </summary>
+    public const string PK_CREATE = "/pi/pk/create";
+
+    /// <summary>
+    /// PK 创建的对战结束，提交成绩
+    /// </summary>
+    public const string PK_CREATE_OVER = "/pi/pk/create_complete";
+
+    /// <summary>
+    /// PK 上传成绩，供其他玩家挑战
+    /// </summary>
+    public const string PK_UPLOAD = "/pi/pk/upload";
+
+    /// <summary>
+    /// PK 删除未上传的成绩
+    /// </summary>
+    public const string PK_REMOVE = "/pi/pk/remove";
+
+    /// <summary>
+    /// PK 确认被挑战的结果
+    /// </summary>
+    public const string PK_ANSWER = "/pi/pk/confirm";
+
+    /// <summary>
+    /// PK 战绩页：对战记录
+    /// </summary>
+    public const string PK_RECORD_INFO = "/pi/pk/get_record";
+
+    /// <summary>
+    /// PK 复仇：随机获取仇人发布的记录，扣除复仇金币
+    /// </summary>
+    public const string PK_REVENGE = "/pi/pk/revenge";
+
+    /// <summary>
+    /// PK 查询周榜奖励
+    /// </summary>
+    public const string PK_WEEK_AWARD = "/pi/pk/get_week_award";
+
+    /// <summary>
+    /// PK 领取周榜奖励
+    /// </summary>
+    public const string PK_DRAW_WEEK_AWARD = "/pi/pk/draw_week_award";
 }

@@ -229,6 +229,13 @@ public class PKChallengeOverPanel : MonoBehaviour {
 
 	private void LinkedServer()
 	{
+		SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_CHALLENGE_OVER, ReqSuccess, ReqFail);
+		command.IsSendAgain = true;
+		command.Add("ptId", opponentInfo_.ptId);
+		command.Add("score", scoreValue_);
+		command.Add("beGpId", opponentInfo_.gpId);
+		command.Add("gameType", type_.ToString());
+		SocketManager.GetInstance().Send(command);
 	}
 
 	private void ReqSuccess(JsonValue json)
@@ -241,6 +248,7 @@ public class PKChallengeOverPanel : MonoBehaviour {
 		PlayerInfo.GetInstance().Coin = json.Get("coin").GetInt();
 		PlayerInfo.GetInstance().PkCrownNum = json.Get("crownNum").GetInt();//pk冠冕数
 		PlayerInfo.GetInstance().MatchUpNum = json.Get("contribution").GetInt();
+		PlayerInfo.GetInstance().Save();
 		addCoin_ = json.Get("addCoin").GetInt();
 		gainStar_ = json.Get("gainStar").GetInt();
 		isWin_ = json.Get("isWin").GetInt();

@@ -104,6 +104,12 @@ public class PKChallengeUnitContr : MonoBehaviour
 
 	void PlayPK()
 	{
+		SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_PLAY, (json) => {
+			PlayerInfo.GetInstance().DecCoin(coinThreat_);
+			ReqSuccess(json);
+		}, ReqFail);
+		command.Add("ptId", ptId_);
+		SocketManager.GetInstance().Send(command);
 	}
 
 	private void ReqSuccess(JsonValue json)

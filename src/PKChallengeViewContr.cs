@@ -30,6 +30,7 @@ public class PKChallengeViewContr : MonoBehaviour
 		coinThreat_ = json.Get("coinThreat").TryGetInt(coinThreat_);	
 		winCoin_ = json.Get("winCoin").TryGetInt(winCoin_);
 		coinCreate_ = json.Get("coinCreate").TryGetInt(coinCreate_);
+		createViewContr.CoinCreate = coinCreate_;
 		SetAddCoin();
 		SetUnits(playerList);
 
@@ -95,6 +96,15 @@ public class PKChallengeViewContr : MonoBehaviour
 	private void RefreshPK()
 	{
 		Debug.Log("查找刷新挑战信息！");
+		SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_REFRESH, (json) => {
+			int awardCoin = json.Get("awardCoin").GetInt();
+			if(awardCoin > 0)
+			{
+				PlayerInfo.GetInstance().AddCoin(awardCoin);
+			}
+			RefreshSuccess(json);
+		}, RefreshFail);
+		SocketManager.GetInstance().Send(command);
 	}
 	
 	private void RefreshSuccess(JsonValue json)

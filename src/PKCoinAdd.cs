@@ -32,5 +32,13 @@ public class PKCoinAdd
 
 	private void CoinAdd()
 	{
+		AdSDK.Instance().ShowVideoAD(0, (JsonValue json)=>{
+			int addCoin = 50 - PlayerInfo.GetInstance().Coin;
+			if(addCoin > 0)
+			{
+				PlayerInfo.GetInstance().AddCoin(addCoin);
+				ShowGoldPanel.Create();
+			}
+		}, null);
 	}
 }

@@ -159,6 +159,11 @@ public class PKCreateOverPanel : MonoBehaviour
 
 		private void LinkedServer()
 		{
+			SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_CREATE_OVER, ReqSuccess, ReqFail);
+			command.IsSendAgain = true;
+			command.Add("score", scoreValue_);
+			command.Add("gameType", type_.ToString());
+			SocketManager.GetInstance().Send(command);
 		}
 
 		private void ReqSuccess(JsonValue json)

@@ -124,6 +124,9 @@ public class PKCreateUnitContr : MonoBehaviour
     //----------------------------------------------自己发出挑战答案----------------------------------------------
     private void YesAnswer()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_ANSWER, AnsSuccess, AnsFail);
+        command.Add("ptId", ptId_);
+        SocketManager.GetInstance().Send(command);
     }
 
     private void AnsSuccess(MiniJson.JsonValue json)
@@ -158,11 +161,16 @@ public class PKCreateUnitContr : MonoBehaviour
     //----------------------------------------------自己发出挑战取消----------------------------------------------
     private void UpLoadScore()
     {
-
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_UPLOAD, ReqSuccess, ReqFail);
+        command.Add("ptId", ptId_);
+        SocketManager.GetInstance().Send(command);
     }
 
     private void RemoveScore()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_REMOVE, ReqSuccess, ReqFail);
+        command.Add("ptId", ptId_);
+        SocketManager.GetInstance().Send(command);
     }
 
     private void ReqSuccess(MiniJson.JsonValue json)

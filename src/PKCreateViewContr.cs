@@ -124,6 +124,13 @@ public class PKCreateViewContr : MonoBehaviour
     private void CreatePK()
     {
         Debug.Log("创建游戏记录，扣除对应金币！");
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_CREATE, (json) =>
+        {
+            PlayerInfo.GetInstance().DecCoin(coinCreate_);
+            BeginGame(json);
+        }, ReqFail);
+        command.Add("gameType", gameType_);
+        SocketManager.GetInstance().Send(command);
     }
 
     private void BeginGame(MiniJson.JsonValue json)

@@ -46,10 +46,28 @@ public class PKPanel : MonoBehaviour
     //查询排行榜奖励
     private void SelWeekAward()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_WEEK_AWARD, (json) =>
+        {
+            Debug.Log("返回周榜奖励：" + MiniJson.JsonUtility.ToString(json));
+            int awardCoin = json.Get("awardCoin").GetInt();
+            if (awardCoin > 0)
+            {
+                PKWeekAwardPanel.Create("恭喜你在上周PK周榜中排名第" + json.Get("rank").GetInt() + "名", awardCoin + "/0|", DrawWeekAward);
+            }
+        }, ReqFail);
+        SocketManager.GetInstance().Send(command);
     }
 
     private void DrawWeekAward()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_DRAW_WEEK_AWARD, (json) =>
+        {
+            Debug.Log("领取周榜奖励：" + MiniJson.JsonUtility.ToString(json));
+            PlayerInfo.GetInstance().AddCoin(json.Get("awardCoin").GetInt());
+            ShowGoldPanel.Create();
+        }, ReqFail);
+        command.IsSendAgain = true;
+        SocketManager.GetInstance().Send(command);
     }
 
     private void IntoDekaron()
@@ -140,6 +158,9 @@ public class PKPanel : MonoBehaviour
     //请求我查找的挑战数据
     private void ChallengeInfo()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_CHALLENGE_INFO, ChallengeInfoReqSuccess, ReqFail);
+        command.IsSendAgain = true;
+        SocketManager.GetInstance().Send(command);
     }
 
     private void ChallengeInfoReqSuccess(MiniJson.JsonValue json)
@@ -151,6 +172,9 @@ public class PKPanel : MonoBehaviour
     //请求我创建的挑战数据
     private void CreateInfo()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_CREATE_INFO, CreateInfoReqSuccess, ReqFail);
+        command.IsSendAgain = true;
+        SocketManager.GetInstance().Send(command);
     }
 
     private void CreateInfoReqSuccess(MiniJson.JsonValue json)
@@ -162,6 +186,9 @@ public class PKPanel : MonoBehaviour
     //请求记录数据
     private void RecordInfo()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_RECORD_INFO, RecordInfoReqSuccess, ReqFail);
+        command.IsSendAgain = true;
+        SocketManager.GetInstance().Send(command);
     }
 
     private void RecordInfoReqSuccess(MiniJson.JsonValue json)

@@ -277,6 +277,14 @@ public class PKRecordUnitContr : MonoBehaviour
     /// </summary>
     private void FindAvengeInfo()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.PK_REVENGE, (JsonValue json) =>
+        {
+            PlayerInfo.GetInstance().DecCoin(revengeCoin_);
+            FindAvengeInfoSuccess(json);
+        }, FindAvengeInfoFail);
+        command.Add("logId", logId_);
+        command.Add("beGpId", beGpId_);
+        SocketManager.GetInstance().Send(command);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace Tests
 		}
 
 		/// <summary>Reads on through the teacher's talk until it is gone.</summary>
-		static string SkipTalk(Player player)
+		internal static string SkipTalk(Player player)
 		{
 			string screen = player.Show();
 			for (int i = 0; i < 10 && screen.Contains("TalkPanel"); i++)
@@ -159,15 +159,15 @@ namespace Tests
 			}
 		}
 
-		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"), in the order show prints them.</summary>
-		static List<(string colour, string word, int n)> Balloons(string screen)
+		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"), in the order show prints them; those without a character (a bonus balloon) count in N only.</summary>
+		internal static List<(string colour, string word, int n)> Balloons(string screen)
 		{
-			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?\\n\\s+lbName \\[label \"(.?)\"\\]")
-				.Select((m, i) => (m.Groups[2].Value, m.Groups[3].Value, i + 1)).Where(b => b.Item1 != string.Empty).ToList();
+			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?(\\n\\s+lbName \\[label \"(.?)\"\\])?")
+				.Select((m, i) => (m.Groups[2].Value, m.Groups[4].Value, i + 1)).Where(b => b.Item2 != string.Empty).ToList();
 		}
 
 		/// <summary>Picks the balloons of one colour in the order of the idiom they spell (or in the reverse order).</summary>
-		static string PickIdiom(Player player, string colour, string[] phrases, bool right)
+		internal static string PickIdiom(Player player, string colour, string[] phrases, bool right)
 		{
 			string screen = player.Show();
 			string letters = string.Concat(Balloons(screen).Where(b => b.colour == colour).Select(b => b.word).OrderBy(c => c, StringComparer.Ordinal));

@@ -26,7 +26,7 @@ namespace Tests
 		}
 
 		/// <summary>The mole to hit: the one showing the character missing from the idiom on the board, if any.</summary>
-		static string MoleToHit(string screen, List<string> idioms)
+		internal static string MoleToHit(string screen, List<string> idioms)
 		{
 			string[] words = Enumerable.Range(1, 4).Select(i => Regex.Match(screen, "word" + i + "[^\\n]*\\n\\s*Label \\[label \"([^\"]*)\"\\]").Groups[1].Value).ToArray();
 			if (words.Count(w => w.Length == 0) != 1)

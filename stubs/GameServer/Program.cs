@@ -19,6 +19,7 @@ static class Program
 	static readonly object lock_ = new object();
 	static string baseAddress_;
 	static Competition competition_;
+	static PK pk_;
 	static string library_ = "[]";
 	static string libraryMd5_;
 
@@ -33,11 +34,13 @@ static class Program
 	{
 		int port = 8082;
 		double roundMinutes = 1440;
+		double pkWeekMinutes = 10080;
 		string libraryPath = Path.Combine(AppContext.BaseDirectory, "MatchLibrary.json");
 		for (int i = 0; i + 1 < args.Length; i++) {
 			if (args[i] == "--port") port = int.Parse(args[++i]);
 			else if (args[i] == "--round-minutes") roundMinutes = double.Parse(args[++i], CultureInfo.InvariantCulture);
 			else if (args[i] == "--library") libraryPath = args[++i];
+			else if (args[i] == "--pk-week-minutes") pkWeekMinutes = double.Parse(args[++i], CultureInfo.InvariantCulture);
 		}
 		if (File.Exists(libraryPath)) {
 			JsonNode lib = JsonNode.Parse(File.ReadAllText(libraryPath));
@@ -47,6 +50,7 @@ static class Program
 		}
 		libraryMd5_ = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(library_)));
 		competition_ = new Competition(DateTime.Now, TimeSpan.FromMinutes(roundMinutes), PlayerEntry);
+		pk_ = new PK(DateTime.Now, TimeSpan.FromMinutes(pkWeekMinutes), PlayerEntry, id => players_.GetValueOrDefault(id) ?? new Dictionary<string, string>());
 
 		if (port == 0) {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -214,6 +218,20 @@ static class Program
 		case "/pi/competition/receive_competition_award": return competition_.ReceiveAward(userId, DateTime.Now);
 		case "/pi/competition/receive_competition_matter_award":
 			return competition_.MatterAward(userId, GetInt(form, "type"), GetInt(form, "competitionId"), form, DateTime.Now);
+		case "/pi/pk/get_challenge": return pk_.ChallengeInfo(userId, false, DateTime.Now);
+		case "/pi/pk/refresh_challenge": return pk_.ChallengeInfo(userId, true, DateTime.Now);
+		case "/pi/pk/challenge": return pk_.Play(userId, Get(form, "ptId"), DateTime.Now);
+		case "/pi/pk/challenge_complete": return pk_.ChallengeComplete(userId, Get(form, "ptId"), GetInt(form, "score"), DateTime.Now);
+		case "/pi/pk/get_create": return pk_.CreateInfo(userId);
+		case "/pi/pk/create": return pk_.Create(userId, Get(form, "gameType"));
+		case "/pi/pk/create_complete": return pk_.CreateComplete(userId, Get(form, "gameType"), GetInt(form, "score"), DateTime.Now);
+		case "/pi/pk/upload": return pk_.Upload(userId, Get(form, "ptId"));
+		case "/pi/pk/remove": return pk_.Remove(userId, Get(form, "ptId"));
+		case "/pi/pk/confirm": return pk_.Confirm(userId, Get(form, "ptId"));
+		case "/pi/pk/get_record": return pk_.RecordInfo(userId);
+		case "/pi/pk/revenge": return pk_.Revenge(userId, GetInt(form, "logId"), DateTime.Now);
+		case "/pi/pk/get_week_award": return pk_.WeekAward(userId, DateTime.Now);
+		case "/pi/pk/draw_week_award": return pk_.DrawWeekAward(userId, DateTime.Now);
 		}
 		return null;
 	}
