@@ -1,7 +1,7 @@
 /*
  * The player's task progress: the total value of every TaskType, and today's value of each daily
  * task, with the stars already rewarded. Read loads it from the save file taskLog_<GpId>, and
- * every SetValue writes it back. Today's values start again from zero on a new day.
+ * every SetValue and SetCoinStar writes it back. Today's values start again from zero on a new day.
  */
 using System;
 using System.Collections.Generic;
@@ -101,6 +101,16 @@ public class TaskLog
 		{
 			GetLog(dayLog_, type).Value += add;
 		}
+		Save();
+	}
+
+	/// <summary>
+	/// Keeps the stars rewarded: an achievement's in the total, a daily task's in today's log.
+	/// </summary>
+	public void SetCoinStar(TaskSumPoint point, TaskType type, int star)
+	{
+		NewDay();
+		GetLog(point == TaskSumPoint.Achieve ? totalLog_ : dayLog_, type).CoinStar = star;
 		Save();
 	}
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 [RequireComponent(typeof(UIComponent))]
 public class TaskPanel : MonoBehaviour
@@ -7,6 +8,7 @@ public class TaskPanel : MonoBehaviour
 
     public GameObject[]  titles;
     public GameObject[] objs;
+    public GameObject preItem;
     private int curIndex_ = 0;
     UIComponent uicomponent_;
     public static TaskPanel Create()
@@ -19,7 +21,20 @@ public class TaskPanel : MonoBehaviour
     void Awake()
     {
         uicomponent_ = GetComponent<UIComponent>();
+        AddItems(objs[0], TaskManager.GetInstance().GetDayTaskData());
+        AddItems(objs[1], TaskManager.GetInstance().GetAchieveData());
         ChgIndex(curIndex_);
+    }
+
+    void AddItems(GameObject view, Dictionary<int, TaskConfig> data)
+    {
+        foreach (TaskConfig config in data.Values)
+        {
+            GameObject item = NGUITools.AddChild(view, preItem);
+            item.name = "task_" + config.ID;
+            item.SetActive(true);
+            item.GetComponent<TaskItem>().Init(config);
+        }
     }
 
     public void ChgIndex(int index)

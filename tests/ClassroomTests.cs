@@ -19,7 +19,7 @@ namespace Tests
 		}
 
 		/// <summary>Clicks the candidate tiles that spell the idiom whose characters are all on the screen.</summary>
-		static string Answer(Player player, bool right)
+		internal static string Answer(Player player, bool right)
 		{
 			string screen = player.Show();
 			List<KeyValuePair<string, string>> tiles = Regex.Matches(screen, "(st_\\d+) \\[button\\]\\s+label \\[label \"(.)\"\\]")
