@@ -129,8 +129,6 @@ public class MatchAwardsPanel : MonoBehaviour {
     }
 
     private void SendTouchSuccess(JsonValue json) {
-        PlayerInfo.GetInstance().AddRealInfo(json);
-
         if (sendType_ == 0) {
             Debug.Log ("获取领奖信息成功：" + JsonUtility.ToString (json));
             nameStr_ = json.Get("name").GetString();
@@ -152,6 +150,7 @@ public class MatchAwardsPanel : MonoBehaviour {
             component_.End();
             WeakTipController.Create("信息提交成功！");
         }
+        PlayerInfo.GetInstance().AddRealInfo(json);
     }
 
     private void SendTouchFail(JsonValue json) {

@@ -137,9 +137,12 @@ namespace Tests
 				Assert.Equal("第1名", Label(screen, "lRank"));
 				Assert.Equal("第2名", Label(screen, "rRank"));
 				Assert.Contains("lRankUpSpr", screen);
+				Assert.Equal("排名上升", Label(screen, "rankChgLb"));
 			}
 
-			// The competition's rank list shows the player first.
+			// The competition's rank list shows the player first, and every row below.
+			AddRival(server, "rival-2", "对手乙");
+			AddRival(server, "rival-3", "对手丙");
 			using (Player game = new Player(dir, server.Url))
 			{
 				string player = Label(game.Show(), "playerName");
@@ -150,6 +153,7 @@ namespace Tests
 				rank = rank.Substring(rank.IndexOf("MatchRankPanel", StringComparison.Ordinal));
 				Assert.Matches("item_0\\n\\s*ranking \\[label \"第1名\"\\]\\n\\s*name \\[label \"" + Regex.Escape(player) + "\"", rank);
 				Assert.Matches("item_1\\n\\s*ranking \\[label \"第2名\"\\]\\n\\s*name \\[label \"对手甲\"", rank);
+				Assert.Matches("item_2\\n\\s*ranking \\[label \"第3名\"\\]\\n\\s*name \\[label \"对手乙\"", rank);
 				Assert.Matches("myInfoContr\\n\\s*ranking \\[label \"1\"\\]", rank);
 			}
 		}
@@ -174,6 +178,7 @@ namespace Tests
 				award = award.Substring(award.IndexOf("MatchAwardsPanel", StringComparison.Ordinal));
 				Assert.Equal("第1名", Label(award, "awaRankLb"));
 				Assert.Contains("200元宝", Label(award, "awaContentsLb"));
+				Assert.NotEqual(string.Empty, Label(award, "tipsLb"));
 				game.Do("type tocNameIp 张三", "type tocPhoneIp 13800000000", "type tocAddressIp 北京市海淀区长安街1号", "click submitBtn");
 				game.WaitFor("DialogBoxPanel");
 				game.Do("click yesBtn");

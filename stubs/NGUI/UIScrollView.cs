@@ -98,7 +98,7 @@ public class UIScrollView : MonoBehaviour
 		return true;
 	}
 
-	// Positions the content: 0 shows its left/top edge, 1 its right/bottom edge.
+	// Positions the content: 0 shows its left/top edge, 1 its right/bottom edge (no content: stays).
 	public void SetDragAmount(float x, float y, bool updateScrollbars)
 	{
 		UIPanel p = panel;
@@ -106,6 +106,7 @@ public class UIScrollView : MonoBehaviour
 		SpringPanel sp = GetComponent<SpringPanel>();
 		if (sp != null) sp.enabled = false;
 		Bounds b = bounds;
+		if (b.min.x == b.max.x || b.min.y == b.max.y) return;
 		Vector4 clip = p.finalClipRegion;
 		float cminX = clip.x - clip.z * 0.5f, cmaxX = clip.x + clip.z * 0.5f;
 		float cminY = clip.y - clip.w * 0.5f, cmaxY = clip.y + clip.w * 0.5f;
