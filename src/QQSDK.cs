@@ -189,8 +189,8 @@ public class QQSDK : SDK
 	
 	public void WechatTimelineImg(string strJson, SDKCallbackContr.SuccessDelegate func, SDKCallbackContr.ErrorDelegate errorFunc)
 	{
-        successDict_[SDKCallbackContr.CommandCode.WechatTimeline.ToString()] = func;
-        errorDict_[SDKCallbackContr.CommandCode.WechatTimeline.ToString()] = errorFunc;
+        successDict_[SDKCallbackContr.CommandCode.WechatTimelineImg.ToString()] = func;
+        errorDict_[SDKCallbackContr.CommandCode.WechatTimelineImg.ToString()] = errorFunc;
         WechatTimelineImg(strJson);
 	}
 
@@ -205,8 +205,8 @@ public class QQSDK : SDK
 	
 	public void WechatFriendImg(string strJson, SDKCallbackContr.SuccessDelegate func, SDKCallbackContr.ErrorDelegate errorFunc)
 	{
-        successDict_[SDKCallbackContr.CommandCode.WechatTimeline.ToString()] = func;
-        errorDict_[SDKCallbackContr.CommandCode.WechatTimeline.ToString()] = errorFunc;
+        successDict_[SDKCallbackContr.CommandCode.WechatFriendImg.ToString()] = func;
+        errorDict_[SDKCallbackContr.CommandCode.WechatFriendImg.ToString()] = errorFunc;
         WechatFriendImg(strJson);
 	}
 

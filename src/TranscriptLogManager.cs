@@ -29,6 +29,14 @@ public class TranscriptLogManager : MonoBehaviour
 
     public void LoadLog(GameType type, string evaluate,int chapter,int story,int GuessLevel)
     {
+        JsonValue json = JsonValue.Object();
+        json.Add("type", (int)type);
+        json.Add("evaluate", evaluate);
+        json.Add(NetUtility.CHAPTER, chapter);
+        json.Add(NetUtility.STORY, story);
+        json.Add("level", GuessLevel);
+        data_.Add(json);
+        Save();
     }
 
 
@@ -67,6 +75,7 @@ public class TranscriptLogManager : MonoBehaviour
 
     public void LoadJson()
     {
+        data_.Clear();
         JsonValue json = HTUtility.ReadJsonFromFile(FilePath);
         if (json == null || json.IsNull())
         {

@@ -100,6 +100,16 @@ namespace Tests
 			Assert.Equal("40", Coins(won));
 		}
 
+		[Fact]
+		public void AskingFriendsOnWechatForAGuessCountsTheShares()
+		{
+			string dir = Game.NewDataDir();
+			string screen = LastScreen(Game.Play(dir, server_.Url, "click signBtn", "click experienceBtn", "click Level_1_0", "wait 2",
+				"click helpBtn", "click HelpPanel/wechat", "wait 1", "click HelpPanel/circle", "wait 1", "show"));
+			Assert.Contains("分享成功！", screen);
+			Assert.Contains("\"name\":\"SharedCount\",\"value\":2", Save(dir, "taskLog_" + UserId(dir)));
+		}
+
 		/// <summary>Opens chapter 1's exam from the map, past the teacher's talk, answers its 3 questions; returns the end screen.</summary>
 		static string PlayExam(Player player, bool right)
 		{

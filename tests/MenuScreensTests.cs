@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 using static Tests.Game;
 
@@ -117,6 +120,22 @@ namespace Tests
 				"type cdkeyInput ABCD1234", "click sureBtn", "wait 1", "show"));
 			Assert.Contains("兑换失败，请检查兑换码", screen);
 			Assert.Contains("CDKeyPanel", screen);
+		}
+
+		[Fact]
+		public void AGiftKeyPaysItsRewardOnce()
+		{
+			// A key of the server stand-in that pays coins.
+			KeyValuePair<string, JsonNode> key = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GiftKeys.json"))).AsObject()
+				.First(k => k.Value.AsArray().Any(item => (int)item["itemId"] == 3000));
+			int reward = key.Value.AsArray().Where(item => (int)item["itemId"] == 3000).Sum(item => (int)item["itemNum"]);
+			string dir = Game.NewDataDir();
+			string[] screens = Game.Play(dir, server_.Url, "click settingsBtn", "click keyExchangeBtn", "type cdkeyInput " + key.Key,
+				"click sureBtn", "wait 1", "show", "click sureBtn", "wait 1", "show").Split("GameRoot");
+			Assert.Contains("兑换成功", screens[1]);
+			Assert.Equal((50 + reward).ToString(), Coins(screens[1]));
+			Assert.Contains("兑换失败，请检查兑换码", screens[2]);
+			Assert.Equal(50 + reward, SavedCoins(dir));
 		}
 
 		[Fact]

@@ -179,7 +179,7 @@ static class Program
 		}
 		string userId = Get(form, "userId");
 		if (path.EndsWith("/order/create", StringComparison.Ordinal)) return CreateOrder(form, userId);
-		if (path.EndsWith("/giftBag/exchange", StringComparison.Ordinal)) return Fail(1, "兑换码无效");
+		if (path.EndsWith("/giftBag/exchange", StringComparison.Ordinal)) return ExchangeGiftKey(Get(form, "code"), userId);
 		if (path.EndsWith("/pi/order/storeSwitch", StringComparison.Ordinal)) {
 			JsonObject store = Ok();
 			store["storeSwitch"] = true;
@@ -260,6 +260,19 @@ static class Program
 	}
 
 	// /order/create: a new unpaid order; nothing here ever pays it.
+	// /giftBag/exchange: the keys and their rewards (bag items) are GiftKeys.json beside the stand-in; a key pays each player once.
+	static readonly HashSet<string> usedGiftKeys_ = new HashSet<string>();
+	static JsonObject ExchangeGiftKey(string code, string userId)
+	{
+		string keysPath = Path.Combine(AppContext.BaseDirectory, "GiftKeys.json");
+		JsonNode reward = File.Exists(keysPath) ? JsonNode.Parse(File.ReadAllText(keysPath))[code] : null;
+		if (reward == null) return Fail(1, "兑换码无效");
+		if (!usedGiftKeys_.Add(userId + "/" + code)) return Fail(1, "兑换码已使用");
+		JsonObject answer = Ok();
+		answer["rewardInfo"] = reward.ToJsonString(jsonOptions_);
+		return answer;
+	}
+
 	static JsonObject CreateOrder(Dictionary<string, string> form, string userId)
 	{
 		double price;
