@@ -160,7 +160,7 @@ public class FlyBirdCtrler : MonoBehaviour
 		{
 			return;
 		}
-		float cellHeight = (float)pillar.TotalHeight / items.Length;
+		float cellHeight = pillar.TotalHeight / items.Length;
 		float bottom = startPos_.y - pillar.TotalHeight / 2f;
 		int layer = Mathf.Clamp(Mathf.FloorToInt((transform.localPosition.y - bottom) / cellHeight), 0, items.Length - 1);
 

@@ -476,8 +476,8 @@ public class FlyBirdPanel : MonoBehaviour {
 			StartCoroutine(DelayShowNextWord(showTime));
 			// debug end
 			
-			NextPhrase();
 			ChgScore( lvConfig_.CellScore );
+			NextPhrase();
 			
 			passSuccessCount_++;
 			return true;

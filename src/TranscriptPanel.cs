@@ -65,7 +65,7 @@ public class TranscriptPanel : MonoBehaviour
 		curChapter_ = LevelManager.GetInstance().CurChapterConfig.Id;
 		curStory_ = LevelManager.GetInstance().CurStoryConfig.Id;
 		curDifficulty_ = LevelManager.GetInstance().CurStoryConfig.Difficulty;
-		int rst = (LevelManager.GetInstance().GetPlayerStoryConfig().Compare(LevelManager.GetInstance().CurStoryConfig));
+		int rst = (LevelManager.GetInstance().GetPlayerStoryConfig().SecondCompare(LevelManager.GetInstance().CurStoryConfig));
 		if (rst == 0 || rst == 1)
 		{
 			addMoneyInt_ = 0;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Text.Json;
 using System.Text.RegularExpressions;
@@ -66,6 +67,29 @@ namespace Tests
 				Assert.Equal("答对10题", Label(screen, "rightNum"));
 				Assert.Equal(coins + 30, SavedCoins(dir));
 				Assert.Contains("\"story\":4,\"secondStory\":0", Save(dir));
+				Assert.Contains("{\"type\":5,\"evaluate\":\"S\",\"chapter\":1,\"story\":4,\"level\":1}", Save(dir, "transcriptLog_" + UserId(dir)));
+			}
+		}
+
+		[Fact]
+		public void QuizHintBoughtWithCoinsRemovesAWrongAnswer()
+		{
+			// A player whose bag has no more answer-removing hints.
+			string dir = SignedInAt(server_.Url, 3, 1);
+			string bag = "bagLog_" + UserId(dir);
+			File.WriteAllText(Path.Combine(dir, bag + ".bjs"), Save(dir, bag).Replace("{\"id\":1003,\"num\":3}", "{\"id\":1003,\"num\":0}"));
+			using (Player player = new Player(dir, server_.Url))
+			{
+				player.Do("click experienceBtn");
+				SkipTalk(player);
+				player.Do("click Level_1_4");
+				SkipTalk(player);
+				string screen = player.Do("wait 2", "click hintBtn", "show");
+				int coins = int.Parse(Coins(screen));
+				screen = player.Do("click PropPanel/btn", "wait 1", "show");
+				Assert.Equal(1, Regex.Matches(screen, "answer\\d [^\\n]*\\[button disabled\\]").Count);
+				Assert.Equal(coins - 20, int.Parse(Coins(screen)));
+				Assert.NotEqual(Label(screen, "timeLabel"), Label(player.Do("wait 2", "show"), "timeLabel"));
 			}
 		}
 
@@ -204,6 +228,33 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BalluteLeftAloneEndsWhenABalloonRisesAway()
+		{
+			string dir = PlayerAtTheMap(2, 0, out Player player);
+			using (player)
+			{
+				player.Do("click Level_1_3", "click chapterBtn@1");
+				SkipTalk(player);
+				string screen = player.WaitFor("TranscriptPanel");
+				Assert.Contains("TranscriptPanel", screen);
+				Assert.Equal("得分0", Label(screen, "rightNum"));
+			}
+		}
+
+		[Fact]
+		public void TheSubLevelsOfALevelCloseBackToTheMap()
+		{
+			string dir = PlayerAtTheMap(3, 0, out Player player);
+			using (player)
+			{
+				Assert.Contains("ChapterSecondPanel", player.Do("click Level_1_3", "show"));
+				string screen = player.Do("click ChapterSecondPanel/closeBtn", "show");
+				Assert.DoesNotContain("ChapterSecondPanel", screen);
+				Assert.Contains("Level_1_3 [sprite level_btn_on] [button]", screen);
+			}
+		}
+
+		[Fact]
 		public void FlyBirdLeftToFallEndsInTheTranscript()
 		{
 			string dir = PlayerAtTheMap(3, 0, out Player player);
@@ -218,6 +269,139 @@ namespace Tests
 				Assert.Contains("TranscriptPanel", screen);
 				Assert.Equal("得分0", Label(screen, "rightNum"));
 				Assert.Contains("againBtn [button]", screen);
+			}
+		}
+
+		/// <summary>The pillar's height on the Host's 720x1280 screen, centred on where the bird starts.</summary>
+		const int PILLAR = 806;
+
+		/// <summary>The bird as FlyBirdCtrler moves it each frame: height, speed and flap time left.</summary>
+		sealed class Bird
+		{
+			public float y, speed, timer;
+			readonly JsonElement level_;
+
+			public Bird(JsonElement level)
+			{
+				level_ = level;
+			}
+
+			public Bird Copy()
+			{
+				return (Bird)MemberwiseClone();
+			}
+
+			public void Flap()
+			{
+				speed = level_.GetProperty("uppower").GetSingle();
+				timer = level_.GetProperty("uptime").GetSingle();
+			}
+
+			/// <summary>Flies that many frames; false when the bird falls out below the pillars (or comes near it).</summary>
+			public bool Fly(int frames)
+			{
+				for (int i = 0; i < frames; i++)
+				{
+					if (timer > 0)
+						timer -= 1f / 30f;
+					else
+						speed -= level_.GetProperty("gravity").GetSingle() / 30f;
+					y = Math.Min(y + speed / 30f, PILLAR / 2);
+					speed = y == PILLAR / 2 ? 0 : speed;
+					if (y < -PILLAR / 2 + 50)
+						return false;
+				}
+				return true;
+			}
+		}
+
+		/// <summary>Whether the bird must flap now to be between lo and hi after that many frames: not when it gets there
+		/// without a flap or with one flap later, nor when it stays too high; else yes (it falls out or stays too low).</summary>
+		static bool FlapNow(Bird bird, int frames, float lo, float hi)
+		{
+			Bird stay = bird.Copy();
+			bool lives = stay.Fly(frames);
+			if (lives && stay.y >= lo)
+				return false;
+			for (int wait = 2; wait < frames; wait += 2)
+			{
+				Bird later = bird.Copy();
+				bool flies = later.Fly(wait);
+				later.Flap();
+				if (flies && later.Fly(frames - wait) && later.y >= lo && later.y <= hi)
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>The characters of FlyBird's idiom board ("" for the missing one).</summary>
+		static string[] Board(string screen)
+		{
+			return Regex.Matches(screen, "word\\d \\[sprite gezi\\]\\n\\s+Label \\[label \"(.?)\"\\]").Select(m => m.Groups[1].Value).ToArray();
+		}
+
+		[Fact]
+		public void FlyBirdFlownThroughEveryMissingWordPassesWithItsWholeScore()
+		{
+			string dir = PlayerAtTheMap(3, 0, out Player player);
+			using (player)
+			{
+				int coins = SavedCoins(dir);
+				JsonElement level = Records("GameConfigFlyBird").First(r => r.GetProperty("id").GetInt32() == 1);
+				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				player.Do("click Level_1_3", "click chapterBtn@2");
+				SkipTalk(player);
+				string screen = player.WaitFor("GoPanel");
+				while (screen.Contains("GoPanel"))
+					screen = player.Show();
+				// Frames since the pillars set off (a command runs its frames and one for its mark).
+				int n = 2;
+				Bird bird = new Bird(level);
+				float step = level.GetProperty("speed").GetSingle() / 30f, space = level.GetProperty("space").GetSingle();
+				for (int k = 0; k < 10 && !screen.Contains("TranscriptPanel"); k++)
+				{
+					// Pillar k (pillar1, 2, 3 in turn) passes the bird, 200 left of the start, at this frame.
+					int meet = (int)((space * k + 200) / step) + 1;
+					while (n < meet && !screen.Contains("TranscriptPanel"))
+					{
+						// Once the board and the pillar show the missing word, aim at its band (counted from the pillar's
+						// bottom) when the pillar passes; until then stay a little above the middle, ready for any band.
+						float lo = 0, hi = 100;
+						int ahead = Math.Min(meet - n, 20);
+						string[] board = Board(screen);
+						string pillar = Regex.Match(screen, "pillar" + (k % 3 + 1) + "\\n(.*?)\\n\\s+(pillar|coinCtrler)", RegexOptions.Singleline).Groups[1].Value;
+						string[] words = Regex.Matches(pillar, "lbWord \\[label \"(.)\"\\]").Select(m => m.Groups[1].Value).ToArray();
+						int gap = Array.IndexOf(board, string.Empty);
+						string phrase = phrases.FirstOrDefault(p => board.Count(w => w == string.Empty) == 1 && board.Select((w, i) => i == gap || w == p[i].ToString()).All(x => x));
+						int band = phrase == null ? -1 : Array.IndexOf(words, phrase[gap].ToString());
+						if (band >= 0)
+						{
+							int height = PILLAR / words.Length;
+							lo = -PILLAR / 2 + height * band + height / 4;
+							hi = band == words.Length - 1 ? PILLAR / 2 : lo + height / 2;
+							ahead = meet - n;
+						}
+						if (FlapNow(bird, ahead, lo, hi))
+						{
+							player.Do("click birdFlyCtrler");
+							bird.Flap();
+							bird.Fly(16);
+							n += 16;
+						}
+						screen = player.Show();
+						bird.Fly(2);
+						n += 2;
+					}
+				}
+				// The last idiom is whole: its word's score is in the transcript, and the first pass of this sub-level pays its coins.
+				Assert.Contains("TranscriptPanel", screen);
+				Assert.Contains(string.Concat(Board(screen)), phrases);
+				int score = int.Parse(Label(screen, "lbScore"));
+				Assert.Equal("得分" + score, Label(screen, "rightNum"));
+				JsonElement grade = Records("GameConfigTranscript").First().GetProperty("FlyBird").EnumerateArray()
+					.First(g => score >= int.Parse(g.GetProperty("range").GetString().Split(',')[0]) && score <= int.Parse(g.GetProperty("range").GetString().Split(',')[1]));
+				Assert.NotEqual("F", grade.GetProperty("evaluate").GetString());
+				Assert.Equal(coins + grade.GetProperty("rewardCoin").GetInt32(), SavedCoins(dir));
 			}
 		}
 	}

@@ -4,11 +4,15 @@ using UnityEngine;
 
 public class UITable : UILayout
 {
+	public enum Direction { Down, Up }
+
 	public int columns = 0;
+	public Direction direction = Direction.Down;
 	public Vector2 padding = Vector2.zero;
 
 	// Each cell is as wide as its column's widest child and as tall as its row's tallest, plus padding
-	// on every side; each child's widgets are placed at the top-left of its cell.
+	// on every side; each child's widgets are placed at the top-left of its cell. Rows go down from the
+	// table's origin, or up from it (each child at the bottom-left of its cell).
 	protected override void Arrange(List<Transform> children)
 	{
 		int n = children.Count;
@@ -36,7 +40,7 @@ public class UITable : UILayout
 				if (i >= n) break;
 				Bounds b = bounds[i];
 				Transform t = children[i];
-				t.localPosition = new Vector3(x + padding.x - b.min.x, -(y + padding.y) - b.max.y, t.localPosition.z);
+				t.localPosition = new Vector3(x + padding.x - b.min.x, direction == Direction.Up ? y + padding.y - b.min.y : -(y + padding.y) - b.max.y, t.localPosition.z);
 				x += colW[c] + padding.x * 2f;
 			}
 			y += rowH[r] + padding.y * 2f;

@@ -40,6 +40,7 @@ namespace UnityEngine
 			time_ += delta_;
 			WWW.Poll();
 			RunStarts();
+			Rigidbody2D.Step((float)delta_);
 			foreach (MonoBehaviour mb in behaviours_.ToArray())
 				if (mb.started_ && mb.enabledState_ && !mb.destroyed_) Call(mb, "Update");
 			RunInvokes();

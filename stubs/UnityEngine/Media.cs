@@ -197,9 +197,20 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour { }
 
+	// Moved by its velocity each frame before Update, as the physics step does; the code sets no gravity
+	// scale on a body, so no gravity pulls it.
 	public class Rigidbody2D : Component
 	{
+		static readonly List<Rigidbody2D> bodies_ = new List<Rigidbody2D>();
+		public Rigidbody2D() { bodies_.Add(this); }
 		public Vector2 velocity { get; set; }
+
+		internal static void Step(float dt)
+		{
+			bodies_.RemoveAll(b => b.destroyed_ || b.gameObject_ == null || b.gameObject_.destroyed_);
+			foreach (Rigidbody2D b in bodies_.ToArray())
+				if (b.gameObject_.alive) b.transform.position += new Vector3(b.velocity.x, b.velocity.y, 0f) * dt;
+		}
 	}
 
 	public class Camera : Behaviour
