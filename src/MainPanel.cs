@@ -46,6 +46,7 @@ public class MainPanel : MonoBehaviour
         EventDelegate.Add(settingsBtn.onClick, IntoSettings);
         EventDelegate.Add(shareBtn.onClick, IntoShare);
         EventDelegate.Add(matchBtn.onClick, IntoMatch);
+        EventDelegate.Add(dekaronBtn.onClick, IntoPK);
 
         GetComponent<UIComponent>().AddEventListener("OnResume", OnResume, GetInstanceID().ToString());
 
@@ -141,6 +142,12 @@ public class MainPanel : MonoBehaviour
         });
         cmd.IsSendAgain = true;
         SocketManager.GetInstance().Send(cmd);
+    }
+
+    //挑战擂台
+    private void IntoPK()
+    {
+        PKPanel.Create();
     }
 
     // 比赛剩余时间处理
