@@ -315,6 +315,7 @@ public class BallutePanel : MonoBehaviour
 		if (curModule_ != default(ModeType))
 		{
 			bar.Init(BalluteManager.GetInstance().GetBalluteComboList());
+			comboToTimeConfig_ = ComboToTimeManager.Instance().GetConfigByModel(GameType.Ballute.ToString());
 			bar.levelUpFunc = (GameObject go, float value) => {
 				basicScore_ = (int)value;
 			};
@@ -973,7 +974,12 @@ public class BallutePanel : MonoBehaviour
 	private void GameEnd()
 	{
 		bStop_ = true;
-		if (curModule_ == ModeType.MATCH)
+		if (curModule_ == ModeType.HARD)
+		{
+			int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+			DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
+		}
+		else if (curModule_ == ModeType.MATCH)
 		{
 			CreateMatchOverPanel();
 		}

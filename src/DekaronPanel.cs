@@ -54,7 +54,7 @@ public class DekaronPanel : MonoBehaviour
         group.active = true;
         foreach (GameType te in System.Enum.GetValues(typeof(GameType)))
         {
-            if (te == GameType.ImageGuess || te == GameType.NULL)
+            if (te == GameType.ImageGuess || te == GameType.NULL || te == GameType.Exam)
             {
                 continue;
             }

@@ -218,6 +218,11 @@ public class DekaronTranscriptPanel : MonoBehaviour
     }
     void LinkedServer()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.DEKARON_COMPLETE, ReqSuccess, ReqFail);
+        command.Add("type", type_.ToString());
+        command.Add("score", scoreValue_);
+        command.Add("combo", comboScore_);
+        SocketManager.GetInstance().Send(command);
     }
 
     void ReqSuccess(JsonValue json)
@@ -225,6 +230,8 @@ public class DekaronTranscriptPanel : MonoBehaviour
         Debug.Log("成绩同步成功！" + json.Get("addCoin").GetInt());
         Debug.Log("返回的数据：" + JsonUtility.ToString(json));
         addCoin_ = json.Get("addCoin").GetInt();
+        PlayerInfo.GetInstance().AddCoin(addCoin_, false);
+        PlayerInfo.GetInstance().Save();
         heartCount_ = json.Get("redHeart").Get("count").GetInt();
         SetMoney();
         SetOther();

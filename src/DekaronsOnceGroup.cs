@@ -73,6 +73,9 @@ public class DekaronsOnceGroup : MonoBehaviour
 
     private void CostHeartSend()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.DEKARON_COST_HEART, StartGame, CostHeartSendFail);
+        command.Add("type", gameType_.ToString());
+        SocketManager.GetInstance().Send(command);
     }
 
     private void StartGame(MiniJson.JsonValue json)

@@ -232,6 +232,7 @@ public class FlyBirdPanel : MonoBehaviour {
 				}else if(curModule_ == ModeType.NET) {
 					CreatePKOverPanel();
 				}else{
+					DekaronTranscriptPanel.Create(totalScore_, 0, GameType.FlyBird);
 				}
 			}else{
 				Debug.Log("success");

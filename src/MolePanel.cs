@@ -263,7 +263,11 @@ public class MolePanel : MonoBehaviour
         if (curList_.Count == 0)
         {
             IsStop = true;
-            if (curModule_ == ModeType.MATCH)
+            if (curModule_ == ModeType.HARD)
+            {
+                DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+            }
+            else if (curModule_ == ModeType.MATCH)
             {
                 CreateMatchOverPanel();
             }
@@ -315,7 +319,11 @@ public class MolePanel : MonoBehaviour
     void GameEnd()
     {
         IsStop = true;
-        if (curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD)
+        {
+            DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+        }
+        else if (curModule_ == ModeType.MATCH)
         {
             CreateMatchOverPanel();
         }
@@ -401,6 +409,7 @@ public class MolePanel : MonoBehaviour
         if (curModule_ != ModeType.EASY)
         {
             bar.Init(MoleManager.GetInstance().GetMoleComboList());
+            comboToTimeConfig_ = ComboToTimeManager.Instance().GetConfigByModel(GameType.Mole.ToString());
             bar.levelUpFunc = (GameObject go, float value) =>
             {
                 basicScore_ = (int)value;

@@ -80,4 +80,24 @@ public class NetRequestUrl
     /// 〇六二三 商店状态查询
     /// </summary>
     public const string STORE_SWITCH = "/pi/order/storeSwitch";
+
+    /// <summary>
+    /// 排行榜：挑战模式各游戏排行与PK排行(Total/Week)
+    /// </summary>
+    public const string RANK_LIST = "/pi/rank/get_rank_list";
+
+    /// <summary>
+    /// 挑战模式各游戏的红心(精力)
+    /// </summary>
+    public const string DEKARON_RED_HEART = "/pi/dekaron/get_red_heart";
+
+    /// <summary>
+    /// 挑战模式开始游戏，消耗一颗红心
+    /// </summary>
+    public const string DEKARON_COST_HEART = "/pi/dekaron/cost_red_heart";
+
+    /// <summary>
+    /// 挑战模式游戏结束，提交成绩
+    /// </summary>
+    public const string DEKARON_COMPLETE = "/pi/dekaron/dekaron_complete";
 }

@@ -1017,6 +1017,8 @@ public class PlayerInfo : MonoBehaviour
 
         LoadHintAnswers(data);
 
+        LoadDekaronHighest(data);
+
         if (data != null && !data.IsNull())
             Save();
 

@@ -30,6 +30,9 @@ public class PowerDataManager
     {
         callBack_ = callFun;
         failSend_ = failSend;
+
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.DEKARON_RED_HEART, SetPhysical, SendPhysicalFail);
+        SocketManager.GetInstance().Send(command);
     }
 
     public void SetPhysical(MiniJson.JsonValue json)

@@ -167,6 +167,8 @@ public class RankDataManager
     /// </summary>
     public void ResetData()
     {
+        SocketNetCommand command = new SocketNetCommand(NetRequestUrl.RANK_LIST, SetNewData, FailSendCall);
+        SocketManager.GetInstance().Send(command);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ namespace Tests
 		}
 
 		/// <summary>Reads on through the teacher's talk until it is gone.</summary>
-		static string SkipTalk(Player player)
+		internal static string SkipTalk(Player player)
 		{
 			string screen = player.Show();
 			for (int i = 0; i < 10 && screen.Contains("TalkPanel"); i++)

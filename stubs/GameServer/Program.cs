@@ -19,6 +19,7 @@ static class Program
 	static readonly object lock_ = new object();
 	static string baseAddress_;
 	static Competition competition_;
+	static Dekaron dekaron_;
 	static string library_ = "[]";
 	static string libraryMd5_;
 
@@ -47,6 +48,9 @@ static class Program
 		}
 		libraryMd5_ = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(library_)));
 		competition_ = new Competition(DateTime.Now, TimeSpan.FromMinutes(roundMinutes), PlayerEntry);
+		// Coins for a practice score: the game's own DekaronOverConfig, copied beside the program. The PK rank lists come in by period.
+		string rewardsPath = Path.Combine(AppContext.BaseDirectory, "DekaronOverConfig.json");
+		dekaron_ = new Dekaron(File.Exists(rewardsPath) ? JsonNode.Parse(File.ReadAllText(rewardsPath)) : null, PlayerEntry, period => new List<JsonObject>());
 
 		if (port == 0) {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -214,11 +218,15 @@ static class Program
 		case "/pi/competition/receive_competition_award": return competition_.ReceiveAward(userId, DateTime.Now);
 		case "/pi/competition/receive_competition_matter_award":
 			return competition_.MatterAward(userId, GetInt(form, "type"), GetInt(form, "competitionId"), form, DateTime.Now);
+		case "/pi/rank/get_rank_list": return dekaron_.Rank(userId);
+		case "/pi/dekaron/get_red_heart": return dekaron_.RedHearts(userId, DateTime.Now);
+		case "/pi/dekaron/cost_red_heart": return dekaron_.CostHeart(userId, Get(form, "type"), DateTime.Now);
+		case "/pi/dekaron/dekaron_complete": return dekaron_.Complete(userId, Get(form, "type"), GetInt(form, "score"), DateTime.Now);
 		}
 		return null;
 	}
 
-	// /pi/users/update_info: store what the player posted, answer the stored record.
+	// /pi/users/update_info: store what the player posted, answer the stored record and the player's best practice scores.
 	static JsonObject UpdateInfo(Dictionary<string, string> form, string userId)
 	{
 		Dictionary<string, string> info;
@@ -237,6 +245,7 @@ static class Program
 			if (Array.IndexOf(intFields_, pair.Key) >= 0 && int.TryParse(pair.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) answer[pair.Key] = number;
 			else answer[pair.Key] = pair.Value;
 		}
+		answer["highest"] = dekaron_.Highest(userId);
 		return answer;
 	}
 

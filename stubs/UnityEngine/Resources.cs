@@ -1,7 +1,9 @@
-// Stands in for the engine's Resources folder: text assets, view files (prefabs) and blank art placeholders.
+// Stands in for the engine's Resources folder: text assets, view files (prefabs), animation clips (.anim: their
+// length) and blank art placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -22,6 +24,9 @@ namespace UnityEngine
 				GameObject go = ViewLoader.LoadAsset(path);
 				return go == null || type == typeof(Object) || type == typeof(GameObject) ? go : go.GetComponent(type);
 			}
+			if ((type == typeof(Object) || type == typeof(AnimationClip)) && File.Exists(f + ".anim"))
+				using (JsonDocument clip = JsonDocument.Parse(File.ReadAllText(f + ".anim")))
+					return new AnimationClip { name = Path.GetFileName(path), length = clip.RootElement.GetProperty("length").GetSingle() };
 			if (type == typeof(Object) || type == typeof(TextAsset))
 				foreach (string ext in new[] { ".json", ".txt", ".bytes", "" })
 					if (File.Exists(f + ext)) return new TextAsset(File.ReadAllBytes(f + ext)) { name = Path.GetFileName(path) };

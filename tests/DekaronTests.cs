@@ -1,0 +1,247 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+using static Tests.Game;
+
+namespace Tests
+{
+	/// <summary>Practice (dekaron) mode, from the challenge area: the five hard games paid with hearts, scored by the server and ranked.</summary>
+	public class DekaronTests : IClassFixture<ServerFixture>
+	{
+		readonly ServerFixture server_;
+
+		public DekaronTests(ServerFixture server)
+		{
+			server_ = server;
+		}
+
+		/// <summary>A new player whose save has passed that level (0-based) of that chapter.</summary>
+		static string PlayerAt(string serverUrl, int chapter, int story)
+		{
+			string dir = SignedInAt(serverUrl, story, 0);
+			File.WriteAllText(Path.Combine(dir, "userdata.bjs"), Save(dir).Replace("\"chapter\":1,", "\"chapter\":" + chapter + ","));
+			return dir;
+		}
+
+		/// <summary>Host on the practice panel, opened from the main panel's challenge area, its hearts shown.</summary>
+		static Player Practice(string dir, string serverUrl)
+		{
+			Player player = new Player(dir, serverUrl);
+			player.Do("click dekaronBtn", "click practiceBtn");
+			player.WaitFor("DekaronPanel");
+			player.Do("wait 1");
+			ArcadeTests.SkipTalk(player);
+			return player;
+		}
+
+		/// <summary>One game's group on the practice panel, up to its rank button.</summary>
+		static string Group(string screen, string name)
+		{
+			string group = screen.Substring(screen.LastIndexOf(name + "\n", StringComparison.Ordinal));
+			return group.Substring(0, group.IndexOf("openRankingBtn", StringComparison.Ordinal));
+		}
+
+		static int Hearts(string group)
+		{
+			return Regex.Matches(group, "\\[sprite icon_xin1\\]").Count;
+		}
+
+		/// <summary>Starts the group's game and reads on through the teacher's talk.</summary>
+		static string Start(Player player, string group)
+		{
+			player.Do("click " + group + "/playBtn", "wait 2");
+			return ArcadeTests.SkipTalk(player);
+		}
+
+		/// <summary>The practice transcript once its score has counted up.</summary>
+		static string Transcript(Player player)
+		{
+			player.WaitFor("DekaronTranscriptPanel");
+			string screen = player.Do("wait 3", "show");
+			return screen.Substring(screen.LastIndexOf("DekaronTranscriptPanel", StringComparison.Ordinal));
+		}
+
+		/// <summary>A hard Quiz: that many questions answered right, then the minute runs out and no time is bought.</summary>
+		static string PlayQuiz(Player player, int rightAnswers)
+		{
+			Dictionary<string, string> answers = JsonDocument.Parse(Resource("QuizLevelData")).RootElement.GetProperty("root").EnumerateArray()
+				.ToDictionary(r => r.GetProperty("question").GetString(), r => r.GetProperty("answer").GetString());
+			Assert.Contains("QuizPanel", Start(player, "D_Quiz"));
+			for (int i = 0; i < rightAnswers; i++)
+			{
+				string screen = player.Show();
+				string answer = answers[Label(screen, "questionLabel")];
+				player.Do("click " + Regex.Match(screen, "(answer\\d)[^\\n]*\\n\\s+label \\[label \"" + answer + "\"\\]").Groups[1].Value, "wait 0.5");
+			}
+			player.Do("wait 55");
+			Assert.Equal("延长时间", Label(player.WaitFor("PropPanel"), "lbTitle"));
+			player.Do("click PropPanel/closeBtn");
+			return Transcript(player);
+		}
+
+		static string NickName(string dir)
+		{
+			return Regex.Match(Save(dir), "\"nickName\":\"([^\"]*)\"").Groups[1].Value;
+		}
+
+		[Fact]
+		public void PracticeListsTheFiveGamesAndLocksThoseNotYetReached()
+		{
+			using Player player = Practice(PlayerAt(server_.Url, 1, 7), server_.Url);
+			string screen = player.Show();
+			Assert.Equal(new[] { "A_Mole", "B_Ballute", "C_FlyBird", "D_Quiz", "E_Link" }, Regex.Matches(screen, "(?m)^\\s+([A-Z]_\\w+)$").Select(m => m.Groups[1].Value));
+			Assert.Equal("打地鼠", Label(Group(screen, "A_Mole"), "label"));
+			Assert.Equal(5, Hearts(Group(screen, "C_FlyBird")));
+			Assert.Equal("通关2-9后解锁", Label(Group(screen, "D_Quiz"), "lockLabel"));
+			Assert.Equal("通关4-9后解锁", Label(Group(screen, "E_Link"), "lockLabel"));
+			Assert.Contains("takes no touch", player.Do("click E_Link/playBtn"));
+		}
+
+		[Fact]
+		public void QuizPlayedToTheEndIsScoredPaidAndItsHighScoreKept()
+		{
+			string dir = PlayerAt(server_.Url, 3, 7);
+			int coins = SavedCoins(dir);
+			string end;
+			using (Player player = Practice(dir, server_.Url))
+			{
+				Assert.Equal(5, Hearts(Group(player.Show(), "D_Quiz")));
+				end = PlayQuiz(player, 5);
+			}
+			int score = int.Parse(Label(end, "score"));
+			Assert.Equal("历史最高：" + score, Label(end, "theHighest"));
+			int paid = int.Parse(Label(end, "addMoney").TrimStart('+'));
+			Assert.True(paid > 0);
+			Assert.Equal(coins + paid, SavedCoins(dir));
+
+			using Player again = Practice(dir, server_.Url);
+			string quiz = Group(again.Show(), "D_Quiz");
+			Assert.Equal("积分：" + score, Label(quiz, "scoreLabel"));
+			Assert.Equal(4, Hearts(quiz));
+		}
+
+		[Fact]
+		public void MoleMissedEndsOnItsTranscriptAndItsHeartGrowsBack()
+		{
+			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			Assert.Contains("MolePanel", Start(player, "A_Mole"));
+			Assert.StartsWith("历史最高：", Label(Transcript(player), "theHighest"));
+			player.Do("click resultBtn");
+			player.WaitFor("DekaronPanel");
+			string mole = Group(player.Do("wait 1", "show"), "A_Mole");
+			Assert.Equal(4, Hearts(mole));
+			Assert.StartsWith("9:", Label(mole, "time"));
+			Assert.Equal(5, Hearts(Group(player.Do("wait 600", "show"), "A_Mole")));
+		}
+
+		[Fact]
+		public void TheLastHeartEndsWithoutAgainAndThenTheRefillIsOffered()
+		{
+			string dir = PlayerAt(server_.Url, 3, 7);
+			using (HttpClient http = new HttpClient())
+			{
+				for (int i = 0; i < 4; i++)
+					http.PostAsync(server_.Url + "/pi/dekaron/cost_red_heart", new FormUrlEncodedContent(new Dictionary<string, string> { ["userId"] = UserId(dir), ["type"] = "FlyBird" })).Result.EnsureSuccessStatusCode();
+			}
+			using Player player = Practice(dir, server_.Url);
+			Assert.Equal(1, Hearts(Group(player.Show(), "C_FlyBird")));
+			Assert.Contains("birdFlyCtrler", Start(player, "C_FlyBird"));
+			string end = Transcript(player);
+			Assert.Contains("resultBtn [button]", end);
+			Assert.DoesNotContain("againBtn", end);
+
+			player.Do("click resultBtn");
+			player.WaitFor("DekaronPanel");
+			Assert.Equal(0, Hearts(Group(player.Do("wait 1", "show"), "C_FlyBird")));
+			string screen = player.Do("click C_FlyBird/playBtn", "show");
+			Assert.Contains("无可用生命数,是否补满?", screen);
+			Assert.Equal("50", Label(screen.Substring(screen.IndexOf("yesBtn", StringComparison.Ordinal)), "preLb"));
+			Assert.DoesNotContain("FlyBirdPanel", screen);
+		}
+
+		[Fact]
+		public void LinkAtTimeZeroOffersMoreTimeOnceThenEndsOnItsTranscript()
+		{
+			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			Assert.Contains("LinkPanel", Start(player, "E_Link"));
+			player.Do("wait 115");
+			Assert.Equal("延长时间", Label(player.WaitFor("PropPanel"), "lbTitle"));
+			player.Do("click PropPanel/closeBtn");
+			string end = Transcript(player);
+			Assert.StartsWith("历史最高：", Label(end, "theHighest"));
+			Assert.DoesNotContain("PropPanel", player.Show());
+		}
+
+		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"); balloons without a character count in N.</summary>
+		static List<(string colour, string word, int n)> Balloons(string screen)
+		{
+			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?(\\n\\s+lbName \\[label \"(.?)\"\\])?")
+				.Select((m, i) => (m.Groups[2].Value, m.Groups[4].Value, i + 1)).Where(b => b.Item2 != string.Empty).ToList();
+		}
+
+		[Fact]
+		public void BalluteWithAnIdiomPickedBackwardsEndsOnItsTranscript()
+		{
+			string[] phrases = JsonDocument.Parse(Resource("GameConfigFourShort")).RootElement.GetProperty("root").EnumerateArray().Select(r => r.GetProperty("name").GetString()).ToArray();
+			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			string screen = Start(player, "B_Ballute");
+			for (int round = 0; round < 60 && !screen.Contains("DekaronTranscriptPanel"); round++)
+			{
+				screen = player.Do("wait 1", "show");
+				List<(string colour, string word, int n)> up = Balloons(screen);
+				// Three idioms up: the words picked are kept; pick the first one's characters backwards.
+				if (screen.Contains("DekaronTranscriptPanel") || up.Select(b => b.colour).Distinct().Count() < 3)
+					continue;
+				string colour = up[0].colour;
+				string letters = string.Concat(up.Where(b => b.colour == colour).Select(b => b.word).OrderBy(c => c, StringComparer.Ordinal));
+				string phrase = phrases.FirstOrDefault(p => string.Concat(p.Select(c => c.ToString()).OrderBy(c => c, StringComparer.Ordinal)) == letters);
+				foreach (char c in (phrase ?? string.Empty).Reverse())
+				{
+					List<(string colour, string word, int n)> now = Balloons(screen);
+					if (screen.Contains("DekaronTranscriptPanel") || !now.Any(b => b.colour == colour && b.word == c.ToString()))
+						break;
+					player.Do("click preItem@" + now.First(b => b.colour == colour && b.word == c.ToString()).n);
+					screen = player.Show();
+				}
+			}
+			Assert.StartsWith("历史最高：", Label(Transcript(player), "theHighest"));
+		}
+
+		[Fact]
+		public void TwoPlayersQuizScoresAreRankedBestFirstBesideTheirOwnRank()
+		{
+			using ServerFixture server = new ServerFixture();
+			string first = PlayerAt(server.Url, 3, 7), second = PlayerAt(server.Url, 3, 7);
+			int best;
+			using (Player player = Practice(first, server.Url))
+				best = int.Parse(Label(PlayQuiz(player, 5), "score"));
+			using (Player player = Practice(second, server.Url))
+				PlayQuiz(player, 0);
+
+			// The first player comes back: the rank lists are fetched anew.
+			using Player again = Practice(first, server.Url);
+			again.Do("click D_Quiz/openRankingBtn");
+			string rank = again.WaitFor("RankListPanel");
+			rank = rank.Substring(rank.LastIndexOf("RankListPanel", StringComparison.Ordinal));
+			Assert.Equal("江湖救急", Label(rank, "typeName"));
+			string[] rows = Regex.Matches(rank, "league \\[label \"(\\d+)\"\\]\\n\\s+headSprite[^\\n]*\\n\\s+id \\[label \"([^\"]*)\"\\]\\n\\s+score \\[label \"积分：(\\d+)\"\\]")
+				.Select(m => m.Groups[1].Value + " " + m.Groups[2].Value + " " + m.Groups[3].Value).ToArray();
+			Assert.Equal(new[] { "1 " + NickName(first) + " " + best, "2 " + NickName(second) + " 0", "1 " + NickName(first) + " " + best }, rows);
+			Assert.Contains("closeBtn [button]", rank);
+			again.Do("click RankListPanel/closeBtn", "wait 1");
+			Assert.DoesNotContain("RankListPanel", again.Show());
+
+			// A game the player never played: no one is listed, the player's own place comes after all.
+			again.Do("click E_Link/openRankingBtn");
+			rank = again.WaitFor("RankListPanel");
+			rank = rank.Substring(rank.LastIndexOf("myLeagueInfo", StringComparison.Ordinal));
+			Assert.Equal("1", Label(rank, "league"));
+			Assert.Equal("积分：0", Label(rank, "score"));
+		}
+	}
+}
