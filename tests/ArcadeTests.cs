@@ -159,11 +159,11 @@ namespace Tests
 			}
 		}
 
-		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"), in the order show prints them.</summary>
-		static List<(string colour, string word, int n)> Balloons(string screen)
+		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"), in the order show prints them; those without a character (a bonus balloon) count in N only.</summary>
+		internal static List<(string colour, string word, int n)> Balloons(string screen)
 		{
-			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?\\n\\s+lbName \\[label \"(.?)\"\\]")
-				.Select((m, i) => (m.Groups[2].Value, m.Groups[3].Value, i + 1)).Where(b => b.Item1 != string.Empty).ToList();
+			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?(\\n\\s+lbName \\[label \"(.?)\"\\])?")
+				.Select((m, i) => (m.Groups[2].Value, m.Groups[4].Value, i + 1)).Where(b => b.Item2 != string.Empty).ToList();
 		}
 
 		/// <summary>Picks the balloons of one colour in the order of the idiom they spell (or in the reverse order).</summary>

@@ -33,8 +33,7 @@ namespace Tests
 		{
 			Player player = new Player(dir, serverUrl);
 			player.Do("click dekaronBtn", "click practiceBtn");
-			player.WaitFor("DekaronPanel");
-			player.Do("wait 1");
+			player.WaitFor("[sprite icon_xin");
 			ArcadeTests.SkipTalk(player);
 			return player;
 		}
@@ -58,10 +57,10 @@ namespace Tests
 			return ArcadeTests.SkipTalk(player);
 		}
 
-		/// <summary>The practice transcript once its score has counted up.</summary>
+		/// <summary>The practice transcript once the server has answered and its score has counted up.</summary>
 		static string Transcript(Player player)
 		{
-			player.WaitFor("DekaronTranscriptPanel");
+			player.WaitFor("历史最高：");
 			string screen = player.Do("wait 3", "show");
 			return screen.Substring(screen.LastIndexOf("DekaronTranscriptPanel", StringComparison.Ordinal));
 		}
@@ -132,8 +131,7 @@ namespace Tests
 			Assert.Contains("MolePanel", Start(player, "A_Mole"));
 			Assert.StartsWith("历史最高：", Label(Transcript(player), "theHighest"));
 			player.Do("click resultBtn");
-			player.WaitFor("DekaronPanel");
-			string mole = Group(player.Do("wait 1", "show"), "A_Mole");
+			string mole = Group(player.WaitFor("[sprite icon_xin"), "A_Mole");
 			Assert.Equal(4, Hearts(mole));
 			Assert.StartsWith("9:", Label(mole, "time"));
 			Assert.Equal(5, Hearts(Group(player.Do("wait 600", "show"), "A_Mole")));
@@ -156,9 +154,9 @@ namespace Tests
 			Assert.DoesNotContain("againBtn", end);
 
 			player.Do("click resultBtn");
-			player.WaitFor("DekaronPanel");
-			Assert.Equal(0, Hearts(Group(player.Do("wait 1", "show"), "C_FlyBird")));
-			string screen = player.Do("click C_FlyBird/playBtn", "show");
+			Assert.Equal(0, Hearts(Group(player.WaitFor("[sprite icon_xin"), "C_FlyBird")));
+			player.Do("click C_FlyBird/playBtn");
+			string screen = player.WaitFor("无可用生命数");
 			Assert.Contains("无可用生命数,是否补满?", screen);
 			Assert.Equal("50", Label(screen.Substring(screen.IndexOf("yesBtn", StringComparison.Ordinal)), "preLb"));
 			Assert.DoesNotContain("FlyBirdPanel", screen);
@@ -177,13 +175,6 @@ namespace Tests
 			Assert.DoesNotContain("PropPanel", player.Show());
 		}
 
-		/// <summary>The balloons on the screen: (colour, character, N of "preItem@N"); balloons without a character count in N.</summary>
-		static List<(string colour, string word, int n)> Balloons(string screen)
-		{
-			return Regex.Matches(screen.Substring(screen.LastIndexOf("BallutePanel", StringComparison.Ordinal)), "preItem \\[button\\]\\n\\s+sptBallute( \\[sprite (\\w+)\\])?(\\n\\s+lbName \\[label \"(.?)\"\\])?")
-				.Select((m, i) => (m.Groups[2].Value, m.Groups[4].Value, i + 1)).Where(b => b.Item2 != string.Empty).ToList();
-		}
-
 		[Fact]
 		public void BalluteWithAnIdiomPickedBackwardsEndsOnItsTranscript()
 		{
@@ -193,7 +184,7 @@ namespace Tests
 			for (int round = 0; round < 60 && !screen.Contains("DekaronTranscriptPanel"); round++)
 			{
 				screen = player.Do("wait 1", "show");
-				List<(string colour, string word, int n)> up = Balloons(screen);
+				List<(string colour, string word, int n)> up = ArcadeTests.Balloons(screen);
 				// Three idioms up: the words picked are kept; pick the first one's characters backwards.
 				if (screen.Contains("DekaronTranscriptPanel") || up.Select(b => b.colour).Distinct().Count() < 3)
 					continue;
@@ -202,7 +193,7 @@ namespace Tests
 				string phrase = phrases.FirstOrDefault(p => string.Concat(p.Select(c => c.ToString()).OrderBy(c => c, StringComparer.Ordinal)) == letters);
 				foreach (char c in (phrase ?? string.Empty).Reverse())
 				{
-					List<(string colour, string word, int n)> now = Balloons(screen);
+					List<(string colour, string word, int n)> now = ArcadeTests.Balloons(screen);
 					if (screen.Contains("DekaronTranscriptPanel") || !now.Any(b => b.colour == colour && b.word == c.ToString()))
 						break;
 					player.Do("click preItem@" + now.First(b => b.colour == colour && b.word == c.ToString()).n);
