@@ -1,9 +1,7 @@
-// Stands in for the engine's Resources folder: text assets, view files (prefabs), animation clips (.anim: their
-// length) and blank art placeholders.
+// Stands in for the engine's Resources folder: text assets, view files (prefabs) and blank art placeholders.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -24,17 +22,14 @@ namespace UnityEngine
 				GameObject go = ViewLoader.LoadAsset(path);
 				return go == null || type == typeof(Object) || type == typeof(GameObject) ? go : go.GetComponent(type);
 			}
-			if ((type == typeof(Object) || type == typeof(AnimationClip)) && File.Exists(f + ".anim"))
-				using (JsonDocument clip = JsonDocument.Parse(File.ReadAllText(f + ".anim")))
-					return new AnimationClip { name = Path.GetFileName(path), length = clip.RootElement.GetProperty("length").GetSingle() };
 			if (type == typeof(Object) || type == typeof(TextAsset))
 				foreach (string ext in new[] { ".json", ".txt", ".bytes", "" })
 					if (File.Exists(f + ext)) return new TextAsset(File.ReadAllBytes(f + ext)) { name = Path.GetFileName(path) };
 			if (type == typeof(Object))
 			{
-				// No file: art is not shipped; sound under Audio/, any other extension-less path is an image.
+				// No file: art is not shipped; sound under Audio/, a clip under an Animation/ folder, any other extension-less path is an image.
 				if (Path.GetFileName(path).Contains(".")) return null;
-				type = path.StartsWith("Audio/") ? typeof(AudioClip) : typeof(Texture2D);
+				type = path.StartsWith("Audio/") ? typeof(AudioClip) : path.Contains("/Animation/") ? typeof(AnimationClip) : typeof(Texture2D);
 				guessed = true;
 			}
 			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(TextAsset))
@@ -48,7 +43,7 @@ namespace UnityEngine
 			{
 				o = (Object)Activator.CreateInstance(type, true);
 				o.name = Path.GetFileName(path);
-				if (guessed && type != typeof(AudioClip)) Debug.LogWarning("Resources.Load: no file for " + path + "; a blank " + type.Name + " stands in");
+				if (guessed && type == typeof(Texture2D)) Debug.LogWarning("Resources.Load: no file for " + path + "; a blank " + type.Name + " stands in");
 				placeholders_[key] = o;
 			}
 			return o;
