@@ -34,8 +34,8 @@ public class DebugPanel : MonoBehaviour {
     {
         // Only the two files are deleted; data already loaded in memory is left as is, and the tip
         // asks for a restart.
-        HTUtility.RemoveFile(HTUtility.GetWritablePath("userdata.json"));
-        HTUtility.RemoveFile(HTUtility.GetWritablePath("userdataCache.json"));
+        HTUtility.RemoveFile(HTUtility.GetWritablePath("userdata.bjs"));
+        HTUtility.RemoveFile(HTUtility.GetWritablePath("userdataCache.bjs"));
         WeakTipController.Create("数据清除成功，请重新进入程序！");
     }
 }

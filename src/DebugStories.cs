@@ -35,7 +35,19 @@ public class DebugStories : MonoBehaviour {
 
     private void AddBtnsListener()
     {
-        
+        EventDelegate.Add(setBtn.onClick, SetCreateTime);
+        EventDelegate.Add(removeBtn.onClick, RemoveStoriesData);
+    }
+
+    private void SetCreateTime()
+    {
+        logJson_.Add("createTime", yieldInpt.value + "_" + monthInpt.value);
+        HTUtility.WriteJsonToFile(logJson_, StoriesDataPath);
+    }
+
+    private void RemoveStoriesData()
+    {
+        HTUtility.RemoveFile(HTUtility.GetWritablePath(StoriesDataPath + ".bjs"));
     }
 
     private void GetStoriesCreateTime()

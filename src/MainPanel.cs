@@ -41,6 +41,8 @@ public class MainPanel : MonoBehaviour
         EventDelegate.Add(classroomBtn.onClick, IntoClassroom);
         EventDelegate.Add(informationBtn.onClick, IntoInformation);
         EventDelegate.Add(achieveBtn.onClick, IntoAchieve);
+        EventDelegate.Add(rankingBtn.onClick, IntoRanking);
+        EventDelegate.Add(debugBtn.onClick, OpenDebugPanel);
         storeBtn.gameObject.SetActive(PlayerInfo.GetInstance().IsUseStore);
         EventDelegate.Add(storeBtn.onClick, IntoStore);
         EventDelegate.Add(settingsBtn.onClick, IntoSettings);
@@ -109,6 +111,12 @@ public class MainPanel : MonoBehaviour
     private void IntoAchieve()
     {
         TaskPanel.Create();
+    }
+
+    //排行榜
+    private void IntoRanking()
+    {
+        MainRankListsPanel.Create();
     }
 
     //商店

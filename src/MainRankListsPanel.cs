@@ -164,7 +164,7 @@ public class MainRankListsPanel : MonoBehaviour {
 		int pageCount = 0;
 		foreach (int type in Enum.GetValues (typeof(GameType))) 
 		{
-			if(type == (int)GameType.ImageGuess || type == (int)GameType.NULL)
+			if(type == (int)GameType.ImageGuess || type == (int)GameType.NULL || type == (int)GameType.Exam)
 			{
 				continue;
 			}

@@ -21,7 +21,7 @@ namespace Tests
 		}
 
 		/// <summary>A new player whose save has passed that level (0-based) of that chapter.</summary>
-		static string PlayerAt(string serverUrl, int chapter, int story)
+		internal static string PlayerAt(string serverUrl, int chapter, int story)
 		{
 			string dir = SignedInAt(serverUrl, story, 0);
 			File.WriteAllText(Path.Combine(dir, "userdata.bjs"), Save(dir).Replace("\"chapter\":1,", "\"chapter\":" + chapter + ","));
@@ -29,7 +29,7 @@ namespace Tests
 		}
 
 		/// <summary>Host on the practice panel, opened from the main panel's challenge area, its hearts shown.</summary>
-		static Player Practice(string dir, string serverUrl)
+		internal static Player Practice(string dir, string serverUrl)
 		{
 			Player player = new Player(dir, serverUrl);
 			player.Do("click dekaronBtn", "click practiceBtn");
@@ -66,7 +66,7 @@ namespace Tests
 		}
 
 		/// <summary>A hard Quiz: that many questions answered right, then the minute runs out and no time is bought.</summary>
-		static string PlayQuiz(Player player, int rightAnswers)
+		internal static string PlayQuiz(Player player, int rightAnswers)
 		{
 			Dictionary<string, string> answers = JsonDocument.Parse(Resource("QuizLevelData")).RootElement.GetProperty("root").EnumerateArray()
 				.ToDictionary(r => r.GetProperty("question").GetString(), r => r.GetProperty("answer").GetString());
@@ -83,7 +83,7 @@ namespace Tests
 			return Transcript(player);
 		}
 
-		static string NickName(string dir)
+		internal static string NickName(string dir)
 		{
 			return Regex.Match(Save(dir), "\"nickName\":\"([^\"]*)\"").Groups[1].Value;
 		}

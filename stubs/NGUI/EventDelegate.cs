@@ -15,6 +15,29 @@ public class EventDelegate
 
 	public bool oneShot = false;
 
+	// An argument bound to a member of an object, read each time the delegate runs (a slider's value).
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+
+		public Parameter(UnityEngine.Object obj, string field)
+		{
+			this.obj = obj;
+			this.field = field;
+		}
+
+		public object value
+		{
+			get
+			{
+				Type t = obj.GetType();
+				PropertyInfo p = t.GetProperty(this.field);
+				return p != null ? p.GetValue(obj) : t.GetField(this.field).GetValue(obj);
+			}
+		}
+	}
+
 	public EventDelegate() { }
 
 	public EventDelegate(Callback call)
@@ -70,7 +93,7 @@ public class EventDelegate
 			args = new object[ps.Length];
 			for (int i = 0; i < ps.Length; ++i)
 			{
-				if (mArgs != null && i < mArgs.Length) args[i] = mArgs[i];
+				if (mArgs != null && i < mArgs.Length) args[i] = mArgs[i] is Parameter p ? p.value : mArgs[i];
 				else if (ps[i].ParameterType.IsValueType) args[i] = Activator.CreateInstance(ps[i].ParameterType);
 			}
 		}

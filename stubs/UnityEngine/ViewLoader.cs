@@ -1,6 +1,7 @@
 // Stands in for prefab assets: builds a GameObject tree from a JSON view file (see the node format below).
 // Node: {"name", "components":[type], "active", "tag", "layer", "values":{member|"Type.member": value},
-//        "fields":{field: node | "View/Path" | "./child/path" (an existing descendant; ".." is the parent) | [any of these] | null (stays empty)}, "children":[node], "onClick":["Type.Method(ArgType)"]}
+//        "fields":{field: node | "View/Path" | "./child/path" (an existing descendant; ".." is the parent) | [any of these] | null (stays empty)}, "children":[node], "onClick":["Type.Method(ArgType)"],
+//        "onChange":["Type.Method(ArgType.member)"] (a slider's or progress bar's change, the argument read when it runs)}
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -28,12 +29,12 @@ namespace UnityEngine
 			{
 				using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(Path.Combine(Resources.Root, path + ".prefab")), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true }))
 				{
-					List<KeyValuePair<GameObject, JsonElement>> clicks = new List<KeyValuePair<GameObject, JsonElement>>();
+					List<KeyValuePair<GameObject, JsonProperty>> clicks = new List<KeyValuePair<GameObject, JsonProperty>>();
 					go = Build(doc.RootElement, null, Path.GetFileName(path), clicks, path);
 					foreach (GameObject g in new List<GameObject>(go.Walk(true)))
 						foreach (Component c in g.components_.ToArray())
 							if (c is MonoBehaviour) Wire(c, 0);
-					foreach (KeyValuePair<GameObject, JsonElement> kv in clicks) AddClicks(kv.Key, kv.Value, path);
+					foreach (KeyValuePair<GameObject, JsonProperty> kv in clicks) AddClicks(kv.Key, kv.Value, path);
 				}
 				cache_[path] = go;
 				return go;
@@ -41,7 +42,7 @@ namespace UnityEngine
 			finally { loading_.Remove(path); if (loading_.Count == 0) keepEmpty_.Clear(); }
 		}
 
-		static GameObject Build(JsonElement node, Transform parent, string defaultName, List<KeyValuePair<GameObject, JsonElement>> clicks, string view)
+		static GameObject Build(JsonElement node, Transform parent, string defaultName, List<KeyValuePair<GameObject, JsonProperty>> clicks, string view)
 		{
 			JsonElement e;
 			GameObject go = new GameObject(node.TryGetProperty("name", out e) ? e.GetString() : defaultName, true);
@@ -109,7 +110,8 @@ namespace UnityEngine
 						catch (Exception ex) { Debug.LogError("View " + view + ": field " + p.Name + ": " + ex.Message); }
 					}
 				}
-			if (node.TryGetProperty("onClick", out e)) clicks.Add(new KeyValuePair<GameObject, JsonElement>(go, e));
+			foreach (JsonProperty p in node.EnumerateObject())
+				if (p.Name == "onClick" || p.Name == "onChange") clicks.Add(new KeyValuePair<GameObject, JsonProperty>(go, p));
 			return go;
 		}
 
@@ -244,14 +246,15 @@ namespace UnityEngine
 			return null;
 		}
 
-		// "onClick": ["Type.Method"] or ["Type.Method(ArgType)"] -> EventDelegates on the node's UIButton.
-		static void AddClicks(GameObject go, JsonElement list, string view)
+		// "onClick": ["Type.Method"] or ["Type.Method(ArgType)"] -> EventDelegates on the node's UIButton;
+		// "onChange": ["Type.Method(ArgType.member)"] -> on its UIProgressBar (UISlider), the argument bound to that member.
+		static void AddClicks(GameObject go, JsonProperty list, string view)
 		{
-			Type bt = Engine.FindType("UIButton"), et = Engine.FindType("EventDelegate");
-			if (bt == null || et == null) { Debug.LogError("View " + view + ": onClick needs UIButton and EventDelegate"); return; }
+			Type bt = Engine.FindType(list.Name == "onClick" ? "UIButton" : "UIProgressBar"), et = Engine.FindType("EventDelegate");
+			if (bt == null || et == null) { Debug.LogError("View " + view + ": " + list.Name + " needs UIButton, UIProgressBar and EventDelegate"); return; }
 			Component button = go.GetComponent(bt) ?? go.AddComponent(bt);
-			IList onClick = (IList)bt.GetField("onClick").GetValue(button);
-			foreach (JsonElement item in list.EnumerateArray())
+			IList onClick = (IList)bt.GetField(list.Name).GetValue(button);
+			foreach (JsonElement item in list.Value.EnumerateArray())
 			{
 				string s = item.GetString();
 				string arg = null;
@@ -265,8 +268,10 @@ namespace UnityEngine
 				object[] args = null;
 				if (!string.IsNullOrEmpty(arg))
 				{
-					Type at = Engine.FindType(arg);
-					args = new object[] { at == typeof(GameObject) ? (object)go : at == null ? null : go.GetComponent(at) };
+					int member = arg.IndexOf('.');
+					Type at = Engine.FindType(member > 0 ? arg.Substring(0, member) : arg);
+					object a = at == typeof(GameObject) ? (object)go : at == null ? null : go.GetComponent(at);
+					args = new object[] { member > 0 ? Activator.CreateInstance(et.GetNestedType("Parameter"), a, arg.Substring(member + 1)) : a };
 				}
 				onClick.Add(Activator.CreateInstance(et, target, s.Substring(dot + 1), args));
 			}
