@@ -974,7 +974,12 @@ public class BallutePanel : MonoBehaviour
 	private void GameEnd()
 	{
 		bStop_ = true;
-		if (curModule_ == ModeType.MATCH)
+		if (curModule_ == ModeType.HARD)
+		{
+			int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+			DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
+		}
+		else if (curModule_ == ModeType.MATCH)
 		{
 			CreateMatchOverPanel();
 		}

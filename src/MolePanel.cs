@@ -263,7 +263,11 @@ public class MolePanel : MonoBehaviour
         if (curList_.Count == 0)
         {
             IsStop = true;
-            if (curModule_ == ModeType.MATCH)
+            if (curModule_ == ModeType.HARD)
+            {
+                DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+            }
+            else if (curModule_ == ModeType.MATCH)
             {
                 CreateMatchOverPanel();
             }
@@ -323,7 +327,11 @@ public class MolePanel : MonoBehaviour
     void GameEnd()
     {
         IsStop = true;
-        if (curModule_ == ModeType.MATCH)
+        if (curModule_ == ModeType.HARD)
+        {
+            DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+        }
+        else if (curModule_ == ModeType.MATCH)
         {
             CreateMatchOverPanel();
         }

@@ -82,6 +82,26 @@ public class NetRequestUrl
     public const string STORE_SWITCH = "/pi/order/storeSwitch";
 
     /// <summary>
+    /// 排行榜：挑战模式各游戏排行与PK排行(Total/Week)
+    /// </summary>
+    public const string RANK_LIST = "/pi/rank/get_rank_list";
+
+    /// <summary>
+    /// 挑战模式各游戏的红心(精力)
+    /// </summary>
+    public const string DEKARON_RED_HEART = "/pi/dekaron/get_red_heart";
+
+    /// <summary>
+    /// 挑战模式开始游戏，消耗一颗红心
+    /// </summary>
+    public const string DEKARON_COST_HEART = "/pi/dekaron/cost_red_heart";
+
+    /// <summary>
+    /// 挑战模式游戏结束，提交成绩
+    /// </summary>
+    public const string DEKARON_COMPLETE = "/pi/dekaron/dekaron_complete";
+
+    /// <summary>
     /// PK 挑战页：可挑战的对手记录
     /// </summary>
     public const string PK_CHALLENGE_INFO = "/pi/pk/get_challenge";

@@ -20,6 +20,7 @@ static class Program
 	static string baseAddress_;
 	static Competition competition_;
 	static PK pk_;
+	static Dekaron dekaron_;
 	static string library_ = "[]";
 	static string libraryMd5_;
 
@@ -51,6 +52,9 @@ static class Program
 		libraryMd5_ = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(library_)));
 		competition_ = new Competition(DateTime.Now, TimeSpan.FromMinutes(roundMinutes), PlayerEntry);
 		pk_ = new PK(DateTime.Now, TimeSpan.FromMinutes(pkWeekMinutes), PlayerEntry, id => players_.GetValueOrDefault(id) ?? new Dictionary<string, string>());
+		// Coins for a practice score: the game's own DekaronOverConfig, copied beside the program. The PK rank lists come in by period.
+		string rewardsPath = Path.Combine(AppContext.BaseDirectory, "DekaronOverConfig.json");
+		dekaron_ = new Dekaron(File.Exists(rewardsPath) ? JsonNode.Parse(File.ReadAllText(rewardsPath)) : null, PlayerEntry, period => new List<JsonObject>());
 
 		if (port == 0) {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -183,7 +187,7 @@ static class Program
 		}
 		string userId = Get(form, "userId");
 		if (path.EndsWith("/order/create", StringComparison.Ordinal)) return CreateOrder(form, userId);
-		if (path.EndsWith("/giftBag/exchange", StringComparison.Ordinal)) return Fail(1, "兑换码无效");
+		if (path.EndsWith("/giftBag/exchange", StringComparison.Ordinal)) return ExchangeGiftKey(Get(form, "code"), userId);
 		if (path.EndsWith("/pi/order/storeSwitch", StringComparison.Ordinal)) {
 			JsonObject store = Ok();
 			store["storeSwitch"] = true;
@@ -232,11 +236,15 @@ static class Program
 		case "/pi/pk/revenge": return pk_.Revenge(userId, GetInt(form, "logId"), DateTime.Now);
 		case "/pi/pk/get_week_award": return pk_.WeekAward(userId, DateTime.Now);
 		case "/pi/pk/draw_week_award": return pk_.DrawWeekAward(userId, DateTime.Now);
+		case "/pi/rank/get_rank_list": return dekaron_.Rank(userId);
+		case "/pi/dekaron/get_red_heart": return dekaron_.RedHearts(userId, DateTime.Now);
+		case "/pi/dekaron/cost_red_heart": return dekaron_.CostHeart(userId, Get(form, "type"), DateTime.Now);
+		case "/pi/dekaron/dekaron_complete": return dekaron_.Complete(userId, Get(form, "type"), GetInt(form, "score"), DateTime.Now);
 		}
 		return null;
 	}
 
-	// /pi/users/update_info: store what the player posted, answer the stored record.
+	// /pi/users/update_info: store what the player posted, answer the stored record and the player's best practice scores.
 	static JsonObject UpdateInfo(Dictionary<string, string> form, string userId)
 	{
 		Dictionary<string, string> info;
@@ -255,6 +263,7 @@ static class Program
 			if (Array.IndexOf(intFields_, pair.Key) >= 0 && int.TryParse(pair.Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number)) answer[pair.Key] = number;
 			else answer[pair.Key] = pair.Value;
 		}
+		answer["highest"] = dekaron_.Highest(userId);
 		return answer;
 	}
 
@@ -278,6 +287,19 @@ static class Program
 	}
 
 	// /order/create: a new unpaid order; nothing here ever pays it.
+	// /giftBag/exchange: the keys and their rewards (bag items) are GiftKeys.json beside the stand-in; a key pays each player once.
+	static readonly HashSet<string> usedGiftKeys_ = new HashSet<string>();
+	static JsonObject ExchangeGiftKey(string code, string userId)
+	{
+		string keysPath = Path.Combine(AppContext.BaseDirectory, "GiftKeys.json");
+		JsonNode reward = File.Exists(keysPath) ? JsonNode.Parse(File.ReadAllText(keysPath))[code] : null;
+		if (reward == null) return Fail(1, "兑换码无效");
+		if (!usedGiftKeys_.Add(userId + "/" + code)) return Fail(1, "兑换码已使用");
+		JsonObject answer = Ok();
+		answer["rewardInfo"] = reward.ToJsonString(jsonOptions_);
+		return answer;
+	}
+
 	static JsonObject CreateOrder(Dictionary<string, string> form, string userId)
 	{
 		double price;

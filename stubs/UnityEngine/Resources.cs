@@ -27,9 +27,9 @@ namespace UnityEngine
 					if (File.Exists(f + ext)) return new TextAsset(File.ReadAllBytes(f + ext)) { name = Path.GetFileName(path) };
 			if (type == typeof(Object))
 			{
-				// No file: art is not shipped; sound under Audio/, any other extension-less path is an image.
+				// No file: art is not shipped; sound under Audio/, a clip under an Animation/ folder, any other extension-less path is an image.
 				if (Path.GetFileName(path).Contains(".")) return null;
-				type = path.StartsWith("Audio/") ? typeof(AudioClip) : typeof(Texture2D);
+				type = path.StartsWith("Audio/") ? typeof(AudioClip) : path.Contains("/Animation/") ? typeof(AnimationClip) : typeof(Texture2D);
 				guessed = true;
 			}
 			if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type) || typeof(Component).IsAssignableFrom(type) || type == typeof(GameObject) || type == typeof(TextAsset))
@@ -43,7 +43,7 @@ namespace UnityEngine
 			{
 				o = (Object)Activator.CreateInstance(type, true);
 				o.name = Path.GetFileName(path);
-				if (guessed && type != typeof(AudioClip)) Debug.LogWarning("Resources.Load: no file for " + path + "; a blank " + type.Name + " stands in");
+				if (guessed && type == typeof(Texture2D)) Debug.LogWarning("Resources.Load: no file for " + path + "; a blank " + type.Name + " stands in");
 				placeholders_[key] = o;
 			}
 			return o;
