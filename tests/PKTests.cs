@@ -319,6 +319,31 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ThePKRankListsRankBothPlayersInTotalAndThisWeek()
+		{
+			using ServerFixture server = new ServerFixture();
+			string dir = NewDataDir();
+			Play(dir, server.Url, "click signBtn");
+			string ptId = Rival(server, "rival-1", "对手甲", "Mole", 0);
+			Send(server, "/pi/pk/challenge", "userId", UserId(dir), "ptId", ptId);
+			Send(server, "/pi/pk/challenge_complete", "userId", UserId(dir), "ptId", ptId, "score", "100");
+			using Player game = new Player(dir, server.Url);
+			game.Do("click dekaronBtn");
+			game.WaitFor("DialogBoxPanel");
+			game.Do("click closeBtn", "click rankBtn");
+			string total = game.WaitFor("myInfoTotal");
+			Assert.Equal(NickName(dir), LabelIn(total, "item_0", "name"));
+			Assert.Equal("胜场：1", LabelIn(total, "item_0", "winTotal"));
+			Assert.Equal("对手甲", LabelIn(total, "item_1", "name"));
+			Assert.Equal("1", LabelIn(total, "myInfoTotal", "ranking"));
+			string week = game.Do("click rightBtn", "show");
+			week = week.Substring(week.IndexOf("weekInfinite", StringComparison.Ordinal));
+			Assert.Equal("本周得星：1", LabelIn(week, "item_0", "winTotal"));
+			Assert.Equal("对手甲", LabelIn(week, "item_1", "name"));
+			Assert.Equal("1", LabelIn(week, "myInfoWeek", "ranking"));
+		}
+
+		[Fact]
 		public void LastWeeksRankedPlayersArePaidTheirWeekAwardOnce()
 		{
 			using ServerFixture server = new ServerFixture("--pk-week-minutes 0.5");

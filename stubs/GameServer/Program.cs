@@ -54,7 +54,7 @@ static class Program
 		pk_ = new PK(DateTime.Now, TimeSpan.FromMinutes(pkWeekMinutes), PlayerEntry, id => players_.GetValueOrDefault(id) ?? new Dictionary<string, string>());
 		// Coins for a practice score: the game's own DekaronOverConfig, copied beside the program. The PK rank lists come in by period.
 		string rewardsPath = Path.Combine(AppContext.BaseDirectory, "DekaronOverConfig.json");
-		dekaron_ = new Dekaron(File.Exists(rewardsPath) ? JsonNode.Parse(File.ReadAllText(rewardsPath)) : null, PlayerEntry, period => new List<JsonObject>());
+		dekaron_ = new Dekaron(File.Exists(rewardsPath) ? JsonNode.Parse(File.ReadAllText(rewardsPath)) : null, PlayerEntry, pk_.RankList);
 
 		if (port == 0) {
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
