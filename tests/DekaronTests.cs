@@ -104,7 +104,7 @@ namespace Tests
 		[Fact]
 		public void QuizPlayedToTheEndIsScoredPaidAndItsHighScoreKept()
 		{
-			string dir = PlayerAt(server_.Url, 3, 7);
+			string dir = PlayerAt(server_.Url, 5, 31);
 			int coins = SavedCoins(dir);
 			string end;
 			using (Player player = Practice(dir, server_.Url))
@@ -127,7 +127,7 @@ namespace Tests
 		[Fact]
 		public void MoleMissedEndsOnItsTranscriptAndItsHeartGrowsBack()
 		{
-			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			using Player player = Practice(PlayerAt(server_.Url, 5, 31), server_.Url);
 			Assert.Contains("MolePanel", Start(player, "A_Mole"));
 			Assert.StartsWith("历史最高：", Label(Transcript(player), "theHighest"));
 			player.Do("click resultBtn");
@@ -140,7 +140,7 @@ namespace Tests
 		[Fact]
 		public void TheLastHeartEndsWithoutAgainAndThenTheRefillIsOffered()
 		{
-			string dir = PlayerAt(server_.Url, 3, 7);
+			string dir = PlayerAt(server_.Url, 5, 31);
 			using (HttpClient http = new HttpClient())
 			{
 				for (int i = 0; i < 4; i++)
@@ -165,7 +165,7 @@ namespace Tests
 		[Fact]
 		public void LinkAtTimeZeroOffersMoreTimeOnceThenEndsOnItsTranscript()
 		{
-			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			using Player player = Practice(PlayerAt(server_.Url, 5, 31), server_.Url);
 			Assert.Contains("LinkPanel", Start(player, "E_Link"));
 			player.Do("wait 115");
 			Assert.Equal("延长时间", Label(player.WaitFor("PropPanel"), "lbTitle"));
@@ -179,7 +179,7 @@ namespace Tests
 		public void BalluteWithAnIdiomPickedBackwardsEndsOnItsTranscript()
 		{
 			string[] phrases = JsonDocument.Parse(Resource("GameConfigFourShort")).RootElement.GetProperty("root").EnumerateArray().Select(r => r.GetProperty("name").GetString()).ToArray();
-			using Player player = Practice(PlayerAt(server_.Url, 3, 7), server_.Url);
+			using Player player = Practice(PlayerAt(server_.Url, 5, 31), server_.Url);
 			string screen = Start(player, "B_Ballute");
 			for (int round = 0; round < 60 && !screen.Contains("DekaronTranscriptPanel"); round++)
 			{
@@ -207,7 +207,7 @@ namespace Tests
 		public void TwoPlayersQuizScoresAreRankedBestFirstBesideTheirOwnRank()
 		{
 			using ServerFixture server = new ServerFixture();
-			string first = PlayerAt(server.Url, 3, 7), second = PlayerAt(server.Url, 3, 7);
+			string first = PlayerAt(server.Url, 5, 31), second = PlayerAt(server.Url, 5, 31);
 			int best;
 			using (Player player = Practice(first, server.Url))
 				best = int.Parse(Label(PlayQuiz(player, 5), "score"));

@@ -35,7 +35,7 @@ namespace Tests
 		public void RankListsPageThroughTheGamesReachedWithBothPlayersAndMyOwnRank()
 		{
 			using ServerFixture server = new ServerFixture();
-			string first = DekaronTests.PlayerAt(server.Url, 3, 7), second = DekaronTests.PlayerAt(server.Url, 3, 7);
+			string first = DekaronTests.PlayerAt(server.Url, 4, 9), second = DekaronTests.PlayerAt(server.Url, 4, 9);
 			int best;
 			using (Player player = DekaronTests.Practice(first, server.Url))
 				best = int.Parse(Label(DekaronTests.PlayQuiz(player, 5), "score"));
@@ -43,31 +43,31 @@ namespace Tests
 				DekaronTests.PlayQuiz(player, 0);
 			// The other games' scores, as their transcripts send them.
 			using (HttpClient http = new HttpClient())
-				foreach (string type in new[] { "Mole", "Ballute", "FlyBird" })
+				foreach (string type in new[] { "Mole", "Ballute", "FlyBird", "Link" })
 					foreach (string dir in new[] { first, second })
 						http.PostAsync(server.Url + "/pi/dekaron/dekaron_complete", new FormUrlEncodedContent(new Dictionary<string, string>
 							{ ["userId"] = UserId(dir), ["type"] = type, ["score"] = dir == first ? "20" : "10" })).Result.EnsureSuccessStatusCode();
 
 			using Player me = new Player(second, server.Url);
 			me.Do("click rankingBtn");
-			string screen = me.WaitFor("D_Quiz");
-			// Level 3-8 reaches four of the five games (the fifth, Link, opens at 4-9).
-			string[] pages = { "A_Mole", "B_Ballute", "C_FlyBird", "D_Quiz" };
+			string screen = me.WaitFor("E_Link");
+			// Level 4-9 passed reaches all five games (Link, the fifth, opens at 4-9).
+			string[] pages = { "A_Mole", "B_Ballute", "C_FlyBird", "D_Quiz", "E_Link" };
 			Assert.Equal(pages, Regex.Matches(screen, "(?m)^\\s+([A-Z]_\\w+)$").Select(m => m.Groups[1].Value));
 			string one = DekaronTests.NickName(first), two = DekaronTests.NickName(second);
 			for (int i = 0; i < pages.Length; i++)
 			{
 				string page = screen.Substring(screen.IndexOf(pages[i], StringComparison.Ordinal));
 				page = page.Substring(0, page.IndexOf(i + 1 < pages.Length ? pages[i + 1] : "dotContr", StringComparison.Ordinal));
-				string top = i < 3 ? "20" : best.ToString(), mine = i < 3 ? "10" : "0";
+				string top = i != 3 ? "20" : best.ToString(), mine = i != 3 ? "10" : "0";
 				Assert.Equal(new[] { "1 " + one + " " + top, "2 " + two + " " + mine, "2 " + two + " " + mine }, Rows(page));
 			}
 			Assert.Equal("打地鼠", Label(screen.Substring(0, screen.IndexOf("B_Ballute", StringComparison.Ordinal)), "typeName"));
 			Assert.Equal("Dot_0", HotDot(screen));
 
 			Assert.Equal("Dot_1", HotDot(me.Do("click nextRankBtn", "show")));
-			Assert.Equal("Dot_0", HotDot(me.Do("click nextRankBtn", "click nextRankBtn", "click nextRankBtn", "show")));
-			Assert.Equal("Dot_3", HotDot(me.Do("click lastRankBtn", "show")));
+			Assert.Equal("Dot_0", HotDot(me.Do("click nextRankBtn", "click nextRankBtn", "click nextRankBtn", "click nextRankBtn", "show")));
+			Assert.Equal("Dot_4", HotDot(me.Do("click lastRankBtn", "show")));
 			string back = me.Do("click MainRankListsPanel/closeBtn", "wait 1", "show");
 			Assert.DoesNotContain("MainRankListsPanel", back);
 			Assert.Contains("rankingBtn [button]", back);
@@ -121,17 +121,19 @@ namespace Tests
 		}
 
 		[Fact]
-		public void SettingsSlidersKeepTheVolumesAndTheTestButtonSetsTheProgress()
+		public void SettingsSlidersKeepTheVolumesAndTheTestButtonSetsTheProgressThatTheMapOpensAt()
 		{
 			string dir = SignedInAt(server_.Url, 0, 0);
 			string output = Game.Play(dir, server_.Url, "click settingsBtn", "drag musicSlider -40 0", "drag audioSlider -75 0", "show",
-				"click testBtn", "show", "click GameSettingPanel/closeBtn");
+				"click testBtn", "show", "click GameSettingPanel/closeBtn", "click experienceBtn", "show");
 			Assert.Contains("musicSlider [slider 0.6]", output);
 			Assert.Contains("audioSlider [slider 0.25]", output);
 			Assert.Matches("\"MusicVolume\":0\\.6\\d*,\"AudioVolume\":0\\.25", Save(dir, "gameSetting"));
-			Assert.Contains("Just for test!", LastScreen(output));
+			Assert.Contains("Just for test!", output);
 			Assert.Matches("\"chapter\":5,", Save(dir));
 			Assert.Matches("\"story\":29,", Save(dir));
+			// The map opens at chapter 5, past level 29 (5-30 the next to play).
+			Assert.Contains("Level_5_30 [sprite level_btn_on] [button]", LastScreen(output));
 		}
 	}
 }
