@@ -155,7 +155,8 @@ public class ProgressBar : MonoBehaviour
         if (success)
         {
             curStep_ = Mathf.Max(0, curStep_);
-            curStep_++;
+            if (!IsFerverState_)
+                curStep_++;
             ChgBarValue();
         }
         else

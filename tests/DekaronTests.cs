@@ -61,20 +61,25 @@ namespace Tests
 		static string Transcript(Player player)
 		{
 			player.WaitFor("历史最高：");
-			string screen = player.Do("wait 3", "show");
+			string screen = player.Do("wait 5", "show");
 			return screen.Substring(screen.LastIndexOf("DekaronTranscriptPanel", StringComparison.Ordinal));
 		}
 
-		/// <summary>A hard Quiz: that many questions answered right, then the minute runs out and no time is bought.</summary>
+		/// <summary>A hard Quiz: that many questions answered right, each moving on to the next with a higher score, then the minute runs out and no time is bought.</summary>
 		internal static string PlayQuiz(Player player, int rightAnswers)
 		{
 			Dictionary<string, string> answers = JsonDocument.Parse(Resource("QuizLevelData")).RootElement.GetProperty("root").EnumerateArray()
 				.ToDictionary(r => r.GetProperty("question").GetString(), r => r.GetProperty("answer").GetString());
 			Assert.Contains("QuizPanel", Start(player, "D_Quiz"));
+			string lastQuestion = null;
+			int lastScore = -1;
 			for (int i = 0; i < rightAnswers; i++)
 			{
-				string screen = player.Show();
-				string answer = answers[Label(screen, "questionLabel")];
+				string screen = player.Show(), question = Label(screen, "questionLabel");
+				int score = int.Parse(Regex.Match(Label(screen, "challengeScoreLabel"), "\\d+").Value);
+				Assert.True(question != lastQuestion && score > lastScore, "answer " + i + " did not move the game on");
+				(lastQuestion, lastScore) = (question, score);
+				string answer = answers[question];
 				player.Do("click " + Regex.Match(screen, "(answer\\d)[^\\n]*\\n\\s+label \\[label \"" + answer + "\"\\]").Groups[1].Value, "wait 0.5");
 			}
 			player.Do("wait 55");
@@ -110,7 +115,7 @@ namespace Tests
 			using (Player player = Practice(dir, server_.Url))
 			{
 				Assert.Equal(5, Hearts(Group(player.Show(), "D_Quiz")));
-				end = PlayQuiz(player, 5);
+				end = PlayQuiz(player, 14);
 			}
 			int score = int.Parse(Label(end, "score"));
 			Assert.Equal("历史最高：" + score, Label(end, "theHighest"));
