@@ -66,7 +66,7 @@ public class CaptureScreen : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+        RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
         camera.targetTexture = rt;
         camera.Render();
         RenderTexture.active = rt;
@@ -123,7 +123,7 @@ public class CaptureScreen : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 0);
+        RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 0);
         camera.targetTexture = rt;
         camera.Render();
         RenderTexture.active = rt;

@@ -142,9 +142,8 @@ public class ShareManager : MonoBehaviour
 		}
 		else
 		{
-			// Hiding replaces the whole mask with every layer except these two, rather than
-			// clearing just their bits.
-			UIManager.GetInstance().camera.cullingMask = ~(1 << LayerMask.NameToLayer("sharePanel") | 1 << LayerMask.NameToLayer("maskLayer"));
+			// Hiding clears just these two layers' bits and keeps every other layer as it was.
+			UIManager.GetInstance().camera.cullingMask &= ~(1 << LayerMask.NameToLayer("sharePanel") | 1 << LayerMask.NameToLayer("maskLayer"));
 		}
 	}
 
