@@ -25,8 +25,8 @@ public class HeadPicHelper : MonoBehaviour
 
     public static void Set(GameObject obj)
     {
-        UISprite uiSprite = obj.GetComponentInChildren<UISprite>();
-        UITexture uiTex = obj.GetComponentInChildren<UITexture>();
+        UISprite uiSprite = obj.GetComponentInChildren<UISprite>(true);
+        UITexture uiTex = obj.GetComponentInChildren<UITexture>(true);
 
         if (PlayerInfo.GetInstance().HeadPic == null)
         {

@@ -78,6 +78,7 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { foreach (Component c in components_) if (type.IsInstanceOfType(c)) return c; return null; }
 
 		public T GetComponentInChildren<T>() { T[] a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
+		public T GetComponentInChildren<T>(bool includeInactive) { T[] a = GetComponentsInChildren<T>(includeInactive); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
