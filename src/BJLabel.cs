@@ -34,6 +34,8 @@ public class BJLabel : MonoBehaviour
     private int curLineLength_ = 0;
     private int curUsedLineLength_ = 0;
     private int curLineCount_ = 0;
+    private UILabel tempLb_;
+    private UILabel clampLb_;
 
     private List<LabelType> list_ = new List<LabelType>();
     private int lineSize_ = 0;
@@ -98,14 +100,14 @@ public class BJLabel : MonoBehaviour
     void AddTempLb()
     {
         GameObject obj = NGUITools.AddChild(staticObj,preLb);
-        TEMP_LB = obj.GetComponent<UILabel>();
+        TEMP_LB = tempLb_ = obj.GetComponent<UILabel>();
         TEMP_LB.gameObject.SetActive(true);
     }
 
     void AddClampLb()
     {
         GameObject obj = NGUITools.AddChild(staticObj, preLb);
-        CLAMP_LB = obj.GetComponent<UILabel>();
+        CLAMP_LB = clampLb_ = obj.GetComponent<UILabel>();
         CLAMP_LB.gameObject.SetActive(true);
         CLAMP_LB.gameObject.name = "clampLB";
         CLAMP_LB.overflowMethod = UILabel.Overflow.ClampContent;
@@ -116,6 +118,8 @@ public class BJLabel : MonoBehaviour
     {
         set
         {
+            TEMP_LB = tempLb_;
+            CLAMP_LB = clampLb_;
             Reset();
             content = value;
             text_ = value;
@@ -345,6 +349,7 @@ public class BJLabel : MonoBehaviour
                 curLineCount_++;
                 lb.lineCount = curLineCount_;
                 curLineLength_ += lb.length;
+                curUsedLineLength_ = lb.length;
                 list_.Add(lb);
             }
         }
