@@ -49,6 +49,7 @@ public class FrameAniReset : MonoBehaviour
         int iFrame = int.Parse(param[0]);
         bool bLoop = bool.Parse(param[1]);
         sptAni_.framesPerSecond = iFrame;
+        sptAni_.loop = bLoop;
         sptAni_.namePrefix = param[2];
         sptAni_.Reset();
     }

@@ -101,6 +101,11 @@ public class WeakTipController : MonoBehaviour {
 
 	void End()
 	{
+		if (callback_ != null)
+		{
+			callback_(gameObject);
+			callback_ = null;
+		}
 		Destroy(gameObject);
 	}
 
@@ -110,6 +115,7 @@ public class WeakTipController : MonoBehaviour {
 		if (callback_ != null)
 		{
 			callback_(gameObject);
+			callback_ = null;
 		}
 	}
 
