@@ -15,11 +15,11 @@ public class DirFunction{
 	//to assign the project name when exporting, pass an argument of the form "project-<name>" on the command line
 	public static string projectName{
 		get{
-			// Uses the first argument that starts with "project" and returns the text after its
+			// Uses the first argument that starts with "project-" and returns the text after its
 			// first hyphen, up to any next hyphen; "project-demo" gives "demo". With no such
 			// argument it returns "test".
 			foreach(string val in System.Environment.GetCommandLineArgs()){
-				if(val.StartsWith("project")){
+				if(val.StartsWith("project-")){
 					return val.Split('-')[1];
 				}
 			}

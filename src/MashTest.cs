@@ -14,6 +14,7 @@ public class MashTest : MonoBehaviour
         Debug.Log(ati_ + "         " + v_);
         if (ati_ >= 1)
         {
+            ati_ = 0;
             v_ += 0.1f;
             v_ = (v_ > 1) ? 0 : v_;
             tt.material.SetFloat("_Progress", v_);

@@ -22,7 +22,7 @@ public class TimeAction : MonoBehaviour {
 		// "00:01:15", shown as "15s".
 		lbTime.text = ts.ToString().Substring(6) + "s";
 
-		int last = int.Parse(ts.ToString().Substring(6));
+		int last = value;
 
 		// Ticks only when the label text changed, so repeated calls with the same value stay
 		// silent; even seconds play tick1 and odd ones tick2.
