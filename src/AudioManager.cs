@@ -156,12 +156,12 @@ public class AudioManager : MonoBehaviour
 	
 	public void LoadAudioSetting(MiniJson.JsonValue json)
 	{
-		musicPlayer_.volume = json.Get("MusicVolume").GetFloat();
-		audioPlayer_.volume = json.Get("AudioVolume").GetFloat();
 		foreach (AudioSource s in audio.GetComponentsInChildren<AudioSource>()) {
 			s.volume = 1.0f;
 		}
 		musicPlayer_.volume = 1.0f;
+		musicPlayer_.volume = json.Get("MusicVolume").GetFloat();
+		audioPlayer_.volume = json.Get("AudioVolume").GetFloat();
 		musicPlayer_.mute = json.Get("MusicMute").GetBoolean();
 		audioPlayer_.mute = json.Get("AudioMute").GetBoolean();
 

@@ -134,6 +134,9 @@ namespace Tests
 			Assert.Matches("\"story\":29,", Save(dir));
 			// The map opens at chapter 5, past level 29 (5-30 the next to play).
 			Assert.Contains("Level_5_30 [sprite level_btn_on] [button]", LastScreen(output));
+			// Kept over a restart: the settings closed again save the same volumes.
+			Game.Play(dir, server_.Url, "click settingsBtn", "click GameSettingPanel/closeBtn");
+			Assert.Matches("\"MusicVolume\":0\\.6\\d*,\"AudioVolume\":0\\.25", Save(dir, "gameSetting"));
 		}
 	}
 }
