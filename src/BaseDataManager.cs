@@ -62,14 +62,14 @@ public class BaseDataManager : MonoBehaviour {
     public void LoadLevelData(){
        MiniJson.JsonValue json=HTUtility.ReadJsonFromFile(LEVEL_DATA_PATH+PlayerInfo.GetInstance().GpId);
 
+        levelDataMap_.Clear();
+        chapterDataMap_.Clear();
+        pastlevelIdList_.Clear();
+
         if(json==null){
             LevelDataLogManager.Instance().WriteJsonToFile(MiniJson.JsonValue.Object());
             return;
         }
-
-        levelDataMap_.Clear();
-        chapterDataMap_.Clear();
-        pastlevelIdList_.Clear();
 
         foreach(string key in json.GetKeys()) {
             string[] levelId=key.Split(LEVEL_ID_DIVISION);
@@ -195,7 +195,7 @@ public class BaseDataManager : MonoBehaviour {
         string levelId= null;
 
         if(challengeMode==false){
-            levelId= LevelManager.GetInstance().CurChapterConfig.Id+LEVEL_ID_DIVISION.ToString() + LevelManager.GetInstance().CurStoryConfig.Id + LEVEL_ID_DIVISION + LevelManager.GetInstance().CurStoryConfig.Index;
+            levelId= chapterId == -5 ? LevelManager.GetInstance().CurChapterConfig.Id+LEVEL_ID_DIVISION.ToString() + LevelManager.GetInstance().CurStoryConfig.Id + LEVEL_ID_DIVISION + LevelManager.GetInstance().CurStoryConfig.Index : chapterId+LEVEL_ID_DIVISION.ToString() + storyId + LEVEL_ID_DIVISION + secondStoryId;
         }
 
         if (0 >= dataConfigs_.Count){
@@ -217,9 +217,9 @@ public class BaseDataManager : MonoBehaviour {
                 int indexOf;
 
                 do{
-                    config=GetBaseConfig(difficulty,challengeMode);
+                    config=GetBaseConfig(difficulty,challengeMode) ?? GetRandomConfig(difficulty);
                     indexOf=System.Array.IndexOf(configs,config);
-                }while(indexOf!=-1);
+                }while(indexOf!=-1&&i<System.Linq.Enumerable.Count(dataConfigs_.Values,c=>c.Difficulty==difficulty));
 
                 configs[i] = config;
                 string guessType = type == null ? LevelManager.GetInstance().CurStoryConfig.Type.ToString() : type;

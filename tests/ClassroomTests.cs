@@ -110,6 +110,16 @@ namespace Tests
 			Assert.Contains("\"name\":\"SharedCount\",\"value\":2", Save(dir, "taskLog_" + UserId(dir)));
 		}
 
+		[Fact]
+		public void AGuessOpensWhenEveryPictureOfItsDifficultyIsUsed()
+		{
+			string dir = SignedInAt(server_.Url, 1, 0);
+			File.WriteAllText(Path.Combine(dir, "leveldataLog_" + UserId(dir) + ".bjs"), "{\"1_0_0\":[\"g1\",\"g2\",\"g3\",\"g4\"]}");
+			string screen = LastScreen(Game.Play(dir, server_.Url, "click experienceBtn", "click Level_1_2", "wait 2", "show"));
+			Assert.Contains("GuessPanel", screen);
+			Assert.Contains("st_0 [button]", screen);
+		}
+
 		/// <summary>Opens chapter 1's exam from the map, past the teacher's talk, answers its 3 questions; returns the end screen.</summary>
 		static string PlayExam(Player player, bool right)
 		{
