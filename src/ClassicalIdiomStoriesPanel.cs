@@ -231,6 +231,10 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
     private ClassicalIdiomStoryConfig GetRemainingConfig()
     {
         ClassicalIdiomStoryConfig config = null;
+        if (remainingConfigIdList_.Count == 0)
+        {
+            remainingConfigIdList_.AddRange(configDic_.Keys);
+        }
         int index = UnityEngine.Random.Range(0, remainingConfigIdList_.Count);
         int id = remainingConfigIdList_[index];
 

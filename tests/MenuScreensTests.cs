@@ -37,8 +37,10 @@ namespace Tests
 			string dir = Game.NewDataDir();
 			Game.Play(dir, server_.Url);
 			DateTime last = DateTime.Now.AddMonths(-1);
+			// Every story already studied: they come round again.
+			string used = string.Join(",", JsonNode.Parse(Resource("PhraseStory"))["root"].AsArray().Select(s => (int)s["id"]));
 			File.WriteAllText(Path.Combine(dir, "PhraseStoryLog_" + UserId(dir) + ".bjs"),
-				"{\"data\":{},\"used\":[],\"createTime\":\"" + last.Year + "_" + last.Month + "\",\"time\":0}");
+				"{\"data\":{},\"used\":[" + used + "],\"createTime\":\"" + last.Year + "_" + last.Month + "\",\"time\":0}");
 			string day2 = "Item_" + ((int)new DateTime(last.Year, last.Month, 1).DayOfWeek + 1);
 
 			string output = Game.Play(dir, server_.Url, "click classroomBtn", "click lBtn", "click ClassicalIdiomStoriesPanel/centerBtn", "show",
@@ -46,6 +48,7 @@ namespace Tests
 			string paid = output.Substring(0, output.LastIndexOf("GameRoot", StringComparison.Ordinal));
 			Assert.Contains("已扣除学费30", paid);
 			Assert.Equal("20", Label(paid, "num"));
+			Assert.Contains("\"name\":\"" + Label(paid, "titleLb") + "\"", Resource("PhraseStory"));
 			Assert.Equal(last.Month + "月", Label(paid, "monthLb"));
 
 			string shortage = LastScreen(output);
