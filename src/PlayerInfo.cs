@@ -970,12 +970,16 @@ public class PlayerInfo : MonoBehaviour
 
         gpId_ = userId_;
 
+        loginId_ = data.Get("loginId").TryGetString(loginId_);
+        loginType_ = data.Get("loginType").TryGetString(loginType_);
+
         name_ = data.Get("nickName").TryGetString(name_);
 
         level_ = data.Get("level").TryGetInt(level_);
         exp_ = data.Get("exp").TryGetInt(exp_);
 
         headUrl_ = data.Get("headImg").TryGetString(headUrl_);
+        gender_ = data.Get("gender").TryGetBoolean(gender_);
         coin_ = data.Get("coin").TryGetInt(coin_);
         signature_ = data.Get("signature").TryGetString(signature_);
 
@@ -1340,7 +1344,8 @@ public class PlayerInfo : MonoBehaviour
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.CoinCost, value);
         }
         coin_ = temp;
-        CoinBtnWidget.GetInstance().RefreshCoinText();
+        if (null != CoinBtnWidget.GetInstance())
+            CoinBtnWidget.GetInstance().RefreshCoinText();
         Save();
         UpdateUserInfo();
         return true;

@@ -1,9 +1,10 @@
+using System.IO;
 using Xunit;
 using static Tests.Game;
 
 namespace Tests
 {
-	/// <summary>The start: a new player comes to the main panel as a visitor, signs in for the day and comes back.</summary>
+	/// <summary>The start: a new player comes to the main panel as a visitor, signs in for the day and comes back; a platform login is kept.</summary>
 	public class StartTests : IClassFixture<ServerFixture>
 	{
 		readonly ServerFixture server_;
@@ -30,6 +31,19 @@ namespace Tests
 
 			string again = Game.Play(dir, server_.Url, "show");
 			Assert.Equal(Label(screen, "playerName"), Label(again, "playerName"));
+		}
+
+		[Fact]
+		public void APlatformLoginIsKeptOverARestart()
+		{
+			string dir = Game.NewDataDir();
+			Game.Play(dir, server_.Url, "click signBtn");
+			File.WriteAllText(Path.Combine(dir, "userdata.bjs"), Save(dir).Replace("\"loginId\":\"\",\"loginType\":\"visitors\"", "\"loginId\":\"QQ123\",\"loginType\":\"qq\"")
+				.Replace("\"headImg\":\"\",\"gender\":true", "\"headImg\":\"" + server_.Url + "/head.png\",\"gender\":false"));
+			string screen = Game.Play(dir, server_.Url, "show");
+			Assert.DoesNotContain("QQBtn", screen);
+			Assert.Contains("\"loginId\":\"QQ123\",\"loginType\":\"qq\"", Save(dir));
+			Assert.Contains("\"gender\":false", Save(dir));
 		}
 
 		[Fact]
