@@ -35,6 +35,7 @@ public class ChapterPanel : MonoBehaviour
 	{
 		GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
 		ChapterPanel panel = go.GetComponent<ChapterPanel>();
+		panel.IsPlayPassAni = bPassAni;
 		return panel;
 	}
 

@@ -13,7 +13,7 @@ public class LevelBtnPositionManager : MonoBehaviour
     private static LevelBtnPositionManager instance_ = null;
     public static LevelBtnPositionManager Instance()
     {
-        if (instance_ == null)
+        if (ReferenceEquals(instance_, null))
         {
             instance_ = new LevelBtnPositionManager();
         }

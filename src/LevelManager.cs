@@ -175,7 +175,7 @@ public class LevelManager : MonoBehaviour
                 bNewRecord_ = true;
             }
 
-            StoryConfig nextConfig = GetNextStoryConfig(null);
+            StoryConfig nextConfig = GetNextStoryConfig(tmpStoryConfig);
             PlayerInfo.GetInstance().CurChapterId = tmpStoryConfig.CharpterId;
             PlayerInfo.GetInstance().CurLevelIndex = tmpStoryConfig.Id;
             PlayerInfo.GetInstance().CurLevelSecondIndex = tmpStoryConfig.Index;

@@ -127,10 +127,10 @@ public class LevelPanel : MonoBehaviour
 					GameObject go = NGUITools.AddChild(chapterObj, levelBtnMode);
 					levelBtnObjects_.Add(go);
 					go.SetActive(true);
+					GameObject objDemo = GameObject.Find(btnName);
 					go.name = btnName;
 					Transform goTrans = go.transform;
 					goTrans.localScale = Vector3.one;
-					GameObject objDemo = GameObject.Find(btnName);
 					goTrans.localPosition = objDemo.transform.localPosition;
 					
 					SelectBtn btn = go.GetComponent<SelectBtn>();    //关卡选择按钮
@@ -171,7 +171,7 @@ public class LevelPanel : MonoBehaviour
 						ccChapterId_ = i;
 						ccStoryId_ = j;
 						
-						curHotBtn_ = GameObject.Find(btnName);
+						curHotBtn_ = go;
 						
 						EventDelegate.Add(go.GetComponent<UIButton>().onClick, OnSelectBtnClickHandler);
 						btn.SetColliderActive(true);
@@ -184,6 +184,10 @@ public class LevelPanel : MonoBehaviour
 					}
 					
 					if(i == chapterId && j == storyIndex) {
+						// 玩家所在的按钮先作热点，后面还有按钮时由下一个替换（最后一关时就是它）
+						ccChapterId_ = i;
+						ccStoryId_ = j;
+						curHotBtn_ = go;
 						GameObject chapTab = GameObject.Find(CHAPTER_NAME + chapterId);
 						float width = chapTab.GetComponent<UITexture>().width;
 						float bheight = levelBtnMode.GetComponent<UISprite>().height;

@@ -199,11 +199,11 @@ public class StoryConfig
 		int id = id_ == -1 ? id_ + 1 : id_;
 
         int index = index_ + 1;
-		if (IsOverEnd(id_ + 1))
+		if (IsOverEnd(id_ + 1) && IsEndSecondStory(id))
 		{
 			return this;
 		}
-		else if (IsEndOfChapter())
+		else if (IsEndOfChapter() && IsEndSecondStory(id))
 		{
 			return LevelManager.GetInstance().GetCharpterConfig(ChapterConfig.GetNextChapterId()).GetStoryByLevelNSecondLevel(0, 0);
 		}
