@@ -850,7 +850,7 @@ public class BallutePanel : MonoBehaviour
 		int timeScore = Convert.ToInt32(basicScore * 0.8f); //时间分
 
 		int timeCost = 12;	//消除所用时间
-		score = (int)Math.Truncate((double)(basicRate + (timeScore * ((timeCost - countTime_) / timeCost))));
+		score = (int)Math.Truncate((double)(basicRate + (timeScore * (Mathf.Max(0f, timeCost - countTime_) / timeCost))));
 		countTime_ = 0;
 		return score;
 	}
@@ -952,7 +952,7 @@ public class BallutePanel : MonoBehaviour
 		}
 
 		//屏幕中对应的大类数量不够时补充
-		if (CalcuCategoryInItemList())
+		if (CalcuCategoryInItemList() && isStartCount_ && ItWasAnswer())
 		{
 			StartCoroutine(ClearWordItems());
 		}

@@ -228,6 +228,39 @@ namespace Tests
 		}
 
 		[Fact]
+		public void BalluteKeepsAnEarlyPickAndPaysASlowIdiomItsBaseScore()
+		{
+			string dir = PlayerAtTheMap(2, 0, out Player player);
+			using (player)
+			{
+				player.Do("click Level_1_3", "click chapterBtn@1");
+				SkipTalk(player);
+				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string screen = player.WaitFor("GoPanel");
+				while (screen.Contains("GoPanel"))
+					screen = player.Show();
+				// While the first idiom rises alone, a picked balloon stays in the bar; a click there takes it back.
+				var first = Balloons(screen)[0];
+				screen = player.Do("click preItem@" + first.n, "wait 1", "show");
+				Assert.Equal(first.word, Regex.Match(screen, "word1 \\[button\\]\\n\\s+lbWord \\[label \"(.?)\"\\]").Groups[1].Value);
+				// The newest idiom spelled some 14 s after the first balloons rose (before the first of them rises away): its last
+				// balloon pays at least a balloon's least score and the fifth of the level's combo score that does not hang on time.
+				JsonElement other = Records("GameConfigBalluteLevel").First(r => r.GetProperty("id").GetInt32() == 1).GetProperty("other");
+				int least = int.Parse(other.GetProperty("cellScore").GetString().Split(',')[0]) + other.GetProperty("comboScore").GetInt32() / 5;
+				screen = player.Do("click word1", "wait 10", "show");
+				string colour = Balloons(screen).Select(b => b.colour).Last();
+				string letters = string.Concat(Balloons(screen).Where(b => b.colour == colour).Select(b => b.word).OrderBy(c => c, StringComparer.Ordinal));
+				int before = 0;
+				foreach (char c in phrases.First(p => string.Concat(p.Select(x => x.ToString()).OrderBy(x => x, StringComparer.Ordinal)) == letters))
+				{
+					before = int.Parse(Label(screen, "lbScore"));
+					screen = player.Do("click preItem@" + Balloons(screen).First(b => b.colour == colour && b.word == c.ToString()).n, "show");
+				}
+				Assert.True(int.Parse(Label(screen, "lbScore")) - before >= least);
+			}
+		}
+
+		[Fact]
 		public void BalluteLeftAloneEndsWhenABalloonRisesAway()
 		{
 			string dir = PlayerAtTheMap(2, 0, out Player player);
