@@ -182,7 +182,7 @@ public class BallutePanel : MonoBehaviour
 
 	void StartHeartbeatComponent()
 	{
-		if (curModule_ == ModeType.MATCH &&
+		if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null &&
 		    PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
 		{
 			heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();

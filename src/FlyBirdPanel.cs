@@ -61,7 +61,7 @@ public class FlyBirdPanel : MonoBehaviour {
 	
 	private void StartHeartbeatComponent()
 	{
-		if(curModule_ == ModeType.MATCH && 
+		if(curModule_ == ModeType.MATCH && matchOpponentInfo_ != null &&
 			PlayerInfo.GetInstance().MatchRank> matchOpponentInfo_.rank) {
 			heartbeat_ = gameObject.AddComponent<MatchHeartbeatManager>();
 			heartbeat_.StartHeartbeat(

@@ -113,7 +113,7 @@ public class MolePanel : MonoBehaviour
 
     void StartHeartbeatComponent()
     {
-        if (curModule_ == ModeType.MATCH && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = this.gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId,
