@@ -127,6 +127,7 @@ using UnityEngine;
         public void ClickedAtMoleFadeOut(string stateName)
         {
 
+            MoleItem hitItem = curItem;
             hammer.Play(curItem.transform.localPosition);
             if (clickedFunc != null)
             {
@@ -135,9 +136,9 @@ using UnityEngine;
             Debug.Log("stateName  ] " + stateName);
             curItem.GetAniHelper().PlayAniBlock(180, new[] { stateName }, new[] { "MoleLaugh" }, "intNull", 1, (cmd, aniInfo) =>
             {
-                    curItem.GetAniHelper().PlayAniBlock(30, new[] { "MoleDownWait" }, new[] { "MoleFadeOut" }, "intState", 2, (cmd2, aniInfo2) =>
+                    hitItem.GetAniHelper().PlayAniBlock(30, new[] { "MoleDownWait" }, new[] { "MoleFadeOut" }, "intState", 2, (cmd2, aniInfo2) =>
                     {
-                        if (!curItem.IsSpeicalMole)
+                        if (!hitItem.IsSpeicalMole)
                         {
                             Progress(false);
                         }
@@ -223,17 +224,18 @@ using UnityEngine;
 
 
 
+            MoleItem hitItem = curItem;
             curItem.GetAniHelper().PlayAniWait("intNull", 1, (cmd, aniInfo) =>
             {
                     if (readyDownFunc != null)
                     {
-                        readyDownFunc(curItem.gameObject, curMoleInfo_);
+                        readyDownFunc(hitItem.gameObject, curMoleInfo_);
                     }
-                    if (!curItem.IsSpeicalMole)
+                    if (!hitItem.IsSpeicalMole)
                     {
                         foreach (var item in curItemDict_.Values)
                         {
-                            if (curItem != item)
+                            if (hitItem != item)
                             {
                                 item.GetAniHelper().PlayAniBlock(30, new[] { "MoleDownWait" }, new[] { "MoleFadeOut" }, "intState", 2, null);
                             }
@@ -242,9 +244,9 @@ using UnityEngine;
                     // Only this fade-out callback starts the next round, and only for a normal
                     // mole. After a special hit, the round therefore waits for a normal hit,
                     // because the clickedCount_ bump has already cancelled its timer.
-                    curItem.GetAniHelper().PlayAniBlock(30, new[] { "MoleDownWait" }, new[] { "MoleFadeOut" }, "intState", 2, (cmd2, aniInfo2) =>
+                    hitItem.GetAniHelper().PlayAniBlock(30, new[] { "MoleDownWait" }, new[] { "MoleFadeOut" }, "intState", 2, (cmd2, aniInfo2) =>
                     {
-                        if (!curItem.IsSpeicalMole)
+                        if (!hitItem.IsSpeicalMole)
                         {
                             Progress(false);
                         }

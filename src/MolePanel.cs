@@ -639,7 +639,10 @@ public class MolePanel : MonoBehaviour
     {
         Debug.Log("passPhraseCount_" + passPhraseCount_);
         int outCount = rangeConfig_.GetRangeValue(passPhraseCount_);
-        AddPhrase();
+        if (!bFirst)
+        {
+            AddPhrase();
+        }
         List<MoleItemInfo> infoList = curItemInfoList_.GetRandomsInList(outCount - 1);
         MoleItemInfo moleAnswerInfo = new MoleItemInfo();
         moleAnswerInfo.Init(curInfo_.Answer, curInfo_);
