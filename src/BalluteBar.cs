@@ -55,6 +55,8 @@ public class BalluteBar : MonoBehaviour
         {
             curStep_ = 0;
             curLevel_ = 0;
+            curConfig_ = configList_[0];
+            curStepMax_ = curConfig_.Count;
             ChgBarValue();
         }
     }

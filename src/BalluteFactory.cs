@@ -68,13 +68,13 @@ public class BalluteFactory : MonoBehaviour
             case "lan_2":
             case "lan_3":
             case "lan_4":
-                color = balluteColors[1];
+                color = balluteColors[2];
                 break;
             case "lv_1":
             case "lv_2":
             case "lv_3":
             case "lv_4":
-                color = balluteColors[2];
+                color = balluteColors[1];
                 break;
             case "zi_1":
             case "zi_2":

@@ -69,7 +69,7 @@ public class BalluteItem : MonoBehaviour
 
         size_ = gameObject.GetComponentInChildren<UISprite>().localSize;
         float posiY = Random.Range(center.y - size_.x, center.y);
-        transform.localPosition = new Vector3(border_.min.x + size_.x / 2 + (border_.max.x - size_.x / 2 - border_.min.x + size_.x / 2) * index / 4, posiY, 0);
+        transform.localPosition = new Vector3(border_.min.x + size_.x / 2 + (border_.max.x - size_.x / 2 - border_.min.x - size_.x / 2) * index / 4, posiY, 0);
         powerVec2_ = new Vector2(velocity.x, ctrler_.GetCurUpPower() / 100);
         if(!over)
         {
