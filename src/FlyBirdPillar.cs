@@ -95,7 +95,9 @@ public class FlyBirdPillar : MonoBehaviour {
 	public void AddBlankBlock()
 	{
 		FlyBirdPillarItemInfo info = new FlyBirdPillarItemInfo();
+		preItem.SetActive(true);
 		blankObj_ = NGUITools.AddChild(uiTable.gameObject, preItem);
+		preItem.SetActive(false);
 		blankObj_.GetComponent<FlyBirdPillarItem>().Init(info, 200);
 		blankObj_.name = "1" + blankObj_.name;
 	}
