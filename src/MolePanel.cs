@@ -113,7 +113,7 @@ public class MolePanel : MonoBehaviour
 
     void StartHeartbeatComponent()
     {
-        if (curModule_ == ModeType.MATCH && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
+        if (curModule_ == ModeType.MATCH && matchOpponentInfo_ != null && PlayerInfo.GetInstance().MatchRank > matchOpponentInfo_.rank)
         {
             heartbeat_ = this.gameObject.AddComponent<MatchHeartbeatManager>();
             heartbeat_.StartHeartbeat(PlayerInfo.GetInstance().GpId,
@@ -639,7 +639,10 @@ public class MolePanel : MonoBehaviour
     {
         Debug.Log("passPhraseCount_" + passPhraseCount_);
         int outCount = rangeConfig_.GetRangeValue(passPhraseCount_);
-        AddPhrase();
+        if (!bFirst)
+        {
+            AddPhrase();
+        }
         List<MoleItemInfo> infoList = curItemInfoList_.GetRandomsInList(outCount - 1);
         MoleItemInfo moleAnswerInfo = new MoleItemInfo();
         moleAnswerInfo.Init(curInfo_.Answer, curInfo_);
