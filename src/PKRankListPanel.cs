@@ -15,7 +15,7 @@ public class PKRankListPanel : MonoBehaviour
     private const string PANEL_PATH = "PK/PKRankListPanel";
 
     /// <summary>
-    /// Selected tab; the row fillers, the avatar lookup and RefreshRankList all branch on it.
+    /// Selected tab; the avatar lookup and RefreshRankList branch on it.
     /// </summary>
     private PKRanklistType pkRanklistType_;//左侧排行榜类型标识
     /// <summary>
@@ -73,9 +73,9 @@ public class PKRankListPanel : MonoBehaviour
     /// </summary>
     void SetWeekRankItemInfo(GameObject itemObj,int index)
     {
-        // Reads the list for the currently selected tab; index comes from the scroller and must
+        // Reads the weekly list, whatever tab is selected; index comes from the scroller and must
         // lie within this list, because the indexer throws otherwise.
-        List<RankDataConfig> allList = RankDataManager.Instance().GetRankListForKey(pkRanklistType_.ToString());
+        List<RankDataConfig> allList = RankDataManager.Instance().GetRankListForKey(PKRanklistType.Week.ToString());
 
         RankDataConfig config = allList[index];
         // A null entry leaves the recycled item showing its previous content.
@@ -122,7 +122,7 @@ public class PKRankListPanel : MonoBehaviour
     /// </summary>
     void SetTotalRankItemInfo(GameObject itemObj, int index)
     {
-        List<RankDataConfig> allList = RankDataManager.Instance().GetRankListForKey(pkRanklistType_.ToString());
+        List<RankDataConfig> allList = RankDataManager.Instance().GetRankListForKey(PKRanklistType.Total.ToString());
 
         RankDataConfig config = allList[index];
         if (config == null) return;

@@ -120,7 +120,7 @@ public class PicDownloadTool : MonoBehaviour
         if (www.isDone && string.IsNullOrEmpty(www.error))
         {
             Texture2D downTexture = www.texture;
-            if (www.text.Substring(0, 6) == "GIF89a")
+            if (www.text.StartsWith("GIF89a", StringComparison.Ordinal))
             { 
                 downTexture = (Texture2D)Resources.Load(DEFAULT_HEAD_PATH);
             }
@@ -150,7 +150,9 @@ public class PicDownloadTool : MonoBehaviour
         }
         else
         {
+            dataList_.RemoveAt(0);
             bStart_ = false;
+            StartDownLoad();
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.Json;
@@ -341,6 +342,28 @@ namespace Tests
 			Assert.Equal("本周得星：1", LabelIn(week, "item_0", "winTotal"));
 			Assert.Equal("对手甲", LabelIn(week, "item_1", "name"));
 			Assert.Equal("1", LabelIn(week, "myInfoWeek", "ranking"));
+		}
+
+		[Fact]
+		public void ARankedPlayersAvatarShowsWhenTheOneAboveCannotBeRead()
+		{
+			using ServerFixture server = new ServerFixture();
+			string dir = NewDataDir();
+			File.WriteAllBytes(Path.Combine(dir, "head.png"), new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+			string ptId = Rival(server, "rival-1", "对手甲", "Mole", 0);
+			Send(server, "/pi/users/update_info", "userId", "rival-1", "headImg", new Uri(Path.Combine(dir, "head.png")).AbsoluteUri);
+			Send(server, "/pi/users/update_info", "userId", "rival-2", "nickName", "对手乙", "coin", "500", "headImg", new Uri(Path.Combine(dir, "gone.png")).AbsoluteUri);
+			Send(server, "/pi/pk/challenge", "userId", "rival-2", "ptId", ptId);
+			Send(server, "/pi/pk/challenge_complete", "userId", "rival-2", "ptId", ptId, "score", "100");
+			using Player game = new Player(dir, server.Url);
+			game.Do("click signBtn");
+			OpenChallengeArea(game);
+			game.Do("click rankBtn");
+			string total = game.WaitFor("myInfoTotal");
+			Assert.Equal("对手乙", LabelIn(total, "item_0", "name"));
+			Assert.Equal("对手甲", LabelIn(total, "item_1", "name"));
+			string row = total.Substring(total.IndexOf("item_1", StringComparison.Ordinal));
+			Assert.Contains("headTexture", row.Substring(0, row.IndexOf("weekInfiniteView", StringComparison.Ordinal)));
 		}
 
 		[Fact]
