@@ -138,11 +138,11 @@ public class MatchAwardsPanel : MonoBehaviour {
             addressStr_ = json.Get("address").GetString();
             tipsStr_ = json.Get("hintInfo").GetString();
 
-            tocNameIp.defaultText = nameStr_;
-            tocPhoneIp.defaultText = phoneStr_;    
-            tocQQIp.defaultText = qqStr_;
-            tocCityIp.defaultText = cityStr_;
-            tocAddressIp.defaultText = addressStr_;
+            tocNameIp.value = nameStr_;
+            tocPhoneIp.value = phoneStr_;    
+            tocQQIp.value = qqStr_;
+            tocCityIp.value = cityStr_;
+            tocAddressIp.value = addressStr_;
             tipsLb.text = tipsStr_;
         }else {
             Debug.Log ("信息提交成功：" + JsonUtility.ToString (json));

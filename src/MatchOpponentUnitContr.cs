@@ -181,6 +181,7 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 			headSpr.gameObject.SetActive(false);
 			headTex.mainTexture = www.texture;
 	    }
+		www.Dispose();
 	}
 	
 	/// <summary>

@@ -408,6 +408,7 @@ public class MatchRankPanel : MonoBehaviour
             awardBtn.gameObject.SetActive(false);
         }
 
+        EventDelegate.Remove(awardBtn.onClick, OnReceivedBtn);
         switch (isReceived)
         {
             case 0:

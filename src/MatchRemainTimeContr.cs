@@ -73,7 +73,7 @@ public class MatchRemainTimeContr : MonoBehaviour
         {
             hour = string.Empty;
             if (ts.Minutes <= 0)
-                minute = string.Empty;
+                minute = ts.Seconds + "秒";
         }
         matchLb.text = hour + minute + ttStr_;
     }

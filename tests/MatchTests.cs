@@ -163,32 +163,40 @@ namespace Tests
 		{
 			using ServerFixture server = new ServerFixture("--round-minutes 0.1");
 			string dir = Game.NewDataDir();
-			Applied(dir, server.Url).Dispose();
-			// The round (6 s) ends; the only player is its champion, with an award waiting.
-			using (HttpClient http = new HttpClient())
-				for (int i = 0; i < 60 && !http.PostAsync(server.Url + "/pi/competition/get_remain_time", new FormUrlEncodedContent(new Dictionary<string, string> { ["userId"] = UserId(dir) }))
-					.Result.Content.ReadAsStringAsync().Result.Contains("\"hasReceived\":1"); i++)
-					Thread.Sleep(500);
-			using (Player game = new Player(dir, server.Url))
+			// Champion of two rounds: the second time the form comes filled in with what was sent the first time, and goes as it is.
+			for (int round = 0; round < 2; round++)
 			{
-				game.Do("click matchBtn");
-				game.WaitFor("receivedBtn [button]");
-				game.Do("click receivedBtn");
-				string award = game.WaitFor("submitBtn [button]");
-				award = award.Substring(award.IndexOf("MatchAwardsPanel", StringComparison.Ordinal));
-				Assert.Equal("第1名", Label(award, "awaRankLb"));
-				Assert.Contains("200元宝", Label(award, "awaContentsLb"));
-				Assert.NotEqual(string.Empty, Label(award, "tipsLb"));
-				game.Do("type tocNameIp 张三", "type tocPhoneIp 13800000000", "type tocAddressIp 北京市海淀区长安街1号", "click submitBtn");
-				game.WaitFor("DialogBoxPanel");
-				game.Do("click yesBtn");
-				// Sent: the form closes; the prize coins and the address are kept.
-				string screen = game.WaitFor("信息提交成功");
-				Assert.DoesNotContain("MatchAwardsPanel", screen);
-				Assert.DoesNotContain("receivedBtn", screen);
+				Applied(dir, server.Url, round == 0).Dispose();
+				// The round (6 s) ends; the only player is its champion, with an award waiting.
+				using (HttpClient http = new HttpClient())
+					for (int i = 0; i < 60 && !http.PostAsync(server.Url + "/pi/competition/get_remain_time", new FormUrlEncodedContent(new Dictionary<string, string> { ["userId"] = UserId(dir) }))
+						.Result.Content.ReadAsStringAsync().Result.Contains("\"hasReceived\":1"); i++)
+						Thread.Sleep(500);
+				using (Player game = new Player(dir, server.Url))
+				{
+					game.Do("click matchBtn");
+					game.WaitFor("receivedBtn [button]");
+					game.Do("click receivedBtn");
+					string award = game.WaitFor("submitBtn [button]");
+					award = award.Substring(award.IndexOf("MatchAwardsPanel", StringComparison.Ordinal));
+					Assert.Equal("第1名", Label(award, "awaRankLb"));
+					Assert.Contains("200元宝", Label(award, "awaContentsLb"));
+					Assert.NotEqual(string.Empty, Label(award, "tipsLb"));
+					if (round == 0)
+						game.Do("type tocNameIp 张三", "type tocPhoneIp 13800000000", "type tocAddressIp 北京市海淀区长安街1号");
+					else
+						Assert.Contains("tocAddressIp [input \"北京市海淀区长安街1号\"]", award);
+					game.Do("click submitBtn");
+					game.WaitFor("DialogBoxPanel");
+					game.Do("click yesBtn");
+					// Sent: the form closes; the prize coins and the address are kept.
+					string screen = game.WaitFor("信息提交成功");
+					Assert.DoesNotContain("MatchAwardsPanel", screen);
+					Assert.DoesNotContain("receivedBtn", screen);
+				}
+				Assert.Equal(260 + 200 * round, SavedCoins(dir));
+				Assert.Contains("北京市海淀区长安街1号", Save(dir));
 			}
-			Assert.Equal(260, SavedCoins(dir));
-			Assert.Contains("北京市海淀区长安街1号", Save(dir));
 		}
 	}
 }
