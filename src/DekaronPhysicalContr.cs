@@ -39,6 +39,9 @@ public class DekaronPhysicalContr : MonoBehaviour
         if (bStart ){
             bStart = false;
             StartCoroutine(RunTime()); 
+        }else{
+            StopAllCoroutines();
+            StartCoroutine(RunTime());
         }
     }
 
@@ -105,6 +108,7 @@ public class DekaronPhysicalContr : MonoBehaviour
 
         if (starNum_ >= 5){
             starNum_ = 5;
+            bStart = true;
         }else{
             secondTime_ = 600; // 当前版本是精力回复时间固定
             StartCoroutine(RunTime());//嵌套运用 

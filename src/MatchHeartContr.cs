@@ -30,6 +30,9 @@ public class MatchHeartContr : MonoBehaviour {
 		if (bStart) {
 			bStart = false;
 			StartCoroutine ("RunTime");
+		} else {
+			StopAllCoroutines();
+			StartCoroutine ("RunTime");
 		}
 	}
 
@@ -80,6 +83,7 @@ public class MatchHeartContr : MonoBehaviour {
         Debug.Log(secondTime_ + "~~~~~~~~~~~~~~~~~~~~~~~~~~~~~当前的心心数量 " + starNum_);
 		if (starNum_ >= 5){
 			starNum_ = 5;
+			bStart = true;
 		}else {
 			secondTime_ = 1200;
 			StartCoroutine (RunTime());

@@ -169,7 +169,7 @@ public class PKChallengeOverPanel : MonoBehaviour {
 		int addNum = 0;
 		if(delayTime <= Time.deltaTime)
 		{
-			addNum = (int)(scoreValue_ * 0.05f / totalTime);
+			addNum = Mathf.Max(1, (int)(scoreValue_ * 0.05f / totalTime));
 			delayTime = (totalTime * addNum / (float)scoreValue_);
 		}
 		else

@@ -42,7 +42,7 @@ public class RankDataManager
         UnityEngine.Debug.Log("当前时间：" + System.DateTime.Now + "预定刷新时间：" + refershTime_ + "剩余刷新时间：" + (refershTime_.Minute - System.DateTime.Now.Minute));
 
         System.TimeSpan span = refershTime_ - System.DateTime.Now;
-        int detime = span.Minutes;
+        int detime = (int)span.TotalMinutes;
         if (detime <= 0)
         {
             detime = 1;
