@@ -83,6 +83,7 @@ public class ConfigFileManager
 		{
 			ConfigFileItem info = new ConfigFileItem();
 			info.Init(root.Get(i));
+			configFileItems_[info.GetName()] = info;
 		}
 		return true;
 	}
@@ -98,7 +99,7 @@ public class ConfigFileManager
 			{
 				cur.Add(info.Value.ToJsonValue());
 			}
-			if(tmpIndex >= startIndex + maxCount)
+			if(tmpIndex + 1 >= startIndex + maxCount)
 			{
 				break;
 			}

@@ -49,10 +49,10 @@ public class LoadPersonDataManager : MonoBehaviour
         NetSync(false, true);
     }
 
-    public void NetSync(NetCallbackFun.NetDelegate success = null)
+    public void NetSync(NetCallbackFun.NetDelegate success = null, bool bSendAgain = false)
     {
         SocketNetCommand net = new SocketNetCommand("/pi/users/update_info", success);
-        net.IsSendAgain = false;
+        net.IsSendAgain = bSendAgain;
         PlayerInfo.GetInstance().FillSyncInfo(net);
         SocketManager.GetInstance().Send(net);
     }
@@ -80,7 +80,7 @@ public class LoadPersonDataManager : MonoBehaviour
         loginSuccess_ = loginSuccess;
         isBootFirsetSync_ = isBootFirsetSync;
 
-        NetSync(new  NetCallbackFun.NetDelegate(NetSyncRequestSuccess));
+        NetSync(new  NetCallbackFun.NetDelegate(NetSyncRequestSuccess), bSendAgain);
     }
 
     private void NetSyncRequestSuccess(JsonValue json)

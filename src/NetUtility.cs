@@ -176,6 +176,10 @@ public class NetUtility
                 BagManager.GetInstance().GetBagCellByID(BagType.DelError).Num += num;
                 WeakTipController.CreateAuto("+删除错误字提示道具 x" + num);
                 break;
+            case BagType.AddTime:
+                BagManager.GetInstance().GetBagCellByID(BagType.AddTime).Num += num;
+                WeakTipController.CreateAuto("+延长时间道具 x" + num);
+                break;
             case BagType.Revive:
                 BagManager.GetInstance().GetBagCellByID(BagType.Revive).Num += num;
                 WeakTipController.CreateAuto("+复活道具 x" + num);
@@ -207,6 +211,10 @@ public class NetUtility
             case BagTypeOther.DelError:
                 BagManager.GetInstance().GetBagCellByID(BagType.DelError).Num += num;
                 WeakTipController.CreateAuto("+删除错误字提示道具 x" + num);
+                break;
+            case BagTypeOther.AddTime:
+                BagManager.GetInstance().GetBagCellByID(BagType.AddTime).Num += num;
+                WeakTipController.CreateAuto("+延长时间道具 x" + num);
                 break;
             case BagTypeOther.Revive:
                 BagManager.GetInstance().GetBagCellByID(BagType.Revive).Num += num;

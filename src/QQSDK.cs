@@ -61,8 +61,8 @@ public class QQSDK : SDK
 
     public void DoLogout(string type, bool value ,SDKCallbackContr.SuccessDelegate func, SDKCallbackContr.ErrorDelegate errorFunc)
     {
-        successDict_[SDKCallbackContr.CommandCode.Login.ToString()] = func;
-        errorDict_[SDKCallbackContr.CommandCode.Login.ToString()] = errorFunc;
+        successDict_[SDKCallbackContr.CommandCode.Logout.ToString()] = func;
+        errorDict_[SDKCallbackContr.CommandCode.Logout.ToString()] = errorFunc;
         DoLogout(type ,value);
     }
 
