@@ -21,7 +21,7 @@ public class DekaronPhysicalContr : MonoBehaviour
     private int secondTime_;            //倒计时时间
     public UISprite [] startsArr = new UISprite[5];
     public UISpriteAnimation[] spAniArr = new UISpriteAnimation[5];
-    private bool bStart = true;         //第二次进入场景可以免去重新开启协程
+    private bool bStart = true;         //倒计时协程没有在跑（在跑时新的时间会重启它）
 
     public int StarNum     { get { return starNum_; } }
 
