@@ -426,7 +426,7 @@ public class LinkPanel : MonoBehaviour
         {
             if (item.Type == MatrixType.Open)
             {
-                isItemRient = isRightResult || item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isItemRient == false ? false : true;
+                isItemRient = item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isItemRient == false ? false : true;
             }
         }
         if (isItemRient)

@@ -117,41 +117,65 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Opens level 1-6's Link and fills each open cell, row by row, with its word from the phrase of these records that the words match; returns the end screen.</summary>
+		static string PlayLink(Player player, IEnumerable<JsonElement> records)
+		{
+			player.Do("click Level_1_6");
+			SkipTalk(player);
+			string screen = player.Do("wait 4", "show");
+			Assert.Contains("LinkPanel", screen);
+			string words = screen.Substring(screen.IndexOf("words_"));
+			List<(string item, string word)> candidates = Regex.Matches(words, "(\\d+x\\d+) \\[button\\]\\n\\s+Label \\[label \"(.)\"\\]")
+				.Select(m => (m.Groups[1].Value, m.Groups[2].Value)).ToList();
+			string letters = string.Concat(candidates.Select(c => c.word).OrderBy(c => c, StringComparer.Ordinal));
+			JsonElement phrase = records.First(r => string.Concat(r.GetProperty("candidates").GetString().Select(c => c.ToString()).OrderBy(c => c, StringComparer.Ordinal)) == letters);
+			int row = 0;
+			foreach (JsonElement cells in phrase.GetProperty("matrix").EnumerateArray())
+			{
+				int col = 0;
+				foreach (JsonElement cell in cells.EnumerateArray())
+				{
+					string text = cell.GetString();
+					if (text.EndsWith("."))
+					{
+						string item = candidates.First(c => c.word == text.Substring(0, 1)).item;
+						player.Do("click matrix_/uiTable/" + row + "x" + col, "click words_/uiTable/" + item);
+					}
+					col++;
+				}
+				row++;
+			}
+			return player.Do("wait 1", "show");
+		}
+
 		[Fact]
 		public void LinkFilledWithTheRightWordsIsCleared()
 		{
-			string dir = PlayerAtTheMap(5, 0, out Player player);
+			PlayerAtTheMap(5, 0, out Player player);
 			using (player)
 			{
-				player.Do("click Level_1_6");
-				SkipTalk(player);
-				string screen = player.Do("wait 4", "show");
-				Assert.Contains("LinkPanel", screen);
-				string words = screen.Substring(screen.IndexOf("words_"));
-				List<(string item, string word)> candidates = Regex.Matches(words, "(\\d+x\\d+) \\[button\\]\\n\\s+Label \\[label \"(.)\"\\]")
-					.Select(m => (m.Groups[1].Value, m.Groups[2].Value)).ToList();
-				string letters = string.Concat(candidates.Select(c => c.word).OrderBy(c => c, StringComparer.Ordinal));
-				JsonElement phrase = Records("GameConfigLinkPhrase").First(r => string.Concat(r.GetProperty("candidates").GetString().Select(c => c.ToString()).OrderBy(c => c, StringComparer.Ordinal)) == letters);
-				int row = 0;
-				foreach (JsonElement cells in phrase.GetProperty("matrix").EnumerateArray())
-				{
-					int col = 0;
-					foreach (JsonElement cell in cells.EnumerateArray())
-					{
-						string text = cell.GetString();
-						if (text.EndsWith("."))
-						{
-							string item = candidates.First(c => c.word == text.Substring(0, 1)).item;
-							player.Do("click matrix_/uiTable/" + row + "x" + col, "click words_/uiTable/" + item);
-						}
-						col++;
-					}
-					row++;
-				}
-				screen = player.Do("wait 1", "show");
+				string screen = PlayLink(player, Records("GameConfigLinkPhrase"));
 				Assert.Contains("TranscriptPanel", screen);
 				Assert.Equal("0", Label(screen, "lbErrorCount"));
 			}
+		}
+
+		[Fact]
+		public void LinkPhraseFinishedInItsLastCellAfterItsCrossingPhrasesIsNoError()
+		{
+			// A downloaded phrase config: 一心一意 across the fourth row, its 一, 一 and 意 ending three columns
+			// filled first; its 心, the last, starts 心花怒放 down.
+			string config = "{\"root\":[{\"id\":1,\"challenge\":1,\"difficulty\":1,\"answers\":[\"一心一意\",\"始终如一\",\"表里如一\",\"称心如意\",\"心花怒放\"],\"candidates\":\"始表称心终里\",\"matrix\":"
+				+ "[[\"始.\",\"--\",\"表.\",\"称.\"],[\"终\",\"--\",\"里\",\"心\"],[\"如\",\"--\",\"如\",\"如\"],[\"一\",\"心.\",\"一\",\"意\"],[\"--\",\"花\",\"--\",\"--\"],[\"--\",\"怒\",\"--\",\"--\"],[\"--\",\"放\",\"--\",\"--\"]]}]}";
+			string dir = SignedInAt(server_.Url, 5, 0);
+			Directory.CreateDirectory(Path.Combine(dir, "Config"));
+			File.WriteAllText(Path.Combine(dir, "Config", "GameConfigLinkPhrase.json"), config);
+			using Player player = new Player(dir, server_.Url);
+			player.Do("click experienceBtn");
+			SkipTalk(player);
+			string screen = PlayLink(player, JsonDocument.Parse(config).RootElement.GetProperty("root").EnumerateArray());
+			Assert.Contains("TranscriptPanel", screen);
+			Assert.Equal("0", Label(screen, "lbErrorCount"));
 		}
 
 		[Fact]
