@@ -144,13 +144,13 @@ public class LinkPanel : MonoBehaviour
                 gameTimeLength_ += time;
                 bStop_ = false;
             }, (gog) => {
-                int proportion = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                int proportion = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
                 DekaronTranscriptPanel.Create(totalScore_, proportion, GameType.Link);
             }, 1, 0);
         }
         else
         {
-            int proportion = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+            int proportion = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
             DekaronTranscriptPanel.Create(totalScore_, proportion, GameType.Link);
         }
     }

@@ -93,7 +93,7 @@ public class MolePanel : MonoBehaviour
 
     void CreatePKOverPanel()
     {
-        int value = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+        int value = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
         if (opponentInfo_ == null)
         {
             PKCreateOverPanel.Create(totalScore_, GameType.Mole, value);
@@ -265,7 +265,7 @@ public class MolePanel : MonoBehaviour
             IsStop = true;
             if (curModule_ == ModeType.HARD)
             {
-                DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+                DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0, GameType.Mole);
             }
             else if (curModule_ == ModeType.MATCH)
             {
@@ -329,7 +329,7 @@ public class MolePanel : MonoBehaviour
         IsStop = true;
         if (curModule_ == ModeType.HARD)
         {
-            DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_), GameType.Mole);
+            DekaronTranscriptPanel.Create(totalScore_, comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0, GameType.Mole);
         }
         else if (curModule_ == ModeType.MATCH)
         {

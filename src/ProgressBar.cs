@@ -246,8 +246,8 @@ public class ProgressBar : MonoBehaviour
         if (manpinPlayer_ != null)
         {
             manpinPlayer_.Stop();
-            StopCoroutine("FerverState");
         }
+        StopCoroutine("FerverState");
         IsFerverState_ = false;
         curLevel_ = Mathf.Min(curLevel_, 0);
         curConfig_ = configList_[curLevel_];

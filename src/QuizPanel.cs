@@ -599,7 +599,7 @@ public class QuizPanel : MonoBehaviour
 
         if (challengeMode_)
         {
-            var scoreAdded = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_,score_);
+            var scoreAdded = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_,score_) : 0;
             DekaronTranscriptPanel.Create(score_, scoreAdded, GameType.Quiz);
             
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.QuizCount, 1);

@@ -130,6 +130,28 @@ namespace Tests
 		}
 
 		[Fact]
+		public void QuizFailedEarlyInTheFeverKeepsTheLaterComboAndEndsOnItsTranscriptWithoutATimeConfigForQuiz()
+		{
+			// A downloaded combo-to-time config that names no Quiz.
+			string dir = PlayerAt(server_.Url, 5, 31);
+			Directory.CreateDirectory(Path.Combine(dir, "Config"));
+			File.WriteAllText(Path.Combine(dir, "Config", "ComboToTimeConfig.json"), "{\"Link\":{\"addTime\":10,\"subTime\":5}}");
+			Dictionary<string, string> answers = JsonDocument.Parse(Resource("QuizLevelData")).RootElement.GetProperty("root").EnumerateArray()
+				.ToDictionary(r => r.GetProperty("question").GetString(), r => r.GetProperty("answer").GetString());
+			using Player player = Practice(dir, server_.Url);
+			Start(player, "D_Quiz");
+			// 12 right answers fill the bar to its fever, the 13th is wrong before the fever has shown, 3 more right.
+			for (int i = 0; i < 16; i++)
+			{
+				string screen = player.Show(), answer = answers[Label(screen, "questionLabel")];
+				player.Do("click " + Regex.Matches(screen, "(answer\\d)[^\\n]*\\n\\s+label \\[label \"([^\"]*)\"\\]").First(m => (m.Groups[2].Value == answer) == (i != 12)).Groups[1].Value, "wait 0.5");
+			}
+			Assert.Contains("uislider [slider 0.33]", player.Do("wait 8", "show"));
+			player.Do("wait 60", "click PropPanel/closeBtn");
+			Assert.StartsWith("历史最高：", Label(Transcript(player), "theHighest"));
+		}
+
+		[Fact]
 		public void MoleMissedEndsOnItsTranscriptAndItsHeartGrowsBack()
 		{
 			using Player player = Practice(PlayerAt(server_.Url, 5, 31), server_.Url);
