@@ -266,7 +266,7 @@ public class GuessPanel : MonoBehaviour
                         SetHintCaheAnswer(str, i);
                         offColliders_.Add(selectedBtnS_[i].GetComponent<Collider>());
                         hintNumber_++;
-                        mIndex++;
+                        mIndex = i + 1;
                         break;
                     }
                 }
@@ -290,7 +290,7 @@ public class GuessPanel : MonoBehaviour
                 if (selStr_[i] == hintStr)
                 {
                     btn = candidates_[i];
-                    if (btn.GameObjectIsActive)
+                    if (btn.GameObjectIsActive && System.Array.IndexOf(selectBtnS_, btn) < 0)
                     {
                         selectBtnS_[index] = btn;
                         SelectBtn sdBtn = selectedBtnS_[index];
@@ -568,6 +568,7 @@ public class GuessPanel : MonoBehaviour
                     }
                     if (isInside)
                     {
+                        find = true;
                         continue;
                     }
 
@@ -575,6 +576,7 @@ public class GuessPanel : MonoBehaviour
                     if (btn.GameObjectIsActive)
                     {
                         OnSelectBtnClickHandler(btn);
+                        find = false;
                     }
                     else
                     {
@@ -596,6 +598,7 @@ public class GuessPanel : MonoBehaviour
                             if (!offColliders_.Contains(sedBtn.GetComponent<Collider>()))
                             {
                                 ChangeSelect(i, index);
+                                break;
                             }
                         }
                     }

@@ -31,6 +31,17 @@ namespace Tests
 			return player.Do(chosen.Select(t => "click selectTable/" + t).ToArray());
 		}
 
+		/// <summary>The click on the candidate tile of that character; the text of an answer slot.</summary>
+		static string Tile(string screen, string word)
+		{
+			return "click selectTable/" + Regex.Match(screen, "(st_\\d+) \\[button\\]\\s+label \\[label \"" + word + "\"").Groups[1].Value;
+		}
+
+		static string Slot(string screen, int i)
+		{
+			return Regex.Match(screen, "sted_" + i + " \\[button[^\\n]*\\n\\s+label \\[label \"([^\"]*)\"", RegexOptions.RightToLeft).Groups[1].Value;
+		}
+
 		static IEnumerable<string> Answers()
 		{
 			return JsonNode.Parse(Resource("GuessLevelData"))["root"].AsArray().Select(g => (string)g["answer"]);
@@ -98,6 +109,36 @@ namespace Tests
 			string won = screen.Substring(screen.LastIndexOf("GameRoot"));
 			Assert.Contains("ExperOrdinaryWinPanel", won);
 			Assert.Equal("40", Coins(won));
+		}
+
+		[Fact]
+		public void AHintMovesItsLetterFromAnotherSlotAndBoughtHintsComeBackWhenTheGuessIsOpenedAgain()
+		{
+			// A downloaded guess config whose first guess is 人才济济, its candidates holding 济 twice.
+			string json = Resource("GuessLevelData"), g1 = json.Substring(0, json.IndexOf("{\"id\":\"g2\""));
+			string dir = PlayerAt(-1, "g1");
+			Directory.CreateDirectory(Path.Combine(dir, "Config"));
+			File.WriteAllText(Path.Combine(dir, "Config", "GuessLevelData.json"), g1.Replace("精卫填海", "人才济济").Replace("\"精\"", "\"人\"").Replace("\"卫\"", "\"才\"")
+				.Replace("\"填\"", "\"济\"").Replace("\"海\"", "\"济\"") + json.Substring(g1.Length));
+			string[] hint = { "click hintBtn", "click PropPanel/btn", "wait 1" };
+			using (Player player = new Player(dir, server_.Url))
+			{
+				string screen = player.Do("click experienceBtn", "click Level_1_0", "wait 2", "show");
+				player.Do(Tile(screen, "才"));
+				screen = player.Do(hint.Concat(new[] { "show" }).ToArray());
+				Assert.Equal("才", Slot(screen, 1));
+				Assert.DoesNotContain("sted_0 ", screen);
+				player.Do(Tile(screen, "年"));
+				player.Do(hint.Concat(hint).ToArray());
+			}
+			using (Player player = new Player(dir, server_.Url))
+			{
+				string screen = player.Do("click experienceBtn", "click Level_1_0", "wait 2", "show");
+				Assert.Equal("济", Slot(screen, 3));
+				Assert.DoesNotMatch("st_\\d+ \\[button\\]\\s+label \\[label \"济\"", screen);
+				player.Do(Tile(screen, "人"));
+				Assert.Contains("ExperOrdinaryWinPanel", player.Do("wait 3", "show"));
+			}
 		}
 
 		[Fact]
