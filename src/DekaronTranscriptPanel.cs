@@ -98,7 +98,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
         int addNum = 0;
         if (delayTime <= Time.deltaTime)
         {
-            addNum = (int)( scoreValue_*0.05f / totalTime);
+            addNum = Mathf.Max(1, (int)( scoreValue_*0.05f / totalTime));
             delayTime = totalTime*addNum / scoreValue_;
         }
         else

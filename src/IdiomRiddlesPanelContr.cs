@@ -297,6 +297,7 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
                     if (btn.GameObjectIsActive)
                     {
                         OnSelectBtnClickHandler(btn);
+                        break;
                     }
                 }
             }
