@@ -125,6 +125,7 @@ public class DekaronTranscriptPanel : MonoBehaviour
         {
             score.text = scoreValue_.ToString();
             addFactor.GoToItemForIndex(addFactor.itemArr.Length - 1);
+            ShowRecord();
             yield break;
         }
         addFactor.NextItem();

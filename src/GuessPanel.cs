@@ -44,6 +44,7 @@ public class GuessPanel : MonoBehaviour
     private BagType curBagType_ = BagType.PromptInfo;
     private bool onceTranscript_ = true; // 第一次过关
     private Animation clipHelpAnimation;
+    private Texture2D texture_;
     private static string GUI_PATH = "Guess/GuessPanel";
     private static GuessPanel instance_;
     public static GuessPanel Create()
@@ -103,7 +104,7 @@ public class GuessPanel : MonoBehaviour
         string imageSetId = config_.ImageSetId;
         // 改解析为二进制文件
         AssetBundle setBundle = GameManager.GetInstance().GetAssetBundle(imageSetId);
-        Texture2D texture = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+        Texture2D texture = texture_ = new Texture2D(4, 4, TextureFormat.RGBA32, false);
         TextAsset img = setBundle.Load(config_.Id + ".png") as TextAsset;
         texture.LoadImage(img.bytes);
         hintPhoto.mainTexture = texture;
@@ -760,5 +761,7 @@ public class GuessPanel : MonoBehaviour
     private void OnDestroy()
     {
         SaveHelpOnOffSetting();
+        if (texture_ != null)
+            Destroy(texture_);
     }
 }

@@ -84,7 +84,7 @@ public class LinkPanel : MonoBehaviour
     private void ReadyTalk()
     {
         TimeSpan time = TimeSpan.FromSeconds((int)gameTimeLength_);
-        string strTime = time.ToString().Substring(6) + "s";
+        string strTime = Mathf.Max(0, (int)time.TotalSeconds) + "s";
         lbTime.text = string.Format(LanguageManager.GetInstance().GetText(LanguageLinkKey.link_time_title.ToString()), strTime); bStop_ = true;
         TaskManager.GetInstance().UpdateTaskAdd(TaskType.OnceLink, 1);
         TaskManager.GetInstance().TextTalkPlay(AchieveTalkType.OnceLink, (go) => { ReadyGo(); });
@@ -215,7 +215,7 @@ public class LinkPanel : MonoBehaviour
         taskDict_[0f] = new KeyValuePair<bool, SecondTaskFuncDelegate>(false, () =>
             {
                 TimeSpan time = TimeSpan.FromSeconds((int)(gameTimeLength_ - totalTime_));
-                string strTime = time.ToString().Substring(6) + "s";
+                string strTime = Mathf.Max(0, (int)time.TotalSeconds) + "s";
                 lbTime.text = string.Format(LanguageManager.GetInstance().GetText(LanguageLinkKey.link_time_title.ToString()), strTime);
             });
 

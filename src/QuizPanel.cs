@@ -124,7 +124,7 @@ public class QuizPanel : MonoBehaviour
         // 普通模式
         else
         {
-            title.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title_dekaron.ToString());
+            title.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title.ToString());
 
             component_.AddEventListener("OnResume", OnResume, GetInstanceID().ToString());
 
@@ -260,7 +260,8 @@ public class QuizPanel : MonoBehaviour
 
 		offColliders_.Clear();
         clipHelpAnimation = clipHelpPanel.GetComponentInChildren<Animation>();
-        StartCoroutine(PlayAtSomeTimeShake(clipHelpAnimation, "MarkFadeAniForTitle","MarkShakeAni"));
+        if (datasIndex_ == 0)
+            StartCoroutine(PlayAtSomeTimeShake(clipHelpAnimation, "MarkFadeAniForTitle","MarkShakeAni"));
 	}
 
     /// <summary>
