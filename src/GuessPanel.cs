@@ -44,6 +44,7 @@ public class GuessPanel : MonoBehaviour
     private BagType curBagType_ = BagType.PromptInfo;
     private bool onceTranscript_ = true; // 第一次过关
     private Animation clipHelpAnimation;
+    private Texture2D texture_;
     private static string GUI_PATH = "Guess/GuessPanel";
     private static GuessPanel instance_;
     public static GuessPanel Create()
@@ -103,7 +104,7 @@ public class GuessPanel : MonoBehaviour
         string imageSetId = config_.ImageSetId;
         // 改解析为二进制文件
         AssetBundle setBundle = GameManager.GetInstance().GetAssetBundle(imageSetId);
-        Texture2D texture = new Texture2D(4, 4, TextureFormat.RGBA32, false);
+        Texture2D texture = texture_ = new Texture2D(4, 4, TextureFormat.RGBA32, false);
         TextAsset img = setBundle.Load(config_.Id + ".png") as TextAsset;
         texture.LoadImage(img.bytes);
         hintPhoto.mainTexture = texture;
@@ -266,7 +267,7 @@ public class GuessPanel : MonoBehaviour
                         SetHintCaheAnswer(str, i);
                         offColliders_.Add(selectedBtnS_[i].GetComponent<Collider>());
                         hintNumber_++;
-                        mIndex++;
+                        mIndex = i + 1;
                         break;
                     }
                 }
@@ -290,7 +291,7 @@ public class GuessPanel : MonoBehaviour
                 if (selStr_[i] == hintStr)
                 {
                     btn = candidates_[i];
-                    if (btn.GameObjectIsActive)
+                    if (btn.GameObjectIsActive && System.Array.IndexOf(selectBtnS_, btn) < 0)
                     {
                         selectBtnS_[index] = btn;
                         SelectBtn sdBtn = selectedBtnS_[index];
@@ -568,6 +569,7 @@ public class GuessPanel : MonoBehaviour
                     }
                     if (isInside)
                     {
+                        find = true;
                         continue;
                     }
 
@@ -575,6 +577,7 @@ public class GuessPanel : MonoBehaviour
                     if (btn.GameObjectIsActive)
                     {
                         OnSelectBtnClickHandler(btn);
+                        find = false;
                     }
                     else
                     {
@@ -596,6 +599,7 @@ public class GuessPanel : MonoBehaviour
                             if (!offColliders_.Contains(sedBtn.GetComponent<Collider>()))
                             {
                                 ChangeSelect(i, index);
+                                break;
                             }
                         }
                     }
@@ -757,5 +761,7 @@ public class GuessPanel : MonoBehaviour
     private void OnDestroy()
     {
         SaveHelpOnOffSetting();
+        if (texture_ != null)
+            Destroy(texture_);
     }
 }

@@ -84,7 +84,7 @@ public class LinkPanel : MonoBehaviour
     private void ReadyTalk()
     {
         TimeSpan time = TimeSpan.FromSeconds((int)gameTimeLength_);
-        string strTime = time.ToString().Substring(6) + "s";
+        string strTime = Mathf.Max(0, (int)time.TotalSeconds) + "s";
         lbTime.text = string.Format(LanguageManager.GetInstance().GetText(LanguageLinkKey.link_time_title.ToString()), strTime); bStop_ = true;
         TaskManager.GetInstance().UpdateTaskAdd(TaskType.OnceLink, 1);
         TaskManager.GetInstance().TextTalkPlay(AchieveTalkType.OnceLink, (go) => { ReadyGo(); });
@@ -144,13 +144,13 @@ public class LinkPanel : MonoBehaviour
                 gameTimeLength_ += time;
                 bStop_ = false;
             }, (gog) => {
-                int proportion = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+                int proportion = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
                 DekaronTranscriptPanel.Create(totalScore_, proportion, GameType.Link);
             }, 1, 0);
         }
         else
         {
-            int proportion = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+            int proportion = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
             DekaronTranscriptPanel.Create(totalScore_, proportion, GameType.Link);
         }
     }
@@ -215,7 +215,7 @@ public class LinkPanel : MonoBehaviour
         taskDict_[0f] = new KeyValuePair<bool, SecondTaskFuncDelegate>(false, () =>
             {
                 TimeSpan time = TimeSpan.FromSeconds((int)(gameTimeLength_ - totalTime_));
-                string strTime = time.ToString().Substring(6) + "s";
+                string strTime = Mathf.Max(0, (int)time.TotalSeconds) + "s";
                 lbTime.text = string.Format(LanguageManager.GetInstance().GetText(LanguageLinkKey.link_time_title.ToString()), strTime);
             });
 
@@ -426,7 +426,7 @@ public class LinkPanel : MonoBehaviour
         {
             if (item.Type == MatrixType.Open)
             {
-                isItemRient = isRightResult || item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isItemRient == false ? false : true;
+                isItemRient = item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isItemRient == false ? false : true;
             }
         }
         if (isItemRient)

@@ -124,7 +124,7 @@ public class QuizPanel : MonoBehaviour
         // 普通模式
         else
         {
-            title.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title_dekaron.ToString());
+            title.text = LanguageManager.GetInstance().GetText(LanguageBasicKey.quiz_title.ToString());
 
             component_.AddEventListener("OnResume", OnResume, GetInstanceID().ToString());
 
@@ -260,7 +260,8 @@ public class QuizPanel : MonoBehaviour
 
 		offColliders_.Clear();
         clipHelpAnimation = clipHelpPanel.GetComponentInChildren<Animation>();
-        StartCoroutine(PlayAtSomeTimeShake(clipHelpAnimation, "MarkFadeAniForTitle","MarkShakeAni"));
+        if (datasIndex_ == 0)
+            StartCoroutine(PlayAtSomeTimeShake(clipHelpAnimation, "MarkFadeAniForTitle","MarkShakeAni"));
 	}
 
     /// <summary>
@@ -599,7 +600,7 @@ public class QuizPanel : MonoBehaviour
 
         if (challengeMode_)
         {
-            var scoreAdded = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_,score_);
+            var scoreAdded = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_,score_) : 0;
             DekaronTranscriptPanel.Create(score_, scoreAdded, GameType.Quiz);
             
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.QuizCount, 1);
