@@ -165,7 +165,7 @@ public class BallutePanel : MonoBehaviour
 
 	void CreatePKOverPanel()
 	{
-		int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+		int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 		if (opponentInfo_ == null)
 			PKCreateOverPanel.Create(totalScore_, GameType.Ballute, comboAdditionalScore);
 		else
@@ -596,7 +596,7 @@ public class BallutePanel : MonoBehaviour
 			SetItemsVelocity(0f);
 			if (curModule_ == ModeType.HARD)
 			{
-				int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+				int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 				DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
 			}
 			else if (curModule_ == ModeType.MATCH)
@@ -660,7 +660,7 @@ public class BallutePanel : MonoBehaviour
 					}
 					else
 					{
-						int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+						int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 						DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
 					}
 				}, decressTimeCost, delay);
@@ -677,7 +677,7 @@ public class BallutePanel : MonoBehaviour
 				}
 				else
 				{
-					int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+					int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 					DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
 				}
 			}
@@ -976,7 +976,7 @@ public class BallutePanel : MonoBehaviour
 		bStop_ = true;
 		if (curModule_ == ModeType.HARD)
 		{
-			int comboAdditionalScore = comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_);
+			int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 			DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
 		}
 		else if (curModule_ == ModeType.MATCH)
