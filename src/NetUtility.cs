@@ -89,22 +89,22 @@ public class NetUtility
         switch ((BagTypeOther)itemId)
         {
             case BagTypeOther.Gold:
-                typeTransformed = 1000;
+                typeTransformed = (int)BagType.Gold;
                 break;
             case BagTypeOther.PromptInfo:
-                typeTransformed = 1001;
+                typeTransformed = (int)BagType.PromptInfo;
                 break;
             case BagTypeOther.PromptSure:
-                typeTransformed = 1002;
+                typeTransformed = (int)BagType.PromptSure;
                 break;
             case BagTypeOther.DelError:
-                typeTransformed = 1003;
+                typeTransformed = (int)BagType.DelError;
                 break;
             case BagTypeOther.AddTime:
-                typeTransformed = 1004;
+                typeTransformed = (int)BagType.AddTime;
                 break;
             case BagTypeOther.Revive:
-                typeTransformed = 1005;
+                typeTransformed = (int)BagType.Revive;
                 break;
             default:
                 break;
@@ -118,22 +118,22 @@ public class NetUtility
         switch ((BagType)itemId)
         {
             case BagType.Gold:
-                typeTransformed = 3000;
+                typeTransformed = (int)BagTypeOther.Gold;
                 break;
             case BagType.PromptInfo:
-                typeTransformed = 3001;
+                typeTransformed = (int)BagTypeOther.PromptInfo;
                 break;
             case BagType.PromptSure:
-                typeTransformed = 3002;
+                typeTransformed = (int)BagTypeOther.PromptSure;
                 break;
             case BagType.DelError:
-                typeTransformed = 3003;
+                typeTransformed = (int)BagTypeOther.DelError;
                 break;
             case BagType.AddTime:
-                typeTransformed = 3004;
+                typeTransformed = (int)BagTypeOther.AddTime;
                 break;
             case BagType.Revive:
-                typeTransformed = 3005;
+                typeTransformed = (int)BagTypeOther.Revive;
                 break;
             default:
                 break;
