@@ -12,7 +12,7 @@ public class SocketCallableHandler
 	public void SuccessCallback(string content) {
 		JsonValue jsonData = JsonUtility.ToObject(content);
 		if (jsonData == null || jsonData.IsNull()) {
-			Error(-1, ErrorStatus.ON_SERVER_MAINTAIN);
+			Error(NetStatusCode.UNKNOW_ERROR, ErrorStatus.ON_SERVER_MAINTAIN);
 		} else {
 			Response(jsonData);
 		}
@@ -20,7 +20,7 @@ public class SocketCallableHandler
 	}
 	
 	public void FailCallback(string desc) {
-		Error(-2000, ErrorStatus.ON_TIMEOUT);
+		Error(NetStatusCode.NET_ERROR, ErrorStatus.ON_TIMEOUT);
 		FinalCallback();
     }
     public void FinalCallback() {

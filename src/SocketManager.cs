@@ -139,7 +139,7 @@ public class SocketManager : MonoBehaviour
 		JsonValue json = JsonUtility.ToObject(content);
 		int respCode = JsonUtility.GetInt(json, NetStatus.ON_RESP_CODE,-1);
 		string respDesc = JsonUtility.GetString(json, NetStatus.ON_RESP_DESC,string.Empty);
-		if (respCode == 0) {
+		if (respCode == NetStatusCode.SUCCESS) {
 			int appId = JsonUtility.GetInt(json, "appId");
 			string appName = JsonUtility.GetString(json, "appName");
             string restAddr = JsonUtility.GetString(json, "restAddr");

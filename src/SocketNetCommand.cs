@@ -107,7 +107,7 @@ public class SocketNetCommand : NetCommand{
             isBlock_ = isSendAgain_;
             if(isSendAgain_)
             {
-                statusHandler_.AddItemHandler(new NetStatusItemHandler(-2000, false, string.Empty, new NetCallbackFun(SendAgainAsk)));
+                statusHandler_.AddItemHandler(new NetStatusItemHandler(NetStatusCode.NET_ERROR, false, string.Empty, new NetCallbackFun(SendAgainAsk)));
             }
         }
     }
@@ -159,8 +159,8 @@ public class SocketNetCommand : NetCommand{
     public void Init(string requestUrl, NetCallbackFun successFun, NetCallbackFun errorFun) {
         requestUrl_ = requestUrl;
         /// 添加接收信息成功的处理
-        NetStatusItemHandler h1 = new NetStatusItemHandler(0, false, null, successFun);
-        statusHandler_.AddItemHandler(h1);
+        NetStatusItemHandler successHandler = new NetStatusItemHandler(NetStatusCode.SUCCESS, false, null, successFun);
+        statusHandler_.AddItemHandler(successHandler);
 
         defaultFailFunc_ = errorFun;
 
@@ -332,9 +332,9 @@ public class SocketNetCommand : NetCommand{
     public void SetIsBlock(bool isBlock) {
         isBlock_ = isBlock;
         if (isBlock_) {
-            AddItemHandler(-2000, new NetCallbackFun(OnNetError));
+            AddItemHandler(NetStatusCode.NET_ERROR, new NetCallbackFun(OnNetError));
         } else {
-            AddItemHandler(-2000, new NetCallbackFun(OnNetErrorWithNoBlock));
+            AddItemHandler(NetStatusCode.NET_ERROR, new NetCallbackFun(OnNetErrorWithNoBlock));
         }
     }
 
