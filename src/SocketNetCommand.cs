@@ -174,9 +174,9 @@ public class SocketNetCommand : NetCommand{
     }
 
     public void DefaultBehaviorDownload(JsonValue json) {
-        bool isEqual = false;
+        bool isChanged = false;
         if (!json.Get(NetUtility.COIN).IsNull()) {
-            isEqual = PlayerInfo.GetInstance().Coin != json.Get(NetUtility.COIN).GetInt() || isEqual;
+            isChanged = PlayerInfo.GetInstance().Coin != json.Get(NetUtility.COIN).GetInt() || isChanged;
             if (PlayerInfo.GetInstance().Coin < json.Get(NetUtility.COIN).GetInt())
             {
                 int addVal = json.Get(NetUtility.COIN).GetInt() - PlayerInfo.GetInstance().Coin;
@@ -189,14 +189,14 @@ public class SocketNetCommand : NetCommand{
             }
         }
         if (!json.Get(NetUtility.CHAPTER).IsNull()) {
-            isEqual = PlayerInfo.GetInstance().CurChapterId != json.Get(NetUtility.CHAPTER).GetInt() || isEqual;
+            isChanged = PlayerInfo.GetInstance().CurChapterId != json.Get(NetUtility.CHAPTER).GetInt() || isChanged;
             PlayerInfo.GetInstance().CurChapterId = (json.Get(NetUtility.CHAPTER).GetInt() == 0) ? 1 : json.Get(NetUtility.CHAPTER).GetInt();
         }
         if (!json.Get(NetUtility.STORY).IsNull()) {
-            isEqual = PlayerInfo.GetInstance().CurLevelIndex != json.Get(NetUtility.STORY).GetInt() || isEqual;
+            isChanged = PlayerInfo.GetInstance().CurLevelIndex != json.Get(NetUtility.STORY).GetInt() || isChanged;
             PlayerInfo.GetInstance().CurLevelIndex = json.Get(NetUtility.STORY).GetInt();
         }
-        if (isEqual) {
+        if (isChanged) {
             PlayerInfo.GetInstance().Save();
         }
     }
