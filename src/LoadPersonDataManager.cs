@@ -200,9 +200,9 @@ public class LoadPersonDataManager : MonoBehaviour
                         string oldFilePath = indexName.Substring(0, indexMid) + PlayerInfo.GetInstance().GpId + endbase;
                         if (!File.Exists(HTUtility.GetWritablePath(oldFilePath)))
                         {
-                            string name = HTUtility.ReadFile(HTUtility.GetWritablePath(indexName));
+                            string content = HTUtility.ReadFile(HTUtility.GetWritablePath(indexName));
                             Debug.Log("最开始的文件路径到底是哪里：" + HTUtility.GetWritablePath(oldFilePath));
-                            HTUtility.WriteFile(HTUtility.GetWritablePath(oldFilePath), name);
+                            HTUtility.WriteFile(HTUtility.GetWritablePath(oldFilePath), content);
                             HTUtility.RemoveFile(HTUtility.GetWritablePath(indexName));
                         }
                     }
