@@ -258,12 +258,12 @@ public class SocketManager : MonoBehaviour
     }
 
     public string GetSign(short command) {
-        string v;
-        signBucket_.TryGetValue(command, out v);
-        if (v == null) {
-            v = string.Empty;
+        string sign;
+        signBucket_.TryGetValue(command, out sign);
+        if (sign == null) {
+            sign = string.Empty;
         }
-        return v;
+        return sign;
     }
 
     public void AddSign(short command, string sign) {
