@@ -108,6 +108,4 @@ public class SDKCallbackContr : MonoBehaviour
     private Dictionary<string, SuccessDelegate> successDict_ = new Dictionary<string, SuccessDelegate>();
     private Dictionary<string, ErrorDelegate> errorDict_ = new Dictionary<string, ErrorDelegate>();
 
-    private static Dictionary<string, int> lz;
-
 }
