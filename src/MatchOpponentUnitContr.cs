@@ -57,13 +57,13 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 	public void SetInfo(JsonValue json){
 		if(json != null){
 			beUserId_ = json.Get("userId").GetString();
-			beRank_ = (int)json.Get("rank").GetInt();
+			beRank_ = json.Get("rank").GetInt();
 			headUrl_ = json.Get("headImg").GetString();
 			nickName_ = json.Get("nickName").GetString();
 			signature_ = json.Get("signature").GetString();
-			score_ = (int)json.Get("score").GetInt();
+			score_ = json.Get("score").GetInt();
 			flag_ = json.Get("challenge").GetBoolean();
-			cost_ = (int)json.Get("coin").GetInt();
+			cost_ = json.Get("coin").GetInt();
 			userChapter_ = json.Get("chapter").TryGetInt(userChapter_);
 			Init();
 		}
@@ -129,7 +129,7 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 	
 	private void CostHeartSendFail(JsonValue json){
 		Debug.Log("挑战对手请求失败！" + JsonUtility.ToString(json));
-		int respCode = (int)json.Get("respCode").GetInt();
+		int respCode = json.Get("respCode").GetInt();
 		string desc = json.Get("respDesc").GetString();
 		if(desc != null && desc != string.Empty){
 			WeakTipController.Create(desc);

@@ -208,7 +208,7 @@ public class MatchOverPanel : MonoBehaviour {
 	
 	private void ReqSuccess(JsonValue json){
 		Debug.Log("赛事挑战结果：" + JsonUtility.ToString(json));
-		isWin_ = (int)json.Get("isRankChange").GetInt();
+		isWin_ = json.Get("isRankChange").GetInt();
 		if(isWin_ == 1 && scoreValue_ > matchOpponentInfo_.score){
 			rankChgLb.text = "排名上升";
 		}

@@ -59,11 +59,11 @@ public class MatchRankDataConfig{
 	
 	public void Init(JsonValue json){
 		gpId_ = json.Get("userId").GetString();
-		rank_ = (int)json.Get("rank").GetInt();
-		score_ = (int)json.Get("score").GetInt();
+		rank_ = json.Get("rank").GetInt();
+		score_ = json.Get("score").GetInt();
 		headUrl_ = json.Get("headImg").GetString();
 		nickName_ = json.Get("nickName").GetString();
 		signature_ = json.Get("signature").GetString();
-        chapter_ = (int)json.Get("chapter").GetInt();
+        chapter_ = json.Get("chapter").GetInt();
 	}
 }
