@@ -165,12 +165,12 @@ public class PKChallengeOverPanel : MonoBehaviour {
 			yield break;
 		}
 		yield return new WaitForSeconds(1);
-		float delayTime = totalTime / (float)scoreValue_;
+		float delayTime = totalTime / scoreValue_;
 		int addNum = 0;
 		if(delayTime <= Time.deltaTime)
 		{
 			addNum = Mathf.Max(1, (int)(scoreValue_ * 0.05f / totalTime));
-			delayTime = (totalTime * addNum / (float)scoreValue_);
+			delayTime = (totalTime * addNum / scoreValue_);
 		}
 		else
 		{

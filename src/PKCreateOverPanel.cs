@@ -97,12 +97,12 @@ public class PKCreateOverPanel : MonoBehaviour
 				score.text = scoreValue_.ToString();
 				yield break;
 			}
-			float delayTime = totalTime / (float)scoreValue_;
+			float delayTime = totalTime / scoreValue_;
 			int addNum = 0;
 			if(delayTime <= Time.deltaTime)
 			{
 				addNum = Mathf.Max(1, (int)(scoreValue_ * 0.05f / totalTime));
-				delayTime = (totalTime * addNum / (float)scoreValue_);
+				delayTime = (totalTime * addNum / scoreValue_);
 			}
 			else
 			{
