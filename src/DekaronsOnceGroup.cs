@@ -108,7 +108,7 @@ public class DekaronsOnceGroup : MonoBehaviour
         int replenish = json.Get("redHeartPrice").GetInt();
 
         DialogBoxPanel dbp = null;
-        if (sc == 1006){
+        if (sc == NetSendFailManager.NO_HEART){
             dbp = DialogBoxPanel.Create("无可用生命数,是否补满?", replenish + "/0|", (() =>
             {                
             }), (() =>

@@ -93,7 +93,7 @@ public class MatchHeartbeatManager : MonoBehaviour {
                 }else if (respCode == -1) {
                     Debug.Log("心跳包接口出错超时");
                     SendHeartbeat();
-                }else if (respCode == -2000) {
+                }else if (respCode == NetStatusCode.NET_ERROR) {
                     Debug.Log("没有网络,无法连接心跳包！");
                     StopHeartbeat ();
                     if (gameStopDel_ != null)  gameStopDel_(true);

@@ -125,7 +125,7 @@ public class PKChallengeUnitContr : MonoBehaviour
 	{
 		//Sc，code，Msg，Er
 		int code = json.Get("sc").GetInt();
-		if(code == 1000)
+		if(code == NetSendFailManager.NO_COIN)
 		{
 			PKCoinAdd.Instance().TipADAddCoin();
 		}else

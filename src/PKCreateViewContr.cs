@@ -144,7 +144,7 @@ public class PKCreateViewContr : MonoBehaviour
         int sc = json.Get("sc").GetInt();
         string er = json.Get("er").GetString();
 
-        if (sc == 1000)
+        if (sc == NetSendFailManager.NO_COIN)
         {
             PKCoinAdd.Instance().TipADAddCoin();
         }
