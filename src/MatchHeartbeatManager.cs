@@ -8,8 +8,8 @@ public class MatchHeartbeatManager : MonoBehaviour {
     private bool bTip = true;
     private string userId_;
     private int rank_;
-    private string bUserId_;
-    private int bRank_;
+    private string beUserId_;
+    private int beRank_;
     private FunDelegate.BoolDelegate gameStopDel_;
 
     private bool bBeating_;
@@ -40,11 +40,11 @@ public class MatchHeartbeatManager : MonoBehaviour {
     }
 
     /// Start the heartbeat
-    public void StartHeartbeat(string userId, int rank, string bUserId, int bRank, FunDelegate.BoolDelegate stopDel) {
+    public void StartHeartbeat(string userId, int rank, string beUserId, int beRank, FunDelegate.BoolDelegate stopDel) {
         userId_ = userId;
         rank_ = rank;
-        bUserId_ = bUserId;
-        bRank_ = bRank;
+        beUserId_ = beUserId;
+        beRank_ = beRank;
         gameStopDel_ = stopDel;
         bBeating_ = true;
         SendHeartbeat();
@@ -104,8 +104,8 @@ public class MatchHeartbeatManager : MonoBehaviour {
             }
         );
         command.Add("rank", rank_);
-        command.Add("beUserId", bUserId_);
-        command.Add("beRank", bRank_);
+        command.Add("beUserId", beUserId_);
+        command.Add("beRank", beRank_);
         SocketManager.GetInstance().Send(command);
     }
 
