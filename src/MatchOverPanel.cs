@@ -38,7 +38,7 @@ public class MatchOverPanel : MonoBehaviour {
 	private int defaultSectionNum = 50;//滚动格子的默认数量
 	private MatchType type_;//赛事类型
 	private MatchOpponentInfo matchOpponentInfo_;
-	private int isWin_;
+	private int isRankChange_;
 	private UIComponent component_;
 	
 	public MatchOverPanel(){
@@ -113,7 +113,7 @@ public class MatchOverPanel : MonoBehaviour {
 			ani.SetInteger("itSt", 3);
 			AudioManager.GetInstance().PlayClipAtCamera("gamewin", null);
 			AudioManager.GetInstance().PlayClipAtCamera("gamewin_party_1", null);
-			if(isWin_ == 1){
+			if(isRankChange_ == 1){
 				rankChgLb.text = "排名上升";
 			}else{
 				rankChgLb.text = "排名不变";
@@ -167,7 +167,7 @@ public class MatchOverPanel : MonoBehaviour {
 		Debug.Log("~~~~~~~~~~~~~~~~~~~pk等级加成的分数：" + pkLevelScore_);
 		yield return new WaitForSeconds(0.5f);
 		addFactor.GoToItemForIndex(3);
-		if(isWin_ == 1){
+		if(isRankChange_ == 1){
 			StartCoroutine("ChangeRanking");
 		}
 	}
@@ -208,8 +208,8 @@ public class MatchOverPanel : MonoBehaviour {
 	
 	private void ReqSuccess(JsonValue json){
 		Debug.Log("赛事挑战结果：" + JsonUtility.ToString(json));
-		isWin_ = json.Get("isRankChange").GetInt();
-		if(isWin_ == 1 && scoreValue_ > matchOpponentInfo_.score){
+		isRankChange_ = json.Get("isRankChange").GetInt();
+		if(isRankChange_ == 1 && scoreValue_ > matchOpponentInfo_.score){
 			rankChgLb.text = "排名上升";
 		}
 	}
