@@ -24,7 +24,7 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 	private string signature_;
 	private int score_;
 	private string headUrl_;
-	private bool flag_;
+	private bool canChallenge_;
 	private int cost_;
 	private Texture2D headTex_;
 	
@@ -62,7 +62,7 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 			nickName_ = json.Get("nickName").GetString();
 			signature_ = json.Get("signature").GetString();
 			score_ = json.Get("score").GetInt();
-			flag_ = json.Get("challenge").GetBoolean();
+			canChallenge_ = json.Get("challenge").GetBoolean();
 			cost_ = json.Get("coin").GetInt();
 			userChapter_ = json.Get("chapter").TryGetInt(userChapter_);
 			Init();
@@ -81,7 +81,7 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 	
 //	设置“挑战”按钮
 	private void SetPlayBtn(){
-		if(flag_){
+		if(canChallenge_){
 			playBtn.isEnabled = true;
 			EventDelegate.Add(playBtn.onClick, CheckClientVersion);
 		}else{
@@ -195,14 +195,14 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 
 		//玩法数量多于一个时才过滤
 		if(matchTypeArr_.Length > 1){
-			LastRanTypeInfo lastTypeInfo_ = PlayerInfo.GetInstance().LastTypeInfo;
-			Debug.Log("当前存储的类型信息：" + lastTypeInfo_.typeStr + "    " + lastTypeInfo_.typeNum);
+			LastRanTypeInfo lastTypeInfo = PlayerInfo.GetInstance().LastTypeInfo;
+			Debug.Log("当前存储的类型信息：" + lastTypeInfo.typeStr + "    " + lastTypeInfo.typeNum);
 			//如果连续出现两个类型
-			if(lastTypeInfo_.typeNum > 1){
+			if(lastTypeInfo.typeNum > 1){
 				filterTypeList_ = new List<string>();
 				//剔除上一个类型
 				foreach(string t in matchTypeArr_){
-					if(t != lastTypeInfo_.typeStr){
+					if(t != lastTypeInfo.typeStr){
 						Debug.Log("~~~~~~~~~~~~~~~~~~~~~未剔除的类型：" + t);
 						filterTypeList_.Add(t);
 					}
@@ -246,13 +246,13 @@ public class MatchOpponentUnitContr : MonoBehaviour {
 	/// </summary>
 	/// <param name="typeStr">Type string.</param>
 	private void RecordTypeInfo(string typeStr){
-		LastRanTypeInfo lastTypeInfo_ = PlayerInfo.GetInstance().LastTypeInfo;
-		if(lastTypeInfo_.typeStr == typeStr){
-			lastTypeInfo_.typeNum ++;
+		LastRanTypeInfo lastTypeInfo = PlayerInfo.GetInstance().LastTypeInfo;
+		if(lastTypeInfo.typeStr == typeStr){
+			lastTypeInfo.typeNum ++;
 		}else{
-			lastTypeInfo_.typeStr = typeStr;
-			lastTypeInfo_.typeNum = 1;
+			lastTypeInfo.typeStr = typeStr;
+			lastTypeInfo.typeNum = 1;
 		}
-		PlayerInfo.GetInstance().LastTypeInfo = lastTypeInfo_;
+		PlayerInfo.GetInstance().LastTypeInfo = lastTypeInfo;
 	}
 }
