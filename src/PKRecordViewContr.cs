@@ -24,9 +24,9 @@ public class PKRecordViewContr : MonoBehaviour
 
     public void Init(JsonValue json)
     {
-        JsonValue Temp = json.Get("ptLogList");
+        JsonValue ptLogList = json.Get("ptLogList");
         revengeCoin_ = json.Get("revengeCoin").GetInt();
-        SetUnits(Temp);
+        SetUnits(ptLogList);
     }
     /// <summary>
     /// 生成Units
