@@ -34,12 +34,12 @@ public class PKCreateViewContr : MonoBehaviour
 
     public void Init(MiniJson.JsonValue json)
     {
-        MiniJson.JsonValue blueJson = json.Get("ptList");
+        MiniJson.JsonValue ptList = json.Get("ptList");
         coinCreate_ = json.Get("coinCreate").TryGetInt(coinCreate_);
 
         SetAddCoin();
 
-        SetUnits(blueJson);
+        SetUnits(ptList);
 
         EventDelegate.Add(creBtn.onClick, OnCreate);
     }
@@ -107,15 +107,15 @@ public class PKCreateViewContr : MonoBehaviour
         FilterType();
         index_ = Random.Range(0, filterTypeList_.Count);
         gameType_ = filterTypeList_[index_];
-        int num = 0;
+        int typeIndex = 0;
         foreach (string str in pkTypeArr_)
         {
             if (str == gameType_)
             {
-                index_ = num;
+                index_ = typeIndex;
                 break;
             }
-            num++;
+            typeIndex++;
         }
         Debug.Log("~~~~~~~~~~~~~~~~~~类型：" + gameType_ + "    索引：" + index_);
         CreatePK();
