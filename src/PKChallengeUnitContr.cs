@@ -116,8 +116,8 @@ public class PKChallengeUnitContr : MonoBehaviour
 	{
 		Debug.Log("PK付费成功，对战开始：" + JsonUtility.ToString(json));
 
-		OpponentInfo opponentInfo_ = new OpponentInfo(ptId_, score_, gpId_, nickName_, pkLevel_, pkStar_, pkStarSum_, pkLevelName_, headTex_);
-		PKCreateGameManager.Instance().CreateGame(gameType_, opponentInfo_);
+		OpponentInfo opponentInfo = new OpponentInfo(ptId_, score_, gpId_, nickName_, pkLevel_, pkStar_, pkStarSum_, pkLevelName_, headTex_);
+		PKCreateGameManager.Instance().CreateGame(gameType_, opponentInfo);
 		PKPanel.ACTIVE_TAB_NUM = 1;//临时解决方法，以后优化
 	}
 	
