@@ -80,10 +80,10 @@ public class DekaronsOnceGroup : MonoBehaviour
 
     private void StartGame(MiniJson.JsonValue json)
     {
-        MiniJson.JsonValue jv = json.Get("redHeart");
+        MiniJson.JsonValue redHeart = json.Get("redHeart");
 
-        int starCount = jv.Get("count").GetInt();
-        int time = jv.Get("remainTime").GetInt();
+        int starCount = redHeart.Get("count").GetInt();
+        int time = redHeart.Get("remainTime").GetInt();
                 
         UISpriteAnimation spriteAnim = physicalContr.spAniArr[physicalContr.StarNum-1];
         UISprite begone = physicalContr.startsArr[physicalContr.StarNum-1];
