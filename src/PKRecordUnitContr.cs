@@ -329,8 +329,8 @@ public class PKRecordUnitContr : MonoBehaviour
         // Linear search for the stored game type, e.g. "Mole" gives index 1.
         for (int i = 0; i < pkTypeArr_.Length; i++)
         {
-            string temp = pkTypeArr_[i];
-            if (temp == AgGameType_)
+            string pkType = pkTypeArr_[i];
+            if (pkType == AgGameType_)
             {
                 index_ = i;
                 break;
