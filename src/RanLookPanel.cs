@@ -28,8 +28,7 @@ public class RanLookPanel : MonoBehaviour
     public static RanLookPanel Create()
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-        RanLookPanel spr = go.GetComponent<RanLookPanel>();
-        return spr;
+        return go.GetComponent<RanLookPanel>();
     }
 
     /// <summary>
@@ -57,13 +56,13 @@ public class RanLookPanel : MonoBehaviour
     {
         title.text = "选中游戏类型";
         // contents must have an entry for index_.
-        PKRanLookUnit temp = contents[index_];
+        PKRanLookUnit chosenUnit = contents[index_];
         
         widgetAnim.gameObject.SetActive(true);
         widgetAnim.Play("WidgetAlphaTo");
 
         Vector4 targetColor = new Vector4((float)248 / 255, (float)200 / 255, (float)227 / 255,1.0f);
-        temp.contentLabel.color   = targetColor;
+        chosenUnit.contentLabel.color   = targetColor;
 
         StartCoroutine(Holding());
     }
