@@ -65,28 +65,28 @@ public class PKHelpPanel : MonoBehaviour
 
     private void SetDepictInfo(MiniJson.JsonValue json)
     {
-        MiniJson.JsonValue object_ = json.Get("depict");
-        depictTitle.text = object_.Get("name").GetString();
-        depictContent.text = object_.Get("content").GetString();
+        MiniJson.JsonValue section = json.Get("depict");
+        depictTitle.text = section.Get("name").GetString();
+        depictContent.text = section.Get("content").GetString();
 
-        object_ = json.Get("out");
-        outTitle.text = object_.Get("name").GetString();
-        outContent.text = object_.Get("content").GetString();
+        section = json.Get("out");
+        outTitle.text = section.Get("name").GetString();
+        outContent.text = section.Get("content").GetString();
 
-        object_ = json.Get("punishment");
-        punishmentTitle.text = object_.Get("name").GetString();
-        punishmentContent.text = object_.Get("content").GetString();
+        section = json.Get("punishment");
+        punishmentTitle.text = section.Get("name").GetString();
+        punishmentContent.text = section.Get("content").GetString();
 
-        object_ = json.Get("weekReward");
-        weekRewardTitle.text = object_.Get("name").GetString();
-        weekRewardContent.text = object_.Get("content").GetString();
+        section = json.Get("weekReward");
+        weekRewardTitle.text = section.Get("name").GetString();
+        weekRewardContent.text = section.Get("content").GetString();
 
-        object_ = json.Get("bell");
-        bellTitle.text = object_.Get("name").GetString();
-        bellContent.text = object_.Get("content").GetString();
+        section = json.Get("bell");
+        bellTitle.text = section.Get("name").GetString();
+        bellContent.text = section.Get("content").GetString();
 
-        object_ = json.Get("level");
-        levelTitle.text = object_.Get("name").GetString();
-        levelContent.text = object_.Get("content").GetString();
+        section = json.Get("level");
+        levelTitle.text = section.Get("name").GetString();
+        levelContent.text = section.Get("content").GetString();
     }
 }
