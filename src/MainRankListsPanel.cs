@@ -170,12 +170,12 @@ public class MainRankListsPanel : MonoBehaviour {
 			}
 			if(pageCount < pageCountMax)
 			{
-				RankListPanel trans = RankListPanel.MainCreate ((GameType)type);
-				NGUITools.AdjustDepth (trans.gameObject, 17);
-				trans.SetLeagueList ();
-				trans.name = ((char)(i)) + "_" + ((GameType)type).ToString ();
-				panelList.Add (trans);
-				Transform newTran = trans.transform;
+				RankListPanel rankPanel = RankListPanel.MainCreate ((GameType)type);
+				NGUITools.AdjustDepth (rankPanel.gameObject, 17);
+				rankPanel.SetLeagueList ();
+				rankPanel.name = ((char)(i)) + "_" + ((GameType)type).ToString ();
+				panelList.Add (rankPanel);
+				Transform newTran = rankPanel.transform;
 				newTran.parent = uiGrid.transform;
 				newTran.localPosition = Vector3.zero;
 				newTran.localScale = Vector3.one;
