@@ -22,10 +22,10 @@ public class MatchRankPanel : MonoBehaviour
         }
 
         var go = (GameObject)Instantiate(Resources.Load(PANEL_PATH));
-        var ct = go.GetComponent<MatchRankPanel>();
-        ct.rankJson_ = json;
-        ct.Init();
-        return ct;
+        var panel = go.GetComponent<MatchRankPanel>();
+        panel.rankJson_ = json;
+        panel.Init();
+        return panel;
     }
 
     #region 成员变量
@@ -150,9 +150,9 @@ public class MatchRankPanel : MonoBehaviour
     }
 
     // 按钮点击效果
-    void SetOnPress(GameObject go, bool bo)
+    void SetOnPress(GameObject go, bool isPressed)
     {
-        if (bo)
+        if (isPressed)
         {
             matchedRankBtn.normalSprite = "match_ranked_on";
             matchedRankLb.color = new Color32(185, 159, 129, 255);
@@ -445,9 +445,9 @@ public class MatchRankPanel : MonoBehaviour
         SocketNetCommand cmd = new SocketNetCommand("/pi/competition/receive_competition_award", (json) =>
         {
             Debug.Log("获取领奖信息成功：" + MiniJson.JsonUtility.ToString(json));
-            int coin_ = json.Get("coin").GetInt();
-            PlayerInfo.GetInstance().AddCoin(coin_, false);
-            WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_tip_addCoin_format.ToString()), coin_));
+            int coin = json.Get("coin").GetInt();
+            PlayerInfo.GetInstance().AddCoin(coin, false);
+            WeakTipController.Create(string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.dialog_tip_addCoin_format.ToString()), coin));
             ShowGoldPanel.Create();
             // 赛事奖励界面
             MatchAwardsPanel.Create(json, SetReceivedBtn);
@@ -469,12 +469,12 @@ public class MatchRankPanel : MonoBehaviour
 
     bool FindSetRankUserHead(string key)
     {
-        Texture2D hexture;
-        MatchRankInfoContr itemObj = null;
+        Texture2D texture;
+        MatchRankInfoContr itemInfo = null;
 
         if (infoTotalMap_.ContainsKey(key))
         {
-            itemObj = infoTotalMap_[key];
+            itemInfo = infoTotalMap_[key];
         }
         else
         {
@@ -483,20 +483,20 @@ public class MatchRankPanel : MonoBehaviour
 
         if (headMap_.ContainsKey(key))
         {
-            hexture = headMap_[key];
+            texture = headMap_[key];
         }
         else
             return false;
 
 
-        if (itemObj.headTexture == null)
+        if (itemInfo.headTexture == null)
         {
             return false;
         }
 
-        itemObj.HeadTexture = hexture;
-        itemObj.headBG.SetActive(true);
-        itemObj.headSprite.gameObject.SetActive(false);
+        itemInfo.HeadTexture = texture;
+        itemInfo.headBG.SetActive(true);
+        itemInfo.headSprite.gameObject.SetActive(false);
         return true;
     }
 
@@ -507,16 +507,16 @@ public class MatchRankPanel : MonoBehaviour
         if (infoTotalMap_.ContainsKey(gpId) && texture != null)
         {
             Debug.Log("SetPKRanklistTable" + key);
-            var itemObj = infoTotalMap_[gpId];
-            if (itemObj.headTexture == null)
+            var itemInfo = infoTotalMap_[gpId];
+            if (itemInfo.headTexture == null)
                 return;
 
             headMap_[gpId] = texture;
 
             Debug.Log("   " + key);
-            itemObj.HeadTexture = texture;
-            itemObj.headBG.SetActive(true);
-            itemObj.headSprite.gameObject.SetActive(false);
+            itemInfo.HeadTexture = texture;
+            itemInfo.headBG.SetActive(true);
+            itemInfo.headSprite.gameObject.SetActive(false);
         }
     }
 
