@@ -89,8 +89,8 @@ public class PKChallengeOverPanel : MonoBehaviour {
 	/// </summary>
 	private void SetShareBtnActive()
 	{
-		bool flag = PlatformSpecificContr.Instance().ShareOff;
-		if(flag)
+		bool shareOff = PlatformSpecificContr.Instance().ShareOff;
+		if(shareOff)
 		{
 			shareBtn.gameObject.SetActive(false);
 			return;
