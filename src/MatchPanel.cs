@@ -45,7 +45,7 @@ public class MatchPanel : MonoBehaviour {
 	/// 刷新界面
 	/// </summary>
 	public void RefreshInfo(){
-		SendSetMatchJson((jsonb) => {
+		SendSetMatchJson((json) => {
 			SetShowContents();
 		});
 	}
@@ -77,8 +77,7 @@ public class MatchPanel : MonoBehaviour {
 		titleLb.transform.parent.gameObject.SetActive(true);
 		string title = "成语争霸赛";
 		if(hasMatch_){
-			string ty = matchJson_.Get("title").GetString();
-			title = ty;
+			title = matchJson_.Get("title").GetString();
 		}
 		titleLb.text = title;
 	}
