@@ -26,8 +26,7 @@ public class PKLevelColorConfig
 
     private Vector4 JsonArrToVector4(MiniJson.JsonValue json)
     {
-        Vector4 color = new Vector4(json.Get(0).GetInt() / 255f, json.Get(1).GetInt() / 255f, json.Get(2).GetInt() / 255f, 1f);
-        return color;
+        return new Vector4(json.Get(0).GetInt() / 255f, json.Get(1).GetInt() / 255f, json.Get(2).GetInt() / 255f, 1f);
     }
 }
 
