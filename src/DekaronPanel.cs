@@ -52,17 +52,17 @@ public class DekaronPanel : MonoBehaviour
     {
         int keyNum = 65;
         group.active = true;
-        foreach (GameType te in System.Enum.GetValues(typeof(GameType)))
+        foreach (GameType type in System.Enum.GetValues(typeof(GameType)))
         {
-            if (te == GameType.ImageGuess || te == GameType.NULL || te == GameType.Exam)
+            if (type == GameType.ImageGuess || type == GameType.NULL || type == GameType.Exam)
             {
                 continue;
             }
             GameObject child = NGUITools.AddChild(table.gameObject, group.gameObject);
-            child.name = (char)keyNum + "_" + te.ToString();
+            child.name = (char)keyNum + "_" + type.ToString();
             DekaronsOnceGroup onceGroup = child.GetComponent<DekaronsOnceGroup>();
             onceGropList_.Add(onceGroup);
-            onceGroup.Init(te, failSend_);
+            onceGroup.Init(type, failSend_);
             OffOnceGropBtnsCollider(onceGroup);
             child.SetActive(true);
             keyNum++;
