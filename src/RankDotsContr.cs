@@ -12,9 +12,9 @@ public class RankDotsContr : MonoBehaviour
     private int hotNumber_;
     private List<UISprite> dotList_ = new List<UISprite>();
 
-    public void Init(int num)
+    public void Init(int count)
     {
-        number_ = num;
+        number_ = count;
         for (int i = 0; i < number_; i++)
         {
             GameObject go = NGUITools.AddChild(gameObject, dotModel);
@@ -26,9 +26,9 @@ public class RankDotsContr : MonoBehaviour
         GetComponent<UIGrid>().Reposition();
     }
 
-    public void SetHotDot(int num)
+    public void SetHotDot(int index)
     {
-        if (num >= number_ || num < 0)
+        if (index >= number_ || index < 0)
         {
             Debug.Log("参数错误！");
             return;
@@ -37,8 +37,8 @@ public class RankDotsContr : MonoBehaviour
         {
             sp.spriteName = OFF_SPRITE_NAME;
         }
-        dotList_[num].spriteName = HOT_SPRITE_NAME;
-        hotNumber_ = num;
+        dotList_[index].spriteName = HOT_SPRITE_NAME;
+        hotNumber_ = index;
     }
 
     public void LastHot()
