@@ -116,8 +116,8 @@ public class PKChallengeUnitContr : MonoBehaviour
 	{
 		Debug.Log("PK付费成功，对战开始：" + JsonUtility.ToString(json));
 
-		OpponentInfo opponentInfo_ = new OpponentInfo(ptId_, score_, gpId_, nickName_, pkLevel_, pkStar_, pkStarSum_, pkLevelName_, headTex_);
-		PKCreateGameManager.Instance().CreateGame(gameType_, opponentInfo_);
+		OpponentInfo opponentInfo = new OpponentInfo(ptId_, score_, gpId_, nickName_, pkLevel_, pkStar_, pkStarSum_, pkLevelName_, headTex_);
+		PKCreateGameManager.Instance().CreateGame(gameType_, opponentInfo);
 		PKPanel.ACTIVE_TAB_NUM = 1;//临时解决方法，以后优化
 	}
 	
@@ -125,7 +125,7 @@ public class PKChallengeUnitContr : MonoBehaviour
 	{
 		//Sc，code，Msg，Er
 		int code = json.Get("sc").GetInt();
-		if(code == 1000)
+		if(code == NetSendFailManager.NO_COIN)
 		{
 			PKCoinAdd.Instance().TipADAddCoin();
 		}else
