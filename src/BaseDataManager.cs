@@ -136,7 +136,7 @@ public class BaseDataManager : MonoBehaviour {
     public BaseConfig GetRandomConfig(int difficulty){
         BaseConfig config = null;
         List<BaseConfig> difficultyList = new List<BaseConfig>();
-        int num;
+        int index;
         foreach (BaseConfig item in dataConfigs_.Values){
             if (item.Difficulty == difficulty){
                 difficultyList.Add(item);
@@ -144,8 +144,8 @@ public class BaseDataManager : MonoBehaviour {
         }
 
         if (0 < difficultyList.Count){
-            num = Random.Range(0, difficultyList.Count);
-            config = (BaseConfig)difficultyList[num];
+            index = Random.Range(0, difficultyList.Count);
+            config = difficultyList[index];
         }
         return config;
     }
@@ -153,7 +153,7 @@ public class BaseDataManager : MonoBehaviour {
     public BaseConfig GetExcludeRandomConfig(int difficulty){
         BaseConfig config = null;
         List<BaseConfig> difficultyList = new List<BaseConfig>();
-        int num;
+        int index;
         foreach (BaseConfig item in dataConfigs_.Values){
             if (item.Difficulty == difficulty && !pastlevelIdList_.Contains(item.Id)){
                 difficultyList.Add(item);
@@ -161,8 +161,8 @@ public class BaseDataManager : MonoBehaviour {
         }
         
         if (0 < difficultyList.Count){
-            num = Random.Range(0, difficultyList.Count);
-            config = difficultyList[num];
+            index = Random.Range(0, difficultyList.Count);
+            config = difficultyList[index];
         }else{
             Debug.Log(difficulty+"~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~~题库资源不足，请更新题库！");
         }
@@ -186,8 +186,7 @@ public class BaseDataManager : MonoBehaviour {
     }
 
     public BaseConfig GetDataConfig(int difficulty,bool challengeMode){
-        BaseConfig baseConfig = GetDataConfig(difficulty, challengeMode, 1)[0];
-        return baseConfig;
+        return GetDataConfig(difficulty, challengeMode, 1)[0];
     }
 
     public BaseConfig[] GetDataConfig(int difficulty, bool challengeMode, int num,int chapterId=-5,int storyId=-5,int secondStoryId=-5,string type=null){
