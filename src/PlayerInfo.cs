@@ -709,9 +709,7 @@ public class PlayerInfo : MonoBehaviour
         {
             if (SignInJsonObject.IsNull()) return false;
 
-            bool todayFlg = SignInJsonObject.Get("dayNum").GetInt() == System.DateTime.Now.DayOfYear ? SignInJsonObject.Get("isTodaySignIn").GetBoolean() : false;
-
-            return todayFlg;
+            return SignInJsonObject.Get("dayNum").GetInt() == System.DateTime.Now.DayOfYear ? SignInJsonObject.Get("isTodaySignIn").GetBoolean() : false;
         }
     }
 
@@ -1046,9 +1044,7 @@ public class PlayerInfo : MonoBehaviour
                 .Append(version.ToString("X2"))
                 .Append(str);
 
-        String t_user_id = sb.ToString().ToUpper();
-
-		return t_user_id;
+        return sb.ToString().ToUpper();
     }
 
     /// <summary>
@@ -1259,11 +1255,11 @@ public class PlayerInfo : MonoBehaviour
         return json;
     }
 
-    public int GetDekaronHighest(GameType modeType)
+    public int GetDekaronHighest(GameType gameType)
     {
         int highest = -1;
 
-        string key = modeType.ToString();
+        string key = gameType.ToString();
         if (highestDic.ContainsKey(key))
         {
             highest = highestDic[key];
@@ -1272,9 +1268,9 @@ public class PlayerInfo : MonoBehaviour
         return highest;
     }
 
-    public void SetDekaronHighest(int score,GameType modeType)
+    public void SetDekaronHighest(int score,GameType gameType)
     {
-        string key = modeType.ToString();
+        string key = gameType.ToString();
 
         highestDic[key] = score;
     }
@@ -1294,16 +1290,16 @@ public class PlayerInfo : MonoBehaviour
             return false;
         }
 
-        int temp = coin_;
+        int newCoin = coin_;
 
-        temp += value;
+        newCoin += value;
 
-        if (temp > coinCapacity_)
+        if (newCoin > coinCapacity_)
         {
-            coin_ = force ? Mathf.Clamp(temp, 0, coinCapacity_) : coin_;
+            coin_ = force ? Mathf.Clamp(newCoin, 0, coinCapacity_) : coin_;
             if (force)
             {
-                TaskManager.GetInstance().UpdateTaskAdd(TaskType.CoinGetted, value - (temp - coinCapacity_));
+                TaskManager.GetInstance().UpdateTaskAdd(TaskType.CoinGetted, value - (newCoin - coinCapacity_));
             }
             return false;
         }
@@ -1311,7 +1307,7 @@ public class PlayerInfo : MonoBehaviour
         {
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.CoinGetted, value);
         }
-        coin_ = temp;
+        coin_ = newCoin;
         CoinBtnWidget coinBtn = CoinBtnWidget.GetInstance();
         if (null != coinBtn)
         {
@@ -1330,20 +1326,20 @@ public class PlayerInfo : MonoBehaviour
             return false;
         }
 
-        int temp = coin_;
+        int newCoin = coin_;
 
-        temp -= value;
+        newCoin -= value;
 
-        if (temp < 0)
+        if (newCoin < 0)
         {
-            coin_ = force ? Mathf.Clamp(temp, 0, coinCapacity_) : coin_;
+            coin_ = force ? Mathf.Clamp(newCoin, 0, coinCapacity_) : coin_;
             return false;
         }
         else
         {
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.CoinCost, value);
         }
-        coin_ = temp;
+        coin_ = newCoin;
         if (null != CoinBtnWidget.GetInstance())
             CoinBtnWidget.GetInstance().RefreshCoinText();
         Save();
@@ -1351,9 +1347,9 @@ public class PlayerInfo : MonoBehaviour
         return true;
     }
 
-    public void AddExp(int how)
+    public void AddExp(int value)
     {
-        exp_ += how;
+        exp_ += value;
         Save();
     }
 
