@@ -14,8 +14,7 @@ public class TaskPanel : MonoBehaviour
     public static TaskPanel Create()
     {
         GameObject go = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        TaskPanel panel = go.GetComponent<TaskPanel>();
-        return panel;
+        return go.GetComponent<TaskPanel>();
     }
 
     void Awake()
@@ -45,12 +44,12 @@ public class TaskPanel : MonoBehaviour
     }
     void OnClicked(GameObject go)
     {
-        int a = 0;
+        int index = 0;
         for (int i = 0; i < titles.Length; i++)
         {
-            a = go==titles[i]?i:a;
+            index = go==titles[i]?i:index;
         }
-        ChgIndex(a);
+        ChgIndex(index);
     }
     void ChgTitle(int index)
     {
