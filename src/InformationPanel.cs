@@ -67,8 +67,8 @@ public class InformationPanel : MonoBehaviour
     //set info
     public void SetInfo()
     {
-        int count = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
-        ExperienceTitleConfig temp = ExperienceTitleManager.Instance().GetConfigForId(count);
+        int chapterId = LevelManager.GetInstance().GetHotStoryConfig().CharpterId;
+        ExperienceTitleConfig titleConfig = ExperienceTitleManager.Instance().GetConfigForId(chapterId);
 
 		if (PlayerInfo.GetInstance ().HeadPic != null) 
 		{			
@@ -78,7 +78,7 @@ public class InformationPanel : MonoBehaviour
 		}
 		else
 		{
-			headSprite.spriteName = temp.Head;
+			headSprite.spriteName = titleConfig.Head;
 			headTexture.gameObject.SetActive(false);
 			headSprite.gameObject.SetActive(true);
 		}
@@ -87,7 +87,7 @@ public class InformationPanel : MonoBehaviour
         userIdLabel.text = PlayerInfo.GetInstance().ShowId.ToString();
         headNameLabel.text = PlayerInfo.GetInstance().Name;
         signatureLabel.text = PlayerInfo.GetInstance().Signature;
-        designationLabel.text = temp.Title;
+        designationLabel.text = titleConfig.Title;
     }
 
     private void ChangeSignature(string str)
