@@ -130,8 +130,8 @@ public class ExperOrdinaryWinPanelController : UIComponent
     /// </summary>
     private void DifferentUISet()
     {
-        bool CurStoryState = LevelManager.GetInstance().CurStoryConfig.IsPassedStory();
-        if (CurStoryState)
+        bool isPassed = LevelManager.GetInstance().CurStoryConfig.IsPassedStory();
+        if (isPassed)
         {
             moneySprite.gameObject.SetActive(false);
             prestigeSprite.gameObject.SetActive(false);
