@@ -18,21 +18,20 @@ public class CDKeyPanelContr : MonoBehaviour
     public TitleTextPair headTitle;
     public TitleTextPair text;
     public BtnTextPair sureText;
-    private UIComponent cmoponent;
+    private UIComponent component_;
     private static string GUI_PATH = "BaseUI/CDKeyPanel";
 
     public static CDKeyPanelContr Create()
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-        CDKeyPanelContr contr = go.GetComponent<CDKeyPanelContr>();
-        return contr;
+        return go.GetComponent<CDKeyPanelContr>();
     }
 
     void Awake()
     {
-        cmoponent = this.GetComponent<UIComponent>();
+        component_ = this.GetComponent<UIComponent>();
         EventDelegate.Add(sureBtn.onClick, OnClickSureBtn);
-        EventDelegate.Add(cancelBtn.onClick, cmoponent.End);
+        EventDelegate.Add(cancelBtn.onClick, component_.End);
 
         headline.Refresh();
         text.Refresh();
