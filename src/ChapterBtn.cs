@@ -57,8 +57,8 @@ public class ChapterBtn : MonoBehaviour
         {
             isHot_ = true;
 
-            var fa = GetComponentInParent<ChapterPanel>();
-            var playPassAni = fa.IsPlayPassAni;
+            var chapterPanel = GetComponentInParent<ChapterPanel>();
+            var playPassAni = chapterPanel.IsPlayPassAni;
             if (playPassAni)
             {
                 collider.enabled = false;

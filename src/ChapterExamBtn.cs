@@ -42,8 +42,8 @@ public class ChapterExamBtn : MonoBehaviour
         {
             isHot_ = true;
 
-            var fa = GetComponentInParent<ChapterPanel>();
-            var playPassAni = fa.IsPlayPassAni;
+            var chapterPanel = GetComponentInParent<ChapterPanel>();
+            var playPassAni = chapterPanel.IsPlayPassAni;
             if (playPassAni)
             {
                 collider.enabled = false;
