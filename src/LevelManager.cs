@@ -116,10 +116,9 @@ public class LevelManager : MonoBehaviour
 
     public StoryConfig GetNextStoryConfig(StoryConfig curConfig = null)
     {
-        StoryConfig tmpConfig = curConfig == null ? curStoryConfig_ : curConfig;
-        StoryConfig nextConfig = tmpConfig.GetNextStory();
+        StoryConfig config = curConfig == null ? curStoryConfig_ : curConfig;
 
-        return nextConfig;
+        return config.GetNextStory();
     }
 
     public StoryConfig GetHotStoryConfig()
@@ -149,42 +148,40 @@ public class LevelManager : MonoBehaviour
     {
         ChapterConfig chapterConfig = GetCharpterConfig(chapterId);
 
-        StoryConfig storyConfig = chapterConfig.GetStoryByLevelNSecondLevel(storyId, index);
-
-        return storyConfig;
+        return chapterConfig.GetStoryByLevelNSecondLevel(storyId, index);
     }
 
 
     public StoryConfig PassStoryAndGetNext(StoryConfig curConfig = null)
     {
-        StoryConfig tmpStoryConfig = curConfig == null ? curStoryConfig_ : curConfig;
+        StoryConfig passedConfig = curConfig == null ? curStoryConfig_ : curConfig;
 
         StoryConfig curLevelConfig = GetPlayerStoryConfig();
 
         int cmpResult = -1;
         if (curLevelConfig != null)
         {
-            cmpResult = curLevelConfig.SecondCompare(tmpStoryConfig);
+            cmpResult = curLevelConfig.SecondCompare(passedConfig);
         }
 
         if (cmpResult < 0)
         {
-            if(tmpStoryConfig.IsEndSecondStory(-5) &&
-               !tmpStoryConfig.IsOverEnd(tmpStoryConfig.Id + 1))
+            if(passedConfig.IsEndSecondStory(-5) &&
+               !passedConfig.IsOverEnd(passedConfig.Id + 1))
             {
                 bNewRecord_ = true;
             }
 
-            StoryConfig nextConfig = GetNextStoryConfig(tmpStoryConfig);
-            PlayerInfo.GetInstance().CurChapterId = tmpStoryConfig.CharpterId;
-            PlayerInfo.GetInstance().CurLevelIndex = tmpStoryConfig.Id;
-            PlayerInfo.GetInstance().CurLevelSecondIndex = tmpStoryConfig.Index;
+            StoryConfig nextConfig = GetNextStoryConfig(passedConfig);
+            PlayerInfo.GetInstance().CurChapterId = passedConfig.CharpterId;
+            PlayerInfo.GetInstance().CurLevelIndex = passedConfig.Id;
+            PlayerInfo.GetInstance().CurLevelSecondIndex = passedConfig.Index;
             PlayerInfo.GetInstance().Save();
 
             return nextConfig;
         }
 
-        return tmpStoryConfig.GetNextStory();
+        return passedConfig.GetNextStory();
 
     }
 
