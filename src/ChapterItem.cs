@@ -64,8 +64,7 @@ public class ChapterItem : MonoBehaviour
 		{
 			return null;
 		}
-		var btn = trans.gameObject;
-		return btn;
+		return trans.gameObject;
 		
 	}
 

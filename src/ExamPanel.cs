@@ -184,8 +184,7 @@ public class ExamPanel : MonoBehaviour
     public static ExamPanel Create()
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-        ExamPanel examPanel = go.GetComponent<ExamPanel>();
-        return examPanel;
+        return go.GetComponent<ExamPanel>();
     }
 
     /// <summary>

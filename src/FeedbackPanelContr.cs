@@ -19,8 +19,7 @@ public class FeedbackPanelContr : MonoBehaviour
     public static FeedbackPanelContr Create()
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-        FeedbackPanelContr contr = go.GetComponent<FeedbackPanelContr>();
-        return contr;
+        return go.GetComponent<FeedbackPanelContr>();
     }
 
     #endregion

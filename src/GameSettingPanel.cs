@@ -38,8 +38,7 @@ public class GameSettingPanel : MonoBehaviour
     public static GameSettingPanel Create()
     {
         GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(GUI_PATH));
-        GameSettingPanel contr = go.GetComponent<GameSettingPanel>();
-        return contr;
+        return go.GetComponent<GameSettingPanel>();
     }
 
     #endregion

@@ -18,8 +18,7 @@ public class ShowGoldPanel : MonoBehaviour {
 		// which alters the local scale.
 		baseObj.transform.localScale = new Vector3(1f,1f,1f);
 		
-		ShowGoldPanel component = baseObj.GetComponent<ShowGoldPanel>();
-		return component;
+		return baseObj.GetComponent<ShowGoldPanel>();
 	}
 
 	void Start () {
