@@ -115,8 +115,8 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
 
     private void InitConfig()
     {
-        JsonValue jsonArr = HTUtility.LoadJsonConfig(CONFIG_PATH);
-        JsonValue json = jsonArr.Get("root");
+        JsonValue configJson = HTUtility.LoadJsonConfig(CONFIG_PATH);
+        JsonValue json = configJson.Get("root");
         for (int i = 0; i < json.GetLength(); i++)
         {
             //读表
@@ -129,14 +129,14 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
 
     private void SetLogUploadTime()
     {
-        JsonValue jsonArr = HTUtility.ReadJsonFromFile(DataPath);
-        if (jsonArr == null || jsonArr.IsNull() || jsonArr.GetLength() == 0)
+        JsonValue logJson = HTUtility.ReadJsonFromFile(DataPath);
+        if (logJson == null || logJson.IsNull() || logJson.GetLength() == 0)
         {
             LogUploadTime_ = 0;
         }
         else
         {
-            LogUploadTime_ = jsonArr.Get("time").GetLong();
+            LogUploadTime_ = logJson.Get("time").GetLong();
         }
 
         Debug.Log("~~~~~~~~~~~~~~~~SetLogUploadTime   " + LogUploadTime_);
@@ -164,15 +164,15 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
         }
 
         curShowTime_ = dtNow_;
-        JsonValue jsonArr = HTUtility.ReadJsonFromFile(DataPath);
-        if (jsonArr == null || jsonArr.IsNull() || jsonArr.GetLength() == 0)
+        JsonValue logJson = HTUtility.ReadJsonFromFile(DataPath);
+        if (logJson == null || logJson.IsNull() || logJson.GetLength() == 0)
         {
             createTime_ = dtNow_.Year + "_" + dtNow_.Month;
             AddNowTimeToStateDic();
         }
         else
         {
-            JsonValue json = jsonArr.Get("data");
+            JsonValue json = logJson.Get("data");
             string[] keys = json.GetKeys();
             foreach (string key in keys)
             {
@@ -185,13 +185,13 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
                 itemsStateDic_[key] = status;
             }
 
-            JsonValue usedConfigIdList = jsonArr.Get("used");
+            JsonValue usedConfigIdList = logJson.Get("used");
             for (int i = 0; i < usedConfigIdList.GetLength(); i++)
             {
                 usedConfigIdList_.Add(usedConfigIdList.Get(i).GetInt());
             }
             
-            createTime_ = jsonArr.Get("createTime").GetString();
+            createTime_ = logJson.Get("createTime").GetString();
         }
     }
 
@@ -348,7 +348,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
         }
         else
         {
-            NetSendFailManager.Instance().DisposeFailInfo(1000);
+            NetSendFailManager.Instance().DisposeFailInfo(NetSendFailManager.NO_COIN);
         }
     }
 
@@ -601,7 +601,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
     /// </summary>
     private void SaveLog()
     {
-        JsonValue jsonArr = JsonValue.Object();
+        JsonValue logJson = JsonValue.Object();
         JsonValue jsonDic = JsonValue.Object();
         foreach (var kp in itemsStateDic_)
         {
@@ -612,19 +612,19 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
             }
             jsonDic.Add(kp.Key, json);
         }
-        jsonArr.Add("data", jsonDic);
+        logJson.Add("data", jsonDic);
 
         JsonValue usedConfigIdArr = JsonValue.Array();
         foreach (int id in usedConfigIdList_)
         {
             usedConfigIdArr.Add(id);
         }
-        jsonArr.Add("used", usedConfigIdArr);
+        logJson.Add("used", usedConfigIdArr);
 
-        jsonArr.Add("createTime", createTime_);
-        jsonArr.Add("time", LogUploadTime_);
+        logJson.Add("createTime", createTime_);
+        logJson.Add("time", LogUploadTime_);
 
-        HTUtility.WriteJsonToFile(jsonArr, DataPath);
+        HTUtility.WriteJsonToFile(logJson, DataPath);
     }
     #endregion
 }
