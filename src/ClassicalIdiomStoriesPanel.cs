@@ -200,16 +200,16 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
     /// </summary>
     private void AddNowTimeToStateDic(DateTime time = new DateTime())
     {
-        DateTime tempTime = time == new DateTime() ? dtNow_ : time;
-        int dayNum = DateTime.DaysInMonth(tempTime.Year, tempTime.Month);
+        DateTime monthTime = time == new DateTime() ? dtNow_ : time;
+        int dayNum = DateTime.DaysInMonth(monthTime.Year, monthTime.Month);
 
-        string tempItemsKey = tempTime.Year + string.Empty + tempTime.Month;
-        int[] tempItems = new int[dayNum];
+        string itemsKey = monthTime.Year + string.Empty + monthTime.Month;
+        int[] itemStates = new int[dayNum];
         for (int i = 0; i < dayNum; i++)
         {
-            tempItems[i] = -1;
+            itemStates[i] = -1;
         }
-        itemsStateDic_[tempItemsKey] = tempItems;
+        itemsStateDic_[itemsKey] = itemStates;
 
         SaveLog();
     }
@@ -238,10 +238,10 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
         int index = UnityEngine.Random.Range(0, remainingConfigIdList_.Count);
         int id = remainingConfigIdList_[index];
 
-        string tempItemsKey = curShowTime_.Year + string.Empty + curShowTime_.Month;
-        int[] tempItems = itemsStateDic_[tempItemsKey];
-        tempItems[selItem_.DayNum - 1] = id;
-        itemsStateDic_[tempItemsKey] = tempItems;
+        string itemsKey = curShowTime_.Year + string.Empty + curShowTime_.Month;
+        int[] itemStates = itemsStateDic_[itemsKey];
+        itemStates[selItem_.DayNum - 1] = id;
+        itemsStateDic_[itemsKey] = itemStates;
 
         remainingConfigIdList_.Remove(id);
         usedConfigIdList_.Add(id);
@@ -471,17 +471,17 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
         int index = -dayOfWeek;
         for (int i = 0; i < 42; i++)
         {
-            DateTime tempDt = beginTime.AddDays(index);
+            DateTime itemDate = beginTime.AddDays(index);
             ClassicalIdiomCenterItem itemContr = null;
 
             //如果是创建项要先创建
             if (nowSign)
             {
-                GameObject tempItem = NGUITools.AddChild(centerGrid, itemObj);
-                tempItem.name = "Item_" + i;
-                itemContr = tempItem.GetComponent<ClassicalIdiomCenterItem>();
+                GameObject item = NGUITools.AddChild(centerGrid, itemObj);
+                item.name = "Item_" + i;
+                itemContr = item.GetComponent<ClassicalIdiomCenterItem>();
                 itemsList_.Add(itemContr);
-                tempItem.SetActive(true);
+                item.SetActive(true);
             }
             else
             {
@@ -492,7 +492,7 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
             {
                 if (dtmNow.Year < dtNow_.Year || dtmNow.Month < dtNow_.Month)
                 {
-                    SetItemContr(itemContr, tempDt, itemArr);
+                    SetItemContr(itemContr, itemDate, itemArr);
                 }
                 else
                 {
@@ -500,17 +500,17 @@ public class ClassicalIdiomStoriesPanel : MonoBehaviour
                     {
                         //当前日期及前2天都可以免费开启
                         Debug.Log("今天可以免费开启   " + (index + 1));
-                        SetItemContr(itemContr, tempDt, itemArr, true);
+                        SetItemContr(itemContr, itemDate, itemArr, true);
                     }
                     else
                     {
                         if (index < dtNow_.Day)
                         {
-                            SetItemContr(itemContr, tempDt, itemArr);
+                            SetItemContr(itemContr, itemDate, itemArr);
                         }
                         else
                         {
-                            itemContr.SetCantOpenItem(tempDt.Day);
+                            itemContr.SetCantOpenItem(itemDate.Day);
                         }
                     }
                 }
