@@ -10,19 +10,19 @@ public class ChapterButterFly : MonoBehaviour
 
     //动画的时间
     public float time = 50;
-    private Vector3[] vc;
+    private Vector3[] pathPoints;
 
     int count = 0;
     [SerializeField]
     public iTween.LoopType loopType = iTween.LoopType.pingPong;
 
-    private Vector3 perVc = Vector3.zero;
+    private Vector3 lastPos = Vector3.zero;
 
     void Start()
     {
         iTweenPath path = this.GetComponent<iTweenPath>(); 
 
-        vc = new Vector3[path.nodes.Count];
+        pathPoints = new Vector3[path.nodes.Count];
         Vector3 uipos = GetComponentInParent<UITable>().transform.InverseTransformPoint(Vector3.zero);
         Vector3 piPos = transform.InverseTransformPoint(Vector3.zero);
         
@@ -30,12 +30,12 @@ public class ChapterButterFly : MonoBehaviour
         Vector3 offsetShowPos = new Vector3(Mathf.Abs(uipos.x), projOffset, 0);
         for (int i = 0; i < path.nodes.Count; i++)
         {
-            vc[i] = new Vector3(project * path.nodes[i].x, project * path.nodes[i].y, 0);
-            vc[i] = vc[i] - offsetVc + offsetShowPos;
+            pathPoints[i] = new Vector3(project * path.nodes[i].x, project * path.nodes[i].y, 0);
+            pathPoints[i] = pathPoints[i] - offsetVc + offsetShowPos;
         }
 
         System.Collections.Hashtable ht = new System.Collections.Hashtable();
-        ht.Add("path", vc);
+        ht.Add("path", pathPoints);
 
         ht.Add("movetopath", false);
         ht.Add("loopType", loopType);
@@ -48,12 +48,12 @@ public class ChapterButterFly : MonoBehaviour
 
     void Update()
     {
-        if (perVc == Vector3.zero)
+        if (lastPos == Vector3.zero)
         {
-            perVc = this.transform.localPosition;
+            lastPos = this.transform.localPosition;
         }
 
-        Vector3 vector = this.transform.localPosition - perVc;
+        Vector3 vector = this.transform.localPosition - lastPos;
         if (vector == Vector3.zero)
         {
             return;
@@ -67,7 +67,7 @@ public class ChapterButterFly : MonoBehaviour
 
         if (count % 2 == 0)
         {
-            perVc = this.transform.localPosition;
+            lastPos = this.transform.localPosition;
         }
     }
 }
