@@ -201,12 +201,12 @@ public class ExamPanel : MonoBehaviour
         questionNum = PiecesManager.GetExamGross(chapterId);
         passNum = PiecesManager.GetExamPassNum(chapterId);
 
-        BaseConfig[] cs = GuessDataManager.Instance().GetTheChapterGuessDataConfigs(chapterId, questionNum);
+        BaseConfig[] baseConfigs = GuessDataManager.Instance().GetTheChapterGuessDataConfigs(chapterId, questionNum);
 
-        configs_ = new GuessDataConfig[cs.Length];
-        for (int i = 0; i < cs.Length; i++)
+        configs_ = new GuessDataConfig[baseConfigs.Length];
+        for (int i = 0; i < baseConfigs.Length; i++)
         {
-            configs_[i] = (GuessDataConfig)cs[i];
+            configs_[i] = (GuessDataConfig)baseConfigs[i];
         }
 
         selectBtnS_ = new SelectBtn[4];
