@@ -16,19 +16,19 @@ public class ChapterSecondItem : MonoBehaviour
 		nextConfig_ = LevelManager.GetInstance().GetHotStoryConfig();
 		EventDelegate.Add(chapterBtn.onClick, OnPlay);
 		//显示不同的星级
-		int bCompare = storyConfig_.SecondCompare(nextConfig_);				
+		int cmp = storyConfig_.SecondCompare(nextConfig_);				
 		//当前关小于配置
-		if (bCompare == -1)
+		if (cmp == -1)
 		{	
 			SetSprite(chapterBgSpr_[0]);
 		}
 		//当前关等于配置
-		if (bCompare == 0)
+		if (cmp == 0)
 		{	
 			SetSprite(chapterBgSpr_[1]);
 		}
 		//当前关大于配置
-		if (bCompare == 1)
+		if (cmp == 1)
 		{
 			SetSprite(chapterBgSpr_[2]);
 			chapterNum.gameObject.SetActive(false);
