@@ -20,11 +20,11 @@ public class LevelBtnPositionConfig : MonoBehaviour
 		string[] keys = json.GetKeys();     
 
 		for (int i = 0; i < len;++i) {
-			MiniJson.JsonValue key = json.Get (keys[i]);
+			MiniJson.JsonValue positionsJson = json.Get (keys[i]);
 			List<string> positionsInfo = new List<string>();
-			int count = key.GetLength();
+			int count = positionsJson.GetLength();
 			for (int j=0;j <count;++j) {
-				string pos = key.Get(j).GetString();
+				string pos = positionsJson.Get(j).GetString();
 				positionsInfo.Add(pos);
 			}
 			positionsListDic_.Add(keys[i],positionsInfo);
