@@ -74,8 +74,8 @@ public class DataManager : MonoBehaviour {
         JsonValue moodJson = HTUtility.LoadJsonConfig(Mood_PATH).Get("root");
 
         for (int i = 0; i < moodJson.GetLength(); i++){
-            string config = moodJson.Get(i).GetString();
-            moodList_.Add(config);
+            string mood = moodJson.Get(i).GetString();
+            moodList_.Add(mood);
         }
     }
 
