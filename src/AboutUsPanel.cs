@@ -20,9 +20,9 @@ public class AboutUsPanel : MonoBehaviour
     public static AboutUsPanel Create()
     {
         GameObject ga = (GameObject)GameObject.Instantiate(Resources.Load(PANEL_PATH));
-        AboutUsPanel s = ga.GetComponent<AboutUsPanel>();
-        s.Init();
-        return s;
+        AboutUsPanel panel = ga.GetComponent<AboutUsPanel>();
+        panel.Init();
+        return panel;
     }
 
     private void Init()
