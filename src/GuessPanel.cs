@@ -50,8 +50,7 @@ public class GuessPanel : MonoBehaviour
     public static GuessPanel Create()
     {
         GameObject newObj = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        GuessPanel gessPanel = newObj.GetComponent<GuessPanel>() as GuessPanel;
-        return gessPanel;
+        return newObj.GetComponent<GuessPanel>();
     }
     private UIComponent component_;
 
@@ -129,12 +128,12 @@ public class GuessPanel : MonoBehaviour
         BaseDataManager.Instance().UpsetArray(selStr_);
         for (int i = 0; i < selStr_.Length; i++)
         {
-            Transform selectedBtnTrans = ((GameObject)Instantiate(selectBtn.gameObject)).transform;
-            selectedBtnTrans.name = STBTN_NAME + i;
-            selectedBtnTrans.parent = selectTable;
-            selectedBtnTrans.localScale = Vector3.one;
-            selectedBtnTrans.gameObject.SetActive(true);
-            SelectBtn stBtn = selectedBtnTrans.gameObject.GetComponent<SelectBtn>();
+            Transform selectBtnTrans = ((GameObject)Instantiate(selectBtn.gameObject)).transform;
+            selectBtnTrans.name = STBTN_NAME + i;
+            selectBtnTrans.parent = selectTable;
+            selectBtnTrans.localScale = Vector3.one;
+            selectBtnTrans.gameObject.SetActive(true);
+            SelectBtn stBtn = selectBtnTrans.gameObject.GetComponent<SelectBtn>();
             stBtn.SetLabelText(selStr_[i]);
             candidates_[i] = stBtn;
 
@@ -214,19 +213,19 @@ public class GuessPanel : MonoBehaviour
         SelectBtn btn = null;
         for (int i = 0; i < candidates_.Length; i++)
         {
-            bool wrong = false;
+            bool inAnswer = false;
             btn = candidates_[i];
             for (int j = 0; j < answer_.Length; j++)
             {
                 string s = new string(new char[] { answer_[j] });
                 if (btn.GetLabelText() == s)
                 {
-                    wrong = true;
+                    inAnswer = true;
                     break;
                 }
 
             }
-            if (!wrong)
+            if (!inAnswer)
             {
                 wrongList_.Add(btn);
                 continue;
@@ -361,8 +360,8 @@ public class GuessPanel : MonoBehaviour
         }
         for (int i = 0; i < 4; i++)
         {
-            Object tempSBtn = selectBtnS_[i];
-            if (tempSBtn == null)
+            Object placedBtn = selectBtnS_[i];
+            if (placedBtn == null)
             {
                 selectBtnS_[i] = stBtn;
                 SelectBtn sdBtn = selectedBtnS_[i];
@@ -407,8 +406,8 @@ public class GuessPanel : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            SelectBtn tempSBtn = selectedBtnS_[i];
-            if (tempSBtn == sdBtn)
+            SelectBtn slotBtn = selectedBtnS_[i];
+            if (slotBtn == sdBtn)
             {
                 if (selectBtnS_[i] != null)
                 {
@@ -716,13 +715,13 @@ public class GuessPanel : MonoBehaviour
     /// </summary>
     void OffCollidersActive()
     {
-        bool flage = false;
+        bool wasActive = false;
         foreach (Collider item in offColliders_)
         {
-            flage = item.gameObject.activeSelf;
+            wasActive = item.gameObject.activeSelf;
             item.gameObject.SetActive(false);
             item.enabled = false;
-            item.gameObject.SetActive(flage);
+            item.gameObject.SetActive(wasActive);
         }
     }
 
