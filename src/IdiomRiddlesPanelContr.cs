@@ -168,9 +168,9 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     /// <summary>
     /// 设置时间文字
     /// </summary>
-    private void SetTimeLabelText(int tm)
+    private void SetTimeLabelText(int seconds)
     {
-        timeLabel.text = "剩余时间：" + tm + "s";
+        timeLabel.text = "剩余时间：" + seconds + "s";
         timeLabel.gameObject.SetActive(true);
     }
 
@@ -198,8 +198,8 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            Object obj = selectBtnS_[i];
-            if (obj == null)
+            Object placedBtn = selectBtnS_[i];
+            if (placedBtn == null)
             {
                 selectBtnS_[i] = stBtn;
                 selectedBtnS_[i].SetLabelText(stBtn.GetLabelText());
@@ -218,8 +218,8 @@ public class IdiomRiddlesPanelContr : MonoBehaviour
     {
         for (int i = 0; i < 4; i++)
         {
-            SelectBtn stBtn = selectedBtnS_[i];
-            if (stBtn == sdBtn)
+            SelectBtn slotBtn = selectedBtnS_[i];
+            if (slotBtn == sdBtn)
             {
                 if (selectBtnS_[i] != null)
                 {
