@@ -33,7 +33,7 @@ public class LinkMatrix : MonoBehaviour
 
     private Dictionary<Vector2, LinkMatrixItem> itemDict_ = new Dictionary<Vector2, LinkMatrixItem>();
 
-    private bool onceBo = true;
+    private bool firstInit = true;
 
     public void SetItem(LinkMatrixItem inItem)
     {
@@ -200,10 +200,10 @@ public class LinkMatrix : MonoBehaviour
 
         preItem.SetActive(false);
 
-        if (onceBo)
+        if (firstInit)
         {
             uiTable.Reposition();
-            onceBo = false;
+            firstInit = false;
         }
         else
         {
@@ -295,13 +295,13 @@ public class LinkMatrix : MonoBehaviour
         LinkMatrixItem curItem = selectedObj_.GetComponent<LinkMatrixItem>();
 
         selectedObj_ = null;
-        Vector2 right = new Vector2(1, 0);
-        Vector2 down = new Vector2(0, 1); 
+        Vector2 down = new Vector2(1, 0);
+        Vector2 right = new Vector2(0, 1); 
 
         Queue<KeyValuePair<LinkMatrixItem, Vector2>> queue = new Queue<KeyValuePair<LinkMatrixItem, Vector2>>();
         
-        queue.Enqueue(new KeyValuePair<LinkMatrixItem, Vector2>(curItem, right));
         queue.Enqueue(new KeyValuePair<LinkMatrixItem, Vector2>(curItem, down));
+        queue.Enqueue(new KeyValuePair<LinkMatrixItem, Vector2>(curItem, right));
 
         bool canNext = false;
         while (queue.Count != 0)
