@@ -107,13 +107,13 @@ public class LinkPanel : MonoBehaviour
     bool IsGameSuccess()
     {
         
-        bool bflag = true;
+        bool allRight = true;
         List<LinkMatrixItem> list = matrix_.GetOpenItemList();
         for (int i = 0; i < list.Count; i++)
         {
-            bflag = list[i].Text == phraseConfig_.GetResults()[i] && bflag == true ? true : false;
+            allRight = list[i].Text == phraseConfig_.GetResults()[i] && allRight == true ? true : false;
         }
-        if (bflag)
+        if (allRight)
         {
             if (curModule_ == ModeType.HARD)
             {
@@ -124,7 +124,7 @@ public class LinkPanel : MonoBehaviour
                 TranscriptPanel.Create(errorCount_, GameType.Link);
             }
         }
-        return bflag;
+        return allRight;
     }
 
     void FuncGameTimeZero()
@@ -252,11 +252,11 @@ public class LinkPanel : MonoBehaviour
             bar.ferverFunc = (go, value) => 
             {
                 int addTime = (int)(gameTimeLength_ - totalTime_) + addTime_;
-                int oldGameTimeLength_ = levelConfig_.GameTimeLength;
+                int levelTimeLength = levelConfig_.GameTimeLength;
                 int addValue = addTime_;
-                if (addTime > oldGameTimeLength_)
+                if (addTime > levelTimeLength)
                 {
-                    addValue -= (addTime - oldGameTimeLength_);
+                    addValue -= (addTime - levelTimeLength);
                 }
                 gameTimeLength_ += addValue;
                 ComboShowTimePanel.Create(tweenTimeHelper, addValue);
@@ -421,15 +421,15 @@ public class LinkPanel : MonoBehaviour
             isNull = (string.IsNullOrEmpty(item.Text) || isNull);                //句子中是否还有空位置
         }
 
-        bool isItemRient = true;
+        bool isAllRight = true;
         foreach (LinkMatrixItem item in list)
         {
             if (item.Type == MatrixType.Open)
             {
-                isItemRient = item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isItemRient == false ? false : true;
+                isAllRight = item.Text != phraseConfig_.GetResults()[item.ResultIndex] || isAllRight == false ? false : true;
             }
         }
-        if (isItemRient)
+        if (isAllRight)
         {
             foreach (LinkMatrixItem item in list)
             {
@@ -488,13 +488,13 @@ public class LinkPanel : MonoBehaviour
      IEnumerator PlayItemDonl(string aniName, List<LinkMatrixItem> list)
     {
         yield return new WaitForSeconds(0.1f);
-        foreach (LinkMatrixItem obj in list)
+        foreach (LinkMatrixItem item in list)
         {
-            if (obj != null)
+            if (item != null)
             {
-                obj.gameObject.active = true;
-                obj.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
-                obj.GetComponent<Animator>().Play(aniName);
+                item.gameObject.active = true;
+                item.gameObject.transform.localEulerAngles = new Vector3(0, 0, 0);
+                item.GetComponent<Animator>().Play(aniName);
             }
         }
     }
