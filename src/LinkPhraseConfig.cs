@@ -18,22 +18,22 @@ public class LinkPhraseConfig
         id_ = json.Get("id").GetInt();
         challenge_ = json.Get("challenge").GetInt();
         difficulty_ = json.Get("difficulty").GetInt();
-        MiniJson.JsonValue jsonID = json.Get("answers");
-        for (int i = 0; i < jsonID.GetLength(); i++)
+        MiniJson.JsonValue jsonAnswers = json.Get("answers");
+        for (int i = 0; i < jsonAnswers.GetLength(); i++)
         {
-            answers_.Add(jsonID.Get(i).GetString());
+            answers_.Add(jsonAnswers.Get(i).GetString());
         }
         candidates_ = json.Get("candidates").GetString();
-        MiniJson.JsonValue jsonM = json.Get("matrix");
-        for (int i = 0; i < jsonM.GetLength(); i++)
+        MiniJson.JsonValue jsonMatrix = json.Get("matrix");
+        for (int i = 0; i < jsonMatrix.GetLength(); i++)
         {
-            MiniJson.JsonValue jsonJ = jsonM.Get(i);
-            for (int j = 0; j < jsonJ.GetLength(); j++)
+            MiniJson.JsonValue jsonRow = jsonMatrix.Get(i);
+            for (int j = 0; j < jsonRow.GetLength(); j++)
             {
 
                 if (i == 0 && j == 0)
-                { matrix_ = new string[jsonM.GetLength(), jsonJ.GetLength()]; }
-                matrix_[i, j] = jsonJ.Get(j).GetString();
+                { matrix_ = new string[jsonMatrix.GetLength(), jsonRow.GetLength()]; }
+                matrix_[i, j] = jsonRow.Get(j).GetString();
             }
         }
 
@@ -74,7 +74,7 @@ public class LinkPhraseConfig
                     {
                         char[] chars = matrix_[n, i].ToCharArray();
                         string text = new string(chars, 0, 1);
-                        results_.Add(text.ToString());
+                        results_.Add(text);
                     }
                 }
             }
@@ -95,7 +95,7 @@ public class LinkPhraseConfig
         for (int i = 0; i < chars.Length; i++)
         {
             string text = new string(chars, i, 1);
-            list.Add(text.ToString());
+            list.Add(text);
         }
         return list;
     }
