@@ -79,7 +79,7 @@ public class LinkWords : MonoBehaviour
     public List<LinkMatrixItem> GetWrongs(List<string> rightResult)
     {
         List<LinkMatrixItem> items = new List<LinkMatrixItem>();
-        List<LinkMatrixItem> wrongs = new List<LinkMatrixItem>();
+        List<LinkMatrixItem> excluded = new List<LinkMatrixItem>();
         foreach (GameObject itemObj in itemList_)
         {
             LinkMatrixItem item = itemObj.GetComponent<LinkMatrixItem>();
@@ -91,12 +91,12 @@ public class LinkWords : MonoBehaviour
             {
                 if (text == item.Text || !item.active || item.Text == string.Empty)
                 {
-                    wrongs.Add(item);
+                    excluded.Add(item);
                 }
             }
         }
 
-        foreach (var item in wrongs)
+        foreach (var item in excluded)
         {
             items.Remove(item);
         }
