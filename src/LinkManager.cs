@@ -83,19 +83,19 @@ public class LinkManager : MonoBehaviour
         return config;
     }
 
-    public List<LinkPhraseConfig> GetLinkPhraseByDifficulty(int value)
+    public List<LinkPhraseConfig> GetLinkPhraseByDifficulty(int difficulty)
     {
         if (linkData_.Count <= 0)
         {
             InitConfig();
         }
 
-        value = Mathf.Min(value, maxDifficulty_);
+        difficulty = Mathf.Min(difficulty, maxDifficulty_);
 
         List<LinkPhraseConfig> findConfigs = new List<LinkPhraseConfig>();
         foreach (var config in linkData_.Values)
         {
-            if (config.Difficulty == value)
+            if (config.Difficulty == difficulty)
             {
                 findConfigs.Add(config);
             }
