@@ -102,9 +102,9 @@ public class ProgressBar : MonoBehaviour
         float perLevelValue = 1f / configList_.Count;
         for (int j = 0; j < configList_.Count; j++)
         {
-            ComboConfig temp = configList_[j];
-            float perValue = 1.0f / temp.Count;
-            for (int j1 = 0; j1 < temp.Count; j1++)
+            ComboConfig config = configList_[j];
+            float perValue = 1.0f / config.Count;
+            for (int j1 = 0; j1 < config.Count; j1++)
             {
                 float value = j1 * perValue * perLevelValue + j * perLevelValue;
                 floatValuesDict_[new KeyValuePair<int, int>(j, j1)] = value;
@@ -136,10 +136,10 @@ public class ProgressBar : MonoBehaviour
         for (int j = 1; j <= value - 1; j++)
         {
             GameObject obj = NGUITools.AddChild(gameObject, preFlagPoint);
-            UIAnchor ancher = obj.GetComponent<UIAnchor>();
-            Vector3 temp = ancher.relativeOffset;
-            temp.x = j * width;
-            ancher.relativeOffset = temp;
+            UIAnchor anchor = obj.GetComponent<UIAnchor>();
+            Vector3 offset = anchor.relativeOffset;
+            offset.x = j * width;
+            anchor.relativeOffset = offset;
         }
         preFlagPoint.SetActive(false);
     }
