@@ -90,8 +90,7 @@ public class QuizPanel : MonoBehaviour
     public static QuizPanel Create()
     {
         GameObject go = (GameObject)Instantiate(Resources.Load(GUI_PATH));
-        QuizPanel script = go.GetComponent<QuizPanel>();
-        return script;
+        return go.GetComponent<QuizPanel>();
     }
 
     // 当UI加载完毕
@@ -306,17 +305,17 @@ public class QuizPanel : MonoBehaviour
     /// <summary>
     /// 设定时间
     /// </summary>
-    /// <param name="tm">时间</param>
-    private void SetTimeLabelText(int tm)
+    /// <param name="seconds">时间</param>
+    private void SetTimeLabelText(int seconds)
     {
         if (challengeMode_)
         {
             var prevText = challengeTimeLabel.text;
-            challengeTimeLabel.text = string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.exam_label_oddtime.ToString()), (int)tm);
+            challengeTimeLabel.text = string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.exam_label_oddtime.ToString()), seconds);
             challengeTimeLabel.gameObject.SetActive(true);
-            if (challengeTimeLabel.text != prevText && tm <= QUESTION_NUM && tm > -1)
+            if (challengeTimeLabel.text != prevText && seconds <= 10 && seconds > -1)
             {
-                if (tm % 2 == 0)
+                if (seconds % 2 == 0)
                 {
                     AudioManager.GetInstance().PlayClipAtCamera("tick1");
                 }
@@ -329,11 +328,11 @@ public class QuizPanel : MonoBehaviour
         else
         {
             var prevText = timeLabel.text;
-            timeLabel.text = string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.exam_label_oddtime.ToString()), (int)tm);
+            timeLabel.text = string.Format(LanguageManager.GetInstance().GetText(LanguageBasicKey.exam_label_oddtime.ToString()), seconds);
             timeLabel.gameObject.SetActive(true);
-            if (timeLabel.text != prevText && tm <= QUESTION_NUM && tm > -1)
+            if (timeLabel.text != prevText && seconds <= 10 && seconds > -1)
             {
-                if (tm % 2 == 0)
+                if (seconds % 2 == 0)
                 {
                     AudioManager.GetInstance().PlayClipAtCamera("tick1");
                 }
@@ -462,8 +461,8 @@ public class QuizPanel : MonoBehaviour
                 {
                     ScoreTextShow.Create(stBtn.gameObject, 5, false);
                 }
-                var tmp = curRunTime_ - subTime_;
-                curRunTime_ = tmp > 0 ? tmp : 0;
+                var remaining = curRunTime_ - subTime_;
+                curRunTime_ = remaining > 0 ? remaining : 0;
                 ComboShowTimePanel.Create(tweenTimeHelper, -subTime_);
                 comboBar.UpdateBar(false);
             }
@@ -575,10 +574,10 @@ public class QuizPanel : MonoBehaviour
                 {
                     suspend_ = true;
 					
-					BagType curBagType_ = BagType.AddTime;
-	                BagCell cell = BagManager.GetInstance().GetBagCellByID(curBagType_);
+					BagType bagType = BagType.AddTime;
+	                BagCell cell = BagManager.GetInstance().GetBagCellByID(bagType);
 					
-					PropPanel.Create(1, curBagType_, (gog)=>{
+					PropPanel.Create(1, bagType, (gog)=>{
 						BuyTime(null);
 						
 					},
@@ -634,9 +633,9 @@ public class QuizPanel : MonoBehaviour
 	private void OnHintBtnClickHandler()
 	{
         suspend_ = true;
-		BagType curBagType_ = BagType.DelError;
-	    BagCell cell = BagManager.GetInstance().GetBagCellByID(curBagType_);
-		PropPanel.Create(hintNumber_, curBagType_, 
+		BagType bagType = BagType.DelError;
+	    BagCell cell = BagManager.GetInstance().GetBagCellByID(bagType);
+		PropPanel.Create(hintNumber_, bagType, 
                          (go) => {
 			HintAnswer(null);
 			hintNumber_++;
