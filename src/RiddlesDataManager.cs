@@ -18,11 +18,11 @@ public class RiddlesDataManager : BaseDataManager
         return instance_;
     }
 
-    private const string GUESS_PATH = "RiddlesLevelData";
+    private const string RIDDLES_PATH = "RiddlesLevelData";
 
     protected override void InitDataConfig()
     {
-        MiniJson.JsonValue json = HTUtility.LoadJsonConfig(GUESS_PATH);
+        MiniJson.JsonValue json = HTUtility.LoadJsonConfig(RIDDLES_PATH);
         MiniJson.JsonValue rootJson = json.Get("root");
         for (int i = 0; i < rootJson.GetLength(); i++)
         {
