@@ -42,9 +42,9 @@ public class ScoreTextShow : MonoBehaviour
 			labvalue ="-"+value;
 			type = "-";
 		}
-		ScoreTextShow _ScoreTextShow = Create(parent,labvalue);
-		_ScoreTextShow.setFontType(type);
-		return _ScoreTextShow;
+		ScoreTextShow scoreText = Create(parent,labvalue);
+		scoreText.setFontType(type);
+		return scoreText;
 	}
 	
 	public void SetLocalPosition(Vector3 vc)
@@ -71,7 +71,7 @@ public class ScoreTextShow : MonoBehaviour
 	
 	void CompleteCallBack(TweenEvent e)
 	{
-		GameObject obj = ((object[]) e.parms)[0] as GameObject;
+		GameObject obj = e.parms[0] as GameObject;
 		if(null != obj)
 		{
 			Destroy(obj);
