@@ -22,12 +22,10 @@ public class TimeAction : MonoBehaviour {
 		// "00:01:15", shown as "15s".
 		lbTime.text = ts.ToString().Substring(6) + "s";
 
-		int last = value;
-
 		// Ticks only when the label text changed, so repeated calls with the same value stay
 		// silent; even seconds play tick1 and odd ones tick2.
-		if(oriTime != lbTime.text && (last <= 10 && last > -1)){
-			if(last %2 == 0) AudioManager.GetInstance().PlayClipAtCamera("tick1");
+		if(oriTime != lbTime.text && (value <= 10 && value > -1)){
+			if(value %2 == 0) AudioManager.GetInstance().PlayClipAtCamera("tick1");
 			else AudioManager.GetInstance().PlayClipAtCamera("tick2");
 		}
 
