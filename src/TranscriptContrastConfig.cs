@@ -26,10 +26,10 @@ public class TranscriptContrastConfig
         {
             string str = v.Key;
             string[] strArr = str.Split(',');
-            int[] maxAndMin = new int[strArr.Length];
-            maxAndMin[0] = int.Parse(strArr[0]);
-            maxAndMin[1] = int.Parse(strArr[1]);
-            if (value <= maxAndMin[1] && value >= maxAndMin[0])
+            int[] minAndMax = new int[strArr.Length];
+            minAndMax[0] = int.Parse(strArr[0]);
+            minAndMax[1] = int.Parse(strArr[1]);
+            if (value <= minAndMax[1] && value >= minAndMax[0])
             {
                 contr = v.Value;
             }
