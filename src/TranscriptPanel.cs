@@ -35,8 +35,8 @@ public class TranscriptPanel : MonoBehaviour
 	
 	public static TranscriptPanel Create( int value, GameType type )
 	{
-		GameObject    critera = (GameObject)Instantiate( UnityEngine.Resources.Load(PANEL_PATH) );
-		TranscriptPanel comp = critera.GetComponent<TranscriptPanel>();
+		GameObject    go = (GameObject)Instantiate( UnityEngine.Resources.Load(PANEL_PATH) );
+		TranscriptPanel comp = go.GetComponent<TranscriptPanel>();
 
 		comp.curValue_ = value;
 		comp.type_ = type;
@@ -71,17 +71,17 @@ public class TranscriptPanel : MonoBehaviour
 			addMoneyInt_ = 0;
 		}
 
-        if (type_ == GameType.Mole && config_.EvaluateLevel == 5)
+        if (type_ == GameType.Mole && config_.EvaluateLevel == (int)EvaluateLevel.S)
         {
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.MoleCount, 1);
         }
 
-		if (type_ == GameType.Ballute && config_.EvaluateLevel == 5)
+		if (type_ == GameType.Ballute && config_.EvaluateLevel == (int)EvaluateLevel.S)
         {
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.BalluteCount, 1);
         }
 
-		if (type_ == GameType.FlyBird && config_.EvaluateLevel == 5)
+		if (type_ == GameType.FlyBird && config_.EvaluateLevel == (int)EvaluateLevel.S)
         {
             TaskManager.GetInstance().UpdateTaskAdd(TaskType.FlyBirdCount, 1);
         }
