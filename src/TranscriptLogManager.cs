@@ -27,14 +27,14 @@ public class TranscriptLogManager : MonoBehaviour
         return instance_;
     }
 
-    public void LoadLog(GameType type, string evaluate,int chapter,int story,int GuessLevel)
+    public void LoadLog(GameType type, string evaluate,int chapter,int story,int level)
     {
         JsonValue json = JsonValue.Object();
         json.Add("type", (int)type);
         json.Add("evaluate", evaluate);
         json.Add(NetUtility.CHAPTER, chapter);
         json.Add(NetUtility.STORY, story);
-        json.Add("level", GuessLevel);
+        json.Add("level", level);
         data_.Add(json);
         Save();
     }
