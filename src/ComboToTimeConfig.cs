@@ -39,7 +39,7 @@ public class ComboToTimeConfig {
 	{
 		// The bonus share is combo/(combo+K), rounded up. Combo 12 with a score of 100 gives 50,
 		// combo 36 gives 75, and combo 0 gives 0.
-		float parTemp = maxComboNum/(float)(maxComboNum+K);
-		return ( Mathf.CeilToInt(parTemp * corScore));
+		float share = maxComboNum/(float)(maxComboNum+K);
+		return ( Mathf.CeilToInt(share * corScore));
 	}
 }
