@@ -35,12 +35,12 @@ public class ComboToTimeManager {
 		
 		foreach(string strKey in keySet)
 		{
-			MiniJson.JsonValue jsonTemp = json.Get(strKey);
+			MiniJson.JsonValue modeJson = json.Get(strKey);
 			
-			ComboToTimeConfig configTemp = new ComboToTimeConfig();
-			configTemp.Load(jsonTemp);
+			ComboToTimeConfig config = new ComboToTimeConfig();
+			config.Load(modeJson);
 			
-			configMap_[strKey] = configTemp;
+			configMap_[strKey] = config;
 		}
 		
 	}	
