@@ -19,8 +19,8 @@ public class GuessDataManager : BaseDataManager{
     }
 
     protected override void InitDataConfig(){
-        JsonValue back = HTUtility.LoadJsonConfig(GUESS_PATH);
-        JsonValue root = back.Get("root");
+        JsonValue json = HTUtility.LoadJsonConfig(GUESS_PATH);
+        JsonValue root = json.Get("root");
 
         for (int i = 0; i < root.GetLength(); i++){
             GuessDataConfig config = new GuessDataConfig();
