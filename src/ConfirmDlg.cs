@@ -26,8 +26,8 @@ public class ConfirmDlg : MonoBehaviour {
 	
 	static public ConfirmDlg CreateInfo(UIEventListener.VoidDelegate closeFun, string text)
 	{
-		GameObject    critera = (GameObject)Instantiate(UnityEngine.Resources.Load(INFO_PATH));
-		ConfirmDlg comp      = critera.GetComponent<ConfirmDlg>();
+		GameObject    dlgObj  = (GameObject)Instantiate(UnityEngine.Resources.Load(INFO_PATH));
+		ConfirmDlg comp      = dlgObj.GetComponent<ConfirmDlg>();
 		comp.InitInfo(closeFun);
         comp.InitText( text );
 		return comp;
@@ -35,8 +35,8 @@ public class ConfirmDlg : MonoBehaviour {
 
 	static public ConfirmDlg CreateConfirm(UIEventListener.VoidDelegate confirmFun,UIEventListener.VoidDelegate closeFun, string text)
 	{
-		GameObject    critera = (GameObject)Instantiate(UnityEngine.Resources.Load(CONFIRM_PATH));
-		ConfirmDlg comp      = critera.GetComponent<ConfirmDlg>();
+		GameObject    dlgObj  = (GameObject)Instantiate(UnityEngine.Resources.Load(CONFIRM_PATH));
+		ConfirmDlg comp      = dlgObj.GetComponent<ConfirmDlg>();
 		comp.InitConfirm(confirmFun,closeFun);
         comp.InitText( text );
 		return comp;

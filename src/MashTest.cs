@@ -4,20 +4,20 @@ public class MashTest : MonoBehaviour
 {
     public UITexture tt;
 
-    private float ati_ = 0;
-    private float v_ = 0;
+    private float elapsed_ = 0;
+    private float progress_ = 0;
 
 
     void Update()
     {
-        ati_ += Time.deltaTime;
-        Debug.Log(ati_ + "         " + v_);
-        if (ati_ >= 1)
+        elapsed_ += Time.deltaTime;
+        Debug.Log(elapsed_ + "         " + progress_);
+        if (elapsed_ >= 1)
         {
-            ati_ = 0;
-            v_ += 0.1f;
-            v_ = (v_ > 1) ? 0 : v_;
-            tt.material.SetFloat("_Progress", v_);
+            elapsed_ = 0;
+            progress_ += 0.1f;
+            progress_ = (progress_ > 1) ? 0 : progress_;
+            tt.material.SetFloat("_Progress", progress_);
         }
     }
 	
