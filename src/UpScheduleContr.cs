@@ -30,23 +30,23 @@ public class UpScheduleContr : MonoBehaviour
         // the background, and 4 is hidden. A starSum above the array length shows all five.
         for (int i = 0; i < starsArr.Length; i++)
         {
-            UISprite temp = starsArr[i];
+            UISprite star = starsArr[i];
 
             if (i < starSum_)
             {
-                temp.gameObject.SetActive(true);
+                star.gameObject.SetActive(true);
                 if (i < starNum_)
                 {
-                    temp.spriteName = XING_ICON;
+                    star.spriteName = XING_ICON;
                 }
                 else
                 {
-                    temp.spriteName = XING_BG;
+                    star.spriteName = XING_BG;
                 }
             }
             else
             {
-                temp.gameObject.SetActive(false);
+                star.gameObject.SetActive(false);
             }
         }
     }
