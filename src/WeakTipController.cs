@@ -60,9 +60,9 @@ public class WeakTipController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		Vector3 localPos = transform.localEulerAngles;
-		localPos.x = 0;
-		transform.localEulerAngles = localPos;
+		Vector3 eulerAngles = transform.localEulerAngles;
+		eulerAngles.x = 0;
+		transform.localEulerAngles = eulerAngles;
 		NextFrame();
 	}
 
@@ -74,9 +74,9 @@ public class WeakTipController : MonoBehaviour {
 	IEnumerator PlayAnimation()
 	{
 		yield return new WaitForSeconds(0.6f);
-		Vector3 localPos = transform.localEulerAngles;
-		localPos.x = 0;
-		transform.localEulerAngles = localPos;
+		Vector3 eulerAngles = transform.localEulerAngles;
+		eulerAngles.x = 0;
+		transform.localEulerAngles = eulerAngles;
 
 		if (callback_ != null)
 		{
