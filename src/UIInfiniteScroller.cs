@@ -101,13 +101,13 @@ public class UIInfiniteScroller : MonoBehaviour {
         }
 
         item.name = "item_" + seq;
-        UIInfiniteItem chapter = item.GetComponent<UIInfiniteItem>();
-        chapter.min = arrangement == Arrangement.Horizontal ? -cellWidth : -Mathf.Ceil(panelHeight_ / 2 + cellHeight * 1.5f);
-        chapter.max = arrangement == Arrangement.Horizontal ? bundle * cellWidth : Mathf.Ceil(panelHeight_ / 2 + cellHeight * 1.5f);
-        chapter.index = seq;
-        chapter.arrangement = arrangement;
+        UIInfiniteItem infiniteItem = item.GetComponent<UIInfiniteItem>();
+        infiniteItem.min = arrangement == Arrangement.Horizontal ? -cellWidth : -Mathf.Ceil(panelHeight_ / 2 + cellHeight * 1.5f);
+        infiniteItem.max = arrangement == Arrangement.Horizontal ? bundle * cellWidth : Mathf.Ceil(panelHeight_ / 2 + cellHeight * 1.5f);
+        infiniteItem.index = seq;
+        infiniteItem.arrangement = arrangement;
 		if (seq == 0 || seq == total - 1) {
-			chapter.on=true;
+			infiniteItem.on=true;
 		}
         itemList[seq] = item;
     }
@@ -144,9 +144,9 @@ public class UIInfiniteScroller : MonoBehaviour {
                 posY = panel.localPosition.y;
                 center = Mathf.Abs(Mathf.FloorToInt((posY + softness) / cellHeight));
             }
-            for (int num = -1; num < bundle; num++)
+            for (int offset = -1; offset < bundle; offset++)
             {
-                int seq = num + center;
+                int seq = offset + center;
 
                 AddItem(seq);
             }
