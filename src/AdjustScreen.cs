@@ -14,7 +14,7 @@ public class AdjustScreen : MonoBehaviour {
 	public static int length;
 	public static int width;
 	public static float screenRation;
-	public static float result;
+	public static float scale;
 	private int screenPreWidth_;
 	private int screenPreHeight_;
 
@@ -33,23 +33,23 @@ public class AdjustScreen : MonoBehaviour {
 		screenRation =  screenLength / screenWidth ;
 		
         float rate = 0;
-		result = 0;
+		scale = 0;
 		if( screenRation > StdRatio){
-			result = screenWidth / StdWidth;
+			scale = screenWidth / StdWidth;
 			width = Mathf.RoundToInt (StdWidth);
-			length = Mathf.RoundToInt (screenLength / result);
+			length = Mathf.RoundToInt (screenLength / scale);
 		}
 		else{
-			result = screenLength / StdLength;
-			width = Mathf.RoundToInt (screenWidth / result);
+			scale = screenLength / StdLength;
+			width = Mathf.RoundToInt (screenWidth / scale);
 			length = Mathf.RoundToInt (StdLength);
 		}
-		transform.localScale = new Vector3(result , result ,result);
+		transform.localScale = new Vector3(scale , scale ,scale);
 
-		WorldToUI =   1/result * (1/transform.parent.localScale.x);
+		WorldToUI =   1/scale * (1/transform.parent.localScale.x);
 		Debug.Log("WorldToNGUIWord "+WorldToUI);
 		Debug.Log ("screenMax "+screenLength + "screenMin " + screenWidth);
-		Debug.Log("screenRation"+screenRation+"AdjustScreenTwo"+result);
+		Debug.Log("screenRation"+screenRation+"AdjustScreenTwo"+scale);
 		Debug.Log("length "+length + "width " + width);
 		}
 
@@ -72,8 +72,8 @@ public class AdjustScreen : MonoBehaviour {
 		}
 		else
 		{
-			instance_.transform.localScale = new Vector3(result , result ,result);
-			WorldToUI =   1/result * (1/instance_.transform.parent.localScale.x);
+			instance_.transform.localScale = new Vector3(scale , scale ,scale);
+			WorldToUI =   1/scale * (1/instance_.transform.parent.localScale.x);
 			Debug.Log("WorldToNGUIWord "+WorldToUI);
 		}
 	}

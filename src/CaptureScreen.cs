@@ -27,8 +27,8 @@ public class CaptureScreen : MonoBehaviour
     public static Rect MakeRectForGameObject(GameObject obj)
     {
         Bounds bounds =  NGUIMath.CalculateRelativeWidgetBounds(obj.transform);
-        Vector3 size = bounds.size * AdjustScreen.result;
-        Vector3 pos = bounds.min * AdjustScreen.result + new Vector3(Screen.width/2, Screen.height/2, 0);
+        Vector3 size = bounds.size * AdjustScreen.scale;
+        Vector3 pos = bounds.min * AdjustScreen.scale + new Vector3(Screen.width/2, Screen.height/2, 0);
         Rect rect = new Rect(pos.x, pos.y, size.x, size.y);
         return rect;
     }
