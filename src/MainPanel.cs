@@ -29,7 +29,7 @@ public class MainPanel : MonoBehaviour
 
     void Awake()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         bool shareOff = PlatformSpecificContr.Instance().ShareOff;
         if (shareOff)
         {
