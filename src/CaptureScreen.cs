@@ -29,8 +29,7 @@ public class CaptureScreen : MonoBehaviour
         Bounds bounds =  NGUIMath.CalculateRelativeWidgetBounds(obj.transform);
         Vector3 size = bounds.size * AdjustScreen.scale;
         Vector3 pos = bounds.min * AdjustScreen.scale + new Vector3(Screen.width/2, Screen.height/2, 0);
-        Rect rect = new Rect(pos.x, pos.y, size.x, size.y);
-        return rect;
+        return new Rect(pos.x, pos.y, size.x, size.y);
     }
 
     public void CaptureScreenshotToFile(Rect rect, CaptureScreenDelegate func)

@@ -8,9 +8,7 @@ public class LoadingMaskLayerCtrler : MonoBehaviour
     public static LoadingMaskLayerCtrler Create()
     {
         GameObject go = UnityEngine.Object.Instantiate(Resources.Load(GUI_PATH)) as GameObject;
-        LoadingMaskLayerCtrler result = go.GetComponent<LoadingMaskLayerCtrler>();
-
-        return result;
+        return go.GetComponent<LoadingMaskLayerCtrler>();
     }
     
     public void Close()

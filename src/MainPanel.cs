@@ -85,8 +85,7 @@ public class MainPanel : MonoBehaviour
     public static MainPanel Create()
 	{
         GameObject panel = Instantiate(Resources.Load(GUI_PATH)) as GameObject;
-		MainPanel component = panel.GetComponent<MainPanel>();
-		return component;
+		return panel.GetComponent<MainPanel>();
 	}
 
     //体验课堂

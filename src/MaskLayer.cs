@@ -9,9 +9,7 @@ public class MaskLayer : MonoBehaviour
     public static MaskLayer Create()
     {
         GameObject obj = NGUITools.AddChild(UIManager.GetInstance().anchor.gameObject, (GameObject)Resources.Load(GUI_PATH));
-        MaskLayer mask = obj.GetComponent<MaskLayer>();
-
-        return mask;
+        return obj.GetComponent<MaskLayer>();
     }
 
     public bool IsBgShow

@@ -72,8 +72,7 @@ public class ShareManager : MonoBehaviour
 		}
 		// The caller gets the entry serialized to text and parsed back, not the dictionary's own
 		// JsonValue; GetGenerateJson then adds keys to what it gets here.
-		JsonValue jsonNew = JsonUtility.ToObject(JsonUtility.ToString(json));
-		return jsonNew;
+		return JsonUtility.ToObject(JsonUtility.ToString(json));
 	}
 
 	public bool IsUseLocalImage(string key)

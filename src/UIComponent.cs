@@ -27,9 +27,7 @@ public class UIComponent : MonoBehaviour
 		//复制
         GameObject obj = (GameObject)MonoBehaviour.Instantiate(preObj);
 		obj.SetActive( true );
-		UIComponent comp = obj.GetComponent<UIComponent>();
-		
-		return comp;		
+		return obj.GetComponent<UIComponent>();
 	}
 	
 	public void Awake()
