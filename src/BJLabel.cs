@@ -375,12 +375,12 @@ public class BJLabel : MonoBehaviour
         public int lineCount;
         public string info_;
 
-        public LabelType(string text, InfoType tp, int celllg)
+        public LabelType(string text, InfoType type, int cellLength)
         {
             this.info = text;
-            type = tp;
-            cellLength = celllg;
-            if (tp == InfoType.Text)
+            this.type = type;
+            this.cellLength = cellLength;
+            if (type == InfoType.Text)
             {
                 if (!Application.isPlaying)
                 {
