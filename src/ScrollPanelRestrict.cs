@@ -18,8 +18,8 @@ public class ScrollPanelRestrict : MonoBehaviour
 	// Update is called once per frame
 	private void Update ()
     {
-        float restric = rollView.clipOffset.y - restrictY;
-        if (restric > 0)
+        float overshoot = rollView.clipOffset.y - restrictY;
+        if (overshoot > 0)
         {
             GoY(restrictY);
         }
