@@ -10,7 +10,7 @@ public class BetterScrollerItem : MonoBehaviour {
 	public bool bWidget = true;
 
 	Vector2 size;
-	Vector3 lcPs_;
+	Vector3 localPos_;
 
 
 	BetterScroller scroller_;
@@ -31,12 +31,12 @@ public class BetterScrollerItem : MonoBehaviour {
 		scroller_ = GetComponentInParent<BetterScroller>();
 		safeCheck_ = scroller_.safeCheck;
 
-		lcPs_ = transform.localPosition;
+		localPos_ = transform.localPosition;
 	}
 
 	void Start()
 	{
-		Vector3 v = lcPs_;
+		Vector3 v = localPos_;
 		v.x = 0;
 		transform.localPosition = v;
 	}
