@@ -29,7 +29,7 @@ public class MainPanel : MonoBehaviour
 
     void Awake()
     {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         bool shareOff = PlatformSpecificContr.Instance().ShareOff;
         if (shareOff)
         {
@@ -85,8 +85,7 @@ public class MainPanel : MonoBehaviour
     public static MainPanel Create()
 	{
         GameObject panel = Instantiate(Resources.Load(GUI_PATH)) as GameObject;
-		MainPanel component = panel.GetComponent<MainPanel>();
-		return component;
+		return panel.GetComponent<MainPanel>();
 	}
 
     //体验课堂
