@@ -312,7 +312,7 @@ public class BallutePanel : MonoBehaviour
 
 	void ComboBarInit()
 	{
-		if (curModule_ != default(ModeType))
+		if (curModule_ != ModeType.EASY)
 		{
 			bar.Init(BalluteManager.GetInstance().GetBalluteComboList());
 			comboToTimeConfig_ = ComboToTimeManager.Instance().GetConfigByModel(GameType.Ballute.ToString());
@@ -715,7 +715,7 @@ public class BallutePanel : MonoBehaviour
 		foreach (var item in itemList_)
 		{
 			if (item.IsSpecialBallute) { continue;}
-			if (item.GetInfo().Type == 1) { continue; }
+			if (item.GetInfo().Type == (int)BalluteType.Buff) { continue; }
 			if (sumHelper.ContainsKey(item.GetInfo().ID))
 			{
 				sumHelper[item.GetInfo().ID] ++;
@@ -782,13 +782,13 @@ public class BallutePanel : MonoBehaviour
 
 		if (ans == answer_ && ans.Equals(answer_))
 		{
-			if (curModule_ != default(ModeType))
+			if (curModule_ != ModeType.EASY)
 			{
 				StartCoroutine(PlayRights());
 			}
 			wordsParSys.Play();
 
-			if (curModule_ != default(ModeType))
+			if (curModule_ != ModeType.EASY)
 			{
 				comboCount_ ++;
 				if (comboCount_ > maxComboCount_) { maxComboCount_ = comboCount_; }
@@ -804,7 +804,7 @@ public class BallutePanel : MonoBehaviour
 		{
 			StartCoroutine(PlayWrongAns());
 
-			if (curModule_ != default(ModeType))
+			if (curModule_ != ModeType.EASY)
 			{
 				bar.UpdateBar(false);
 			}
