@@ -34,7 +34,7 @@ public class BalluteItem : MonoBehaviour
             {
                 clickfunc_ = value;
             }
-            else if(info_.Type == 0)
+            else if(info_.Type == (int)BalluteType.Normal)
             {
                 clickfunc_ = value;
             }
@@ -170,7 +170,7 @@ public class BalluteItem : MonoBehaviour
 
     public void ShowScore(bool bShow, float coefficientK)
     {
-        if(info_.Type != 0)
+        if(info_.Type != (int)BalluteType.Normal)
         {
             return;
         }
