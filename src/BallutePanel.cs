@@ -33,9 +33,8 @@ public class BallutePanel : MonoBehaviour
 
 		public int GetCellScore()
 		{
-			string[] temp = cellScore.Split(',');
-			int value = UnityEngine.Random.Range(Int32.Parse(temp[0]), Int32.Parse(temp[1]));
-			return value;
+			string[] range = cellScore.Split(',');
+			return UnityEngine.Random.Range(Int32.Parse(range[0]), Int32.Parse(range[1]));
 		}
 
 		public void SetCellScore(string value)
@@ -428,18 +427,18 @@ public class BallutePanel : MonoBehaviour
 			results_[list[i].ID] = list[i];
 		}
 
-		var temp = new List<List<MoleInfo>>();
+		var rounds = new List<List<MoleInfo>>();
 		for (int i = 0; i < otherConfig_.phraseAppearCount; i++)
 		{
 			var item = new List<MoleInfo>(results_.Values);
-			temp.Add(item);
+			rounds.Add(item);
 		}
 
 		for (int i = 0; i < results_.Count; i++)
 		{
 			for (int j = 0; j < otherConfig_.phraseAppearCount; j++)
 			{
-				var item = temp[i % otherConfig_.phraseAppearCount];
+				var item = rounds[i % otherConfig_.phraseAppearCount];
 				if (item.Count == 0)
 				{
 					continue;
@@ -625,16 +624,16 @@ public class BallutePanel : MonoBehaviour
 		{
 			int cost = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.Ballute);
 			int time = BuyTimeManager.GetInstance().GetFirstTime(GameType.Ballute);
-			int decressTimeCost = 1;
-			int delay = 0;
+			int modelType = 1;
+			int remainTime = 0;
 			if (curModule_ == ModeType.NET)
 			{
-				decressTimeCost = 2;
+				modelType = 2;
 			}
 			else if (curModule_ == ModeType.MATCH)
 			{
-				decressTimeCost = 3;
-				delay = 15;
+				modelType = 3;
+				remainTime = 15;
 			}
 
 			if (!isBuyTime_)
@@ -663,7 +662,7 @@ public class BallutePanel : MonoBehaviour
 						int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
 						DekaronTranscriptPanel.Create(totalScore_, comboAdditionalScore, GameType.Ballute);
 					}
-				}, decressTimeCost, delay);
+				}, modelType, remainTime);
 			}
 			else
 			{
@@ -748,14 +747,14 @@ public class BallutePanel : MonoBehaviour
 			//检查是否已经出现在场景中
 			bool isSame = false;
 			int modelValue = BalluteFactory.GetInstance().GetRandomModelTypeValue();
-			foreach (var temp in curList_)
+			foreach (var queued in curList_)
 			{
-				isSame = temp.ModelType == modelValue || isSame;
+				isSame = queued.ModelType == modelValue || isSame;
 			}
-			foreach (var temp in itemList_) 
+			foreach (var item in itemList_) 
 			{
-				if (temp.IsSpecialBallute) { continue;}
-				BalluteItemInfo info = temp.GetInfo();
+				if (item.IsSpecialBallute) { continue;}
+				BalluteItemInfo info = item.GetInfo();
 				isSame = info.ModelType == modelValue || isSame;
 			}
 			if (!isSame)
@@ -996,8 +995,8 @@ public class BallutePanel : MonoBehaviour
 	private void CreateSpecialBallute()
 	{
 		System.Random rand = new System.Random((int)System.DateTime.Now.Ticks);
-		int temp = rand.Next(1, 101);
-		if (temp <= specialBalluteCount_)
+		int roll = rand.Next(1, 101);
+		if (roll <= specialBalluteCount_)
 		{
 			GameObject obj = NGUITools.AddChild(bgObj.transform.parent.gameObject, preItem);
 			BalluteItem item = obj.GetComponent<BalluteItem>();
