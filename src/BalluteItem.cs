@@ -52,9 +52,9 @@ public class BalluteItem : MonoBehaviour
     {
         BallutePanel.BallutePhysicsConfig config = ctrler_.GetPhysicsConfig();
         Vector3 velocity = config.cellSpeed;
-        Vector3 center = border_.min;
+        Vector3 bottomLeft = border_.min;
         size_ = gameObject.GetComponentInChildren<UISprite>().localSize;
-        transform.localPosition = new Vector3(Random.Range(border_.min.x + size_.x / 2, border_.max.x - size_.x / 2), Random.Range(center.y - size_.x / 2, center.y - size_.x / 2), 0);
+        transform.localPosition = new Vector3(Random.Range(border_.min.x + size_.x / 2, border_.max.x - size_.x / 2), Random.Range(bottomLeft.y - size_.x / 2, bottomLeft.y - size_.x / 2), 0);
 
         //求力
         powerVec2_ = new Vector2(velocity.x, (velocity.y * config.alterFactor + ctrler_.GetCurAddPower()) / 100);
@@ -65,10 +65,10 @@ public class BalluteItem : MonoBehaviour
     {
         BallutePanel.BallutePhysicsConfig config = ctrler_.GetPhysicsConfig();
         Vector3 velocity = config.cellSpeed;
-        Vector3 center = border_.min;
+        Vector3 bottomLeft = border_.min;
 
         size_ = gameObject.GetComponentInChildren<UISprite>().localSize;
-        float posiY = Random.Range(center.y - size_.x, center.y);
+        float posiY = Random.Range(bottomLeft.y - size_.x, bottomLeft.y);
         transform.localPosition = new Vector3(border_.min.x + size_.x / 2 + (border_.max.x - size_.x / 2 - border_.min.x - size_.x / 2) * index / 4, posiY, 0);
         powerVec2_ = new Vector2(velocity.x, ctrler_.GetCurUpPower() / 100);
         if(!over)
