@@ -54,9 +54,8 @@ public class BalluteFactory : MonoBehaviour
 
     public Color GetCurBalluteColor(string name)
     {
-        string nameFlag = name;
         Color color = new Color(0, 0, 0, 0);
-        switch (nameFlag)
+        switch (name)
         {
             case "huang_1":
             case "huang_2":
@@ -90,22 +89,22 @@ public class BalluteFactory : MonoBehaviour
 
     public void SetLocalPosition(GameObject go)
     {
-        string nameFlag = go.GetComponent<UISprite>().spriteName;
-        Vector3 value = go.GetComponent<UISprite>().transform.localPosition;
-        value.y += 20;
-        switch (nameFlag)
+        string spriteName = go.GetComponent<UISprite>().spriteName;
+        Vector3 raised = go.GetComponent<UISprite>().transform.localPosition;
+        raised.y += 20;
+        switch (spriteName)
         {
             case "huang_3":
-                go.GetComponent<UISprite>().transform.localPosition = value;
+                go.GetComponent<UISprite>().transform.localPosition = raised;
                 break;
             case "lan_3":
-                go.GetComponent<UISprite>().transform.localPosition = value;
+                go.GetComponent<UISprite>().transform.localPosition = raised;
                 break;
             case "lv_3":
-                go.GetComponent<UISprite>().transform.localPosition = value;
+                go.GetComponent<UISprite>().transform.localPosition = raised;
                 break;
             case "zi_3":
-                go.GetComponent<UISprite>().transform.localPosition = value;
+                go.GetComponent<UISprite>().transform.localPosition = raised;
                 break;
             default:
                 break;
