@@ -440,26 +440,26 @@ public class FlyBirdPanel : MonoBehaviour {
 	private int totalNum_;
 	private int Calculator(int value) {
 		
-		int temp = value;
+		int score = value;
 		switch(addition){
 		case 2:
-			temp = 100;
+			score = 100;
 			break;
 		case 3:
-			temp = 150;
+			score = 150;
 			break;
 		case 4:
-			temp = 250;
+			score = 250;
 			break;
 		}
 		
-		return temp;
+		return score;
 	}
 	
 	private Queue<MoleInfo> infoQueue_ = new Queue<MoleInfo>();
 	public bool IsNext(FlyBirdPillarItemInfo itemInfo)
 	{
-		string nearRight = itemInfo.Char;
+		string word = itemInfo.Char;
 		
 		if(infoQueue_.Count == 0) {
 			return false;
@@ -470,7 +470,7 @@ public class FlyBirdPanel : MonoBehaviour {
 			curInfo.IsPass = true;
 		}
 		
-		if(curInfo.Answer == nearRight) {
+		if(curInfo.Answer == word) {
 			// debug start
 			wordsCtrler.SetWord(infoQueue_.Peek().Answer, true);
 			float showTime = wordsCtrler.PlayFlyBirdWordAni();
@@ -518,7 +518,7 @@ public class FlyBirdPanel : MonoBehaviour {
 	
 	private List<FlyBirdPillarItemInfo> GetRandomsInList(List<FlyBirdPillarItemInfo> list, int outCount)
 	{
-		List<FlyBirdPillarItemInfo> temp = new List<FlyBirdPillarItemInfo>();
+		List<FlyBirdPillarItemInfo> results = new List<FlyBirdPillarItemInfo>();
 		
 		outCount = Mathf.Min(list.Count, outCount);
 		
@@ -526,20 +526,20 @@ public class FlyBirdPanel : MonoBehaviour {
 			FlyBirdPillarItemInfo value = list[UnityEngine.Random.Range(0, list.Count)];
 			
 			bool bContains = false;
-			foreach(FlyBirdPillarItemInfo info in temp) {
+			foreach(FlyBirdPillarItemInfo info in results) {
 				bContains = info.Char == value.Char || bContains;
 			}
 			
 			if(!bContains) {
-				temp.Add(value);
+				results.Add(value);
 			}
 			
-			if(temp.Count == outCount) {
+			if(results.Count == outCount) {
 				break;
 			}
 		}
 		
-		return temp;
+		return results;
 	}
 	
 	private List<int> GetRandom(int max, int outCount)
