@@ -22,9 +22,9 @@ public class FlyBirdPillar : MonoBehaviour {
 		int i = 0;
 		foreach(FlyBirdPillarItemInfo info in list) {
 			GameObject obj = NGUITools.AddChild(uiTable.gameObject, preItem);
-			FlyBirdPillarItem itemInfo = obj.GetComponent<FlyBirdPillarItem>();
-			itemInfo.Init(info, height);
-			itemInfo.PillarLayer = i;
+			FlyBirdPillarItem item = obj.GetComponent<FlyBirdPillarItem>();
+			item.Init(info, height);
+			item.PillarLayer = i;
 			obj.name = "0" + obj.name + i;
 			i++;
 		}
