@@ -93,22 +93,22 @@ public class MolePanel : MonoBehaviour
 
     void CreatePKOverPanel()
     {
-        int value = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
+        int comboAdditionalScore = comboToTimeConfig_ != null ? comboToTimeConfig_.GetComboProportionAddScore(maxComboCount_, totalScore_) : 0;
         if (opponentInfo_ == null)
         {
-            PKCreateOverPanel.Create(totalScore_, GameType.Mole, value);
+            PKCreateOverPanel.Create(totalScore_, GameType.Mole, comboAdditionalScore);
         }
         else
         {
-            PKChallengeOverPanel.Create(totalScore_, GameType.Mole, opponentInfo_, value, maxComboCount_);
+            PKChallengeOverPanel.Create(totalScore_, GameType.Mole, opponentInfo_, comboAdditionalScore, maxComboCount_);
         }
     }
 
     void CreateMatchOverPanel()
     {
         StopHeartbeatComponent();
-        int  value = 0;
-        MatchOverPanel.Create(totalScore_, MatchType.Mole, matchOpponentInfo_, value, maxComboCount_, bBell_);
+        int  comboAdditionalScore = 0;
+        MatchOverPanel.Create(totalScore_, MatchType.Mole, matchOpponentInfo_, comboAdditionalScore, maxComboCount_, bBell_);
     }
 
     void StartHeartbeatComponent()
@@ -292,8 +292,8 @@ public class MolePanel : MonoBehaviour
             int coin = BuyTimeManager.GetInstance().GetFirstCostCoin(GameType.Mole);
 
             int time = BuyTimeManager.GetInstance().GetFirstTime(GameType.Mole);
-            int maxValue = 3;
-            int price = 15;
+            int modelType = 3;
+            int remainTime = 15;
             if (!isBuyTime_)
             {
                 isBuyTime_ = true;
@@ -307,7 +307,7 @@ public class MolePanel : MonoBehaviour
                 }, (GameObject gog) =>
                 {
                     CreateMatchOverPanel();
-                }, maxValue, price);
+                }, modelType, remainTime);
             }
             else
             {
@@ -537,9 +537,9 @@ public class MolePanel : MonoBehaviour
     {
         int score = 0;
         int baseScore = Convert.ToInt32(basicScore * 0.2f);
-        int serviceScore = Convert.ToInt32(basicScore * 0.8f);
-        int serviceTime = 5;
-        score = (int)(Math.Truncate(baseScore + serviceScore * ((serviceTime - countTime_) / serviceTime)));
+        int timeScore = Convert.ToInt32(basicScore * 0.8f);
+        int timeCost = 5;
+        score = (int)(Math.Truncate(baseScore + timeScore * ((timeCost - countTime_) / timeCost)));
         countTime_ = 0;
         return score;
     }
