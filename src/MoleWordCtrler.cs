@@ -46,9 +46,7 @@ public class MoleWordCtrler : MonoBehaviour
             wordItems[i].GetComponentInChildren<Animation>().Play();
         }
     
-        float aniTime = wordItems[0].GetComponent<Animation>()["FlyBirdWordAni"].length;
-
-        return aniTime;
+        return wordItems[0].GetComponent<Animation>()["FlyBirdWordAni"].length;
     }
     public void PlayDoorAni()
     {
