@@ -264,14 +264,14 @@ using UnityEngine;
             bAI_ = true;
             // All the callbacks share this through the closure, so DownAction runs once, for the
             // first mole to finish, not once per mole.
-            bool bTemp = true;
+            bool bRunOnce = true;
             foreach (var item in curItemDict_.Values)
             {
                 item.GetAniHelper().PlayAniBlock(30, new[] { "Null", "Null2" }, new[] { "MoleDownWait", "MoleFadeOut" }, "intNull", 3, (cmd, aniInfo) =>
                 {
-                    if (bTemp)
+                    if (bRunOnce)
                     {
-                        bTemp = false;
+                        bRunOnce = false;
                         DownAction();
                     }
                 });
@@ -392,15 +392,15 @@ using UnityEngine;
 
         private void UpAction()
         {
-            int id_ = 0;
+            int order = 0;
             bool bOk = true;
             foreach (var item in curItemDict_.Values)
             {
-                id_++;
+                order++;
                 // Alternates intFadeIn between 2 and 1 across the round's moles, first 2, then 1,
                 // and so on. The first mole to settle in Null or Null2 starts the auto-drop timer
                 // with the current clickedCount_.
-                item.GetAniHelper().PlayAniBlock(30, new[] { "MoleFadeIn" }, new[] { "Null", "Null2" }, "intFadeIn", id_ % 2 + 1, (cmd, aniInfo) =>
+                item.GetAniHelper().PlayAniBlock(30, new[] { "MoleFadeIn" }, new[] { "Null", "Null2" }, "intFadeIn", order % 2 + 1, (cmd, aniInfo) =>
                     {
                     if (bOk)
                     {
