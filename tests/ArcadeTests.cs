@@ -24,6 +24,12 @@ namespace Tests
 			return JsonDocument.Parse(Resource(name)).RootElement.GetProperty("root").EnumerateArray();
 		}
 
+		/// <summary>The idioms of the four-character phrase config.</summary>
+		static string[] Phrases()
+		{
+			return Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+		}
+
 		/// <summary>Reads on through the teacher's talk until it is gone.</summary>
 		internal static string SkipTalk(Player player)
 		{
@@ -41,6 +47,15 @@ namespace Tests
 			player.Do("click experienceBtn");
 			SkipTalk(player);
 			return dir;
+		}
+
+		/// <summary>A player in the Ballute game of chapter 1's third level, past the teacher's talk.</summary>
+		Player AtBallute()
+		{
+			PlayerAtTheMap(2, 0, out Player player);
+			player.Do("click Level_1_3", "click chapterBtn@1");
+			SkipTalk(player);
+			return player;
 		}
 
 		[Fact]
@@ -186,7 +201,7 @@ namespace Tests
 			{
 				player.Do("click Level_1_1");
 				SkipTalk(player);
-				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string[] phrases = Phrases();
 				player.Do("wait 2");
 				string screen = player.Show();
 				for (int round = 0; round < 40 && !screen.Contains("TranscriptPanel"); round++)
@@ -228,12 +243,9 @@ namespace Tests
 		[Fact]
 		public void BalluteIdiomPickedInOrderScoresAndAWrongOneEndsTheLevel()
 		{
-			string dir = PlayerAtTheMap(2, 0, out Player player);
-			using (player)
+			using (Player player = AtBallute())
 			{
-				player.Do("click Level_1_3", "click chapterBtn@1");
-				SkipTalk(player);
-				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string[] phrases = Phrases();
 				string screen = player.Do("wait 8", "show");
 				Assert.Contains("BallutePanel", screen);
 				List<string> colours = Balloons(screen).Select(b => b.colour).Distinct().ToList();
@@ -254,12 +266,9 @@ namespace Tests
 		[Fact]
 		public void BalluteKeepsAnEarlyPickAndPaysASlowIdiomItsBaseScore()
 		{
-			string dir = PlayerAtTheMap(2, 0, out Player player);
-			using (player)
+			using (Player player = AtBallute())
 			{
-				player.Do("click Level_1_3", "click chapterBtn@1");
-				SkipTalk(player);
-				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string[] phrases = Phrases();
 				string screen = player.WaitFor("GoPanel");
 				while (screen.Contains("GoPanel"))
 					screen = player.Show();
@@ -287,11 +296,8 @@ namespace Tests
 		[Fact]
 		public void BalluteLeftAloneEndsWhenABalloonRisesAway()
 		{
-			string dir = PlayerAtTheMap(2, 0, out Player player);
-			using (player)
+			using (Player player = AtBallute())
 			{
-				player.Do("click Level_1_3", "click chapterBtn@1");
-				SkipTalk(player);
 				string screen = player.WaitFor("TranscriptPanel");
 				Assert.Contains("TranscriptPanel", screen);
 				Assert.Equal("得分0", Label(screen, "rightNum"));
@@ -405,7 +411,7 @@ namespace Tests
 			{
 				int coins = SavedCoins(dir);
 				JsonElement level = Records("GameConfigFlyBird").First(r => r.GetProperty("id").GetInt32() == 1);
-				string[] phrases = Records("GameConfigFourShort").Select(r => r.GetProperty("name").GetString()).ToArray();
+				string[] phrases = Phrases();
 				player.Do("click Level_1_3", "click chapterBtn@2");
 				SkipTalk(player);
 				string screen = player.WaitFor("GoPanel");
