@@ -53,6 +53,14 @@ namespace Tests
 			return game;
 		}
 
+		/// <summary>Clicks the button, then says yes to the dialog it opens.</summary>
+		static void ClickAndConfirm(Player game, string path)
+		{
+			game.Do("click " + path);
+			game.WaitFor("DialogBoxPanel");
+			game.Do("click yesBtn");
+		}
+
 		[Fact]
 		public void AChallengeLostByMissingAMoleCostsItsCoinsAndKeepsTheRank()
 		{
@@ -67,9 +75,7 @@ namespace Tests
 				Assert.Contains("nicknameLb [label \"对手甲\"]", screen);
 				Assert.Contains("报名成功,当前排名第2名", screen);
 				// First challenge: the question bank is downloaded, then the round's game (Mole) starts; no mole is hit.
-				game.Do("click unit_0/playBtn");
-				game.WaitFor("DialogBoxPanel");
-				game.Do("click yesBtn");
+				ClickAndConfirm(game, "unit_0/playBtn");
 				game.WaitFor("MolePanel");
 				game.Do("wait 60");
 				string over = game.WaitFor("MatchOverPanel");
@@ -94,9 +100,7 @@ namespace Tests
 			using (Player game = Applied(dir, server.Url, false))
 			{
 				game.WaitFor("playBtn [button]");
-				game.Do("click unit_0/playBtn");
-				game.WaitFor("DialogBoxPanel");
-				game.Do("click yesBtn");
+				ClickAndConfirm(game, "unit_0/playBtn");
 				string screen = game.WaitFor("StorePanel");
 				Assert.Contains("挑战所需元宝不足", screen);
 				Assert.DoesNotContain("MolePanel", screen);
@@ -117,9 +121,7 @@ namespace Tests
 			using (Player game = Applied(dir, server.Url))
 			{
 				game.WaitFor("playBtn [button]");
-				game.Do("click unit_0/playBtn");
-				game.WaitFor("DialogBoxPanel");
-				game.Do("click yesBtn");
+				ClickAndConfirm(game, "unit_0/playBtn");
 				string screen = game.WaitFor("MolePanel");
 				// Hit the right mole (again, while it is still rising) until the first score; then let a mole go by.
 				for (int i = 0; i < 1000 && !screen.Contains("MatchOverPanel"); i++)
@@ -186,9 +188,7 @@ namespace Tests
 						game.Do("type tocNameIp 张三", "type tocPhoneIp 13800000000", "type tocAddressIp 北京市海淀区长安街1号");
 					else
 						Assert.Contains("tocAddressIp [input \"北京市海淀区长安街1号\"]", award);
-					game.Do("click submitBtn");
-					game.WaitFor("DialogBoxPanel");
-					game.Do("click yesBtn");
+					ClickAndConfirm(game, "submitBtn");
 					// Sent: the form closes; the prize coins and the address are kept.
 					string screen = game.WaitFor("信息提交成功");
 					Assert.DoesNotContain("MatchAwardsPanel", screen);
